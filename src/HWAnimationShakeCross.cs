@@ -1,0 +1,79 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Shakes horizontally with a random offset whose range shrinks over the duration.
+/// </summary>
+public class HWAnimationShakeCross : MonoBehaviour {
+
+	VoidFuncPointer m_RecallMethod ;
+	bool m_Start = false ;
+	
+	float m_MaxR ;
+	float m_DeltaR ;
+	float m_A_R ;
+	
+	Vector3 m_OriginalPosition ;
+	Vector3 m_OriginalScale ;
+	
+	float m_Duration ;
+	float m_ContinuedTime ;
+	
+	/// <summary>
+	/// 【结束动画】
+	/// </summary>
+	public void EndAnimation()
+	{
+		transform.localPosition = m_OriginalPosition ;
+		transform.localScale = m_OriginalScale ;
+		Destroy(this);
+	}
+
+	/// <summary>
+	/// 【设置参数，开始动画】
+	/// </summary>
+	public void StartAnimation( float maxR , float duration , VoidFuncPointer method )
+	{
+		m_MaxR = maxR ;
+		
+		m_OriginalPosition = transform.localPosition ;
+		m_OriginalScale = transform.localScale ;
+		
+		m_Duration = duration ;
+		// The range shrinks by roughly 0.5*a*t^2, so it falls from maxR to about zero at the end
+		// of the duration.
+		m_A_R = maxR*(2f/m_Duration/m_Duration);
+		
+		m_RecallMethod = method ;
+		m_ContinuedTime = 0 ;
+		m_Start = true ;
+	}
+
+	// Update is called once per frame  
+	void Update () {            
+		if(m_Start)
+		{
+			float deltaTime = Time.deltaTime;
+			m_ContinuedTime+=deltaTime;
+			if(m_ContinuedTime>=m_Duration)
+			{
+				transform.localPosition = m_OriginalPosition ;
+				transform.localScale = m_OriginalScale ;
+				Destroy(this);
+				
+				if(m_RecallMethod!=null)
+					m_RecallMethod();
+			}
+			else
+			{
+				// m_DeltaR acts as a shrink speed that grows each frame, so the shake calms faster
+				// toward the end.
+				m_DeltaR+=m_A_R*deltaTime;
+				m_MaxR-=m_DeltaR*deltaTime;
+				// Random.Range with a float minimum above the maximum still returns a value, so a
+				// slight negative range near the end is tolerated.
+				transform.localPosition = m_OriginalPosition + new Vector3(UnityEngine.Random.Range(-m_MaxR,m_MaxR),0,0);
+			}
+		}
+	}
+}
