@@ -1,6 +1,6 @@
 /// <summary>
-/// Bit flags with one bit per element, so they can be combined with | and tested with &amp;; 64 is
-/// skipped.
+/// Bit flags with one bit per element, so they can be combined with | and tested with &amp;. SELF
+/// (64) is no element of its own: a skill with it takes on its sender's element.
 /// </summary>
 public enum ElementProperty {
 		
@@ -18,6 +18,8 @@ public enum ElementProperty {
 	Darkness = 16, //暗
 	
 	Peach = 32, //桃子
+	
+	SELF = 64,
 	
 	//无效属性
 	InvalidBlock = 128, //无效方格

@@ -178,7 +178,7 @@ public class HWBloodBar : MonoBehaviour
 		HWTransform.transformScale (bloodLabel.gameObject, HWConstant.powerScrollDuration, _ptSize, UITweener.Style.Once, UITweener.Method.Linear, null, null);
 	}
 	Vector3 _ptSize =  new Vector3(30f, 30f, 1f);
-	public void scrollByBallAmount (int ballAmount, int powerValue, GameObject cbgo, string cbm)
+	public void scrollByBallAmount (int ballAmount, int powerValue, GameObject cbgo = null, string cbm = null)
 	{
 		_callbackGameObject = cbgo;
 		_callbackMethod = cbm;
@@ -210,7 +210,7 @@ public class HWBloodBar : MonoBehaviour
 		GameObject.Destroy (((Component)(obj)).gameObject);
 	}
 	
-	public void refresh (bool needEffect, Vector3 _attackMonsterPosition, GameObject cbgo, string cbm)
+	public void refresh (bool needEffect, Vector3 _attackMonsterPosition, GameObject cbgo = null, string cbm = null)
 	{
 		_callbackGameObject = cbgo;
 		_callbackMethod = cbm;

@@ -1075,7 +1075,7 @@ public class HWColorBallBoard : RequestBehaviour
 
         BattleFinishRequest request = BattleFinishRequest.Request(LoginUser.Instance,
                                                                     _battleField.BattleId,
-                                                                    _battleDirector.clearCurrentStage ? FinishResult.Win : FinishResult.Lost,
+                                                                    _battleDirector.clearCurrentStage ? FinishResult.Clear : FinishResult.Fail,
                                                                     _battleField.Substage.StageId,
                                                                     aiderUserId,
                                                                     aiderMonsterId,
@@ -1460,7 +1460,7 @@ public class HWColorBallBoard : RequestBehaviour
                 Debug.Log("======> skill shield");
                 // An element-less shield uses the fixed shield sprite and shows the team shield
                 // cd. Element shields get spawned icons.
-                if (ep == ElementProperty.Null)
+                if (ep == ElementProperty.Unknow)
                 {
                     Debug.Log("======> skill unknow");
                     shieldSprite.alpha = 1;

@@ -27,7 +27,7 @@ public class HWEffectShow{
 	}
 	
 
-    public void attackPlay(Vector3 target, ElementProperty ep, string callBackMethod) {
+    public void attackPlay(Vector3 target, ElementProperty ep, string callBackMethod = null) {
         switch (ep){
 			case ElementProperty.Fire:
                     HWTools.PlaySound(_sfxAttackFire, false);

@@ -608,7 +608,7 @@ public class HWHero : MonoBehaviour
                                    UITweener.Style.Once);
     }
 
-    public void scrollByBallAmount(int ballAmount, int powerValue, GameObject cbgo, string cbm)
+    public void scrollByBallAmount(int ballAmount, int powerValue, GameObject cbgo = null, string cbm = null)
     {
         if (_beFreesed)
         {
@@ -681,7 +681,7 @@ public class HWHero : MonoBehaviour
                                    UITweener.Style.Once);
     }
 
-    public void slaveScrollByBallAmount(int ballAmount, int powerValue, GameObject cbgo, string cbm)
+    public void slaveScrollByBallAmount(int ballAmount, int powerValue, GameObject cbgo = null, string cbm = null)
     {
         if (_beFreesed)
         {

@@ -444,7 +444,7 @@ public class HWMonster : MonoBehaviour
 		}
 	}
 	
-	public void angryEffect(UnityEngine.Object obj)
+	public void angryEffect(UnityEngine.Object obj = null)
 	{
 		if(obj!=null)
 		{
@@ -467,7 +467,7 @@ public class HWMonster : MonoBehaviour
 		HWTransform.transformScale(immuneAbnormal.gameObject,0.2f,new Vector3(immuneAbnormal.transform.localScale.x*1.2f,immuneAbnormal.transform.localScale.y*1.2f,immuneAbnormal.transform.localScale.z),UITweener.Style.Once,UITweener.Method.Linear,"immuneAbnormalEffect",gameObject);
 	}
 	
-	public void poisonEffect(UnityEngine.Object obj)
+	public void poisonEffect(UnityEngine.Object obj = null)
 	{
 		if(obj!=null)
 		{

@@ -42,7 +42,7 @@ public class HWNoticeCenter {
 		}
 	}
 
-	public void PostNotice(string broadcastIdentifier,System.Object message)
+	public void PostNotice(string broadcastIdentifier,System.Object message = null)
 	{
 		if (!broadcastStation.ContainsKey (broadcastIdentifier)) {
 			return;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using GameSystem.ReleasePlatform;
 
 /// <summary>
 /// Parses the reborn reply, which is read from the top level of the JSON rather than from a

@@ -1,5 +1,4 @@
 using System.Collections;
-using GameSystem.ReleasePlatform;
 using UnityEngine;
 
 /// <summary>
@@ -95,7 +94,7 @@ public class NetDragTradeCheckResponse : Response
         // handles completion itself.
         if (request.RequestDelegate == null)
         {
-            Platform.NetDragTradeCheckFinish(this);
+            GameSystem.ReleasePlatform.Platform.NetDragTradeCheckFinish(this);
         }
     }
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Config;
 
 /// <summary>
 /// Plays the summon reveal: the gourd scales away, the monster rises from below and grows in, then

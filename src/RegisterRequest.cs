@@ -72,7 +72,7 @@ public class RegisterRequest : Request
         request.form.Add("user_name", nickname);
         request.form.Add("monster_class_id", monsterClassId);
         request.form.Add("bind_id", uid);
-        request.form.Add("bind_type", (int)UserBindType.Meizu);
+        request.form.Add("bind_type", (int)UserBindType.NetDragon);
         request.form.Add("gender", (int)gen);
         return request;
     }

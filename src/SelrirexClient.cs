@@ -45,7 +45,7 @@ public class SelrirexClient
 		int n = requests.Count;
 		while (i < n){
 			Request request = requests[i];
-			if (request.Status == RequestStatus.Inited){
+			if (request.Status == RequestStatus.Waiting){
 				// The first run of request.
 				Debug.Log("Resume " + request + ". request total=" + requests.Count + ",delegate=" + request.RequestDelegate);
 				request.Status = RequestStatus.Requesting;

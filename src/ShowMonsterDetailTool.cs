@@ -1,5 +1,3 @@
-using Assets.Scripts.Config;
-using Config;
 using UnityEngine;
 
 /// <summary>
@@ -67,7 +65,7 @@ public class ShowMonsterDetailTool : MonoBehaviour
 		// card and shows the bottom panel.
 		if (mainMenuValues.QiuXianType == QiuXianTpye.QiuXian) {
 			mainMenu.lotteryPanel.gameObject.GetComponent<UILottery> ().NextMonster ();
-		} else if (mainMenuValues.QiuXianType == QiuXianTpye.BossBattle) {
+		} else if (mainMenuValues.QiuXianType == QiuXianTpye.BattleResult) {
 			GameObject outputGO = GameObjectRegisterManagerCenter.SharedInstance.GetGameObjectWithRegisterName ("BattleResultTool");
 							
 			outputGO.SetActiveRecursively (true);

@@ -216,9 +216,9 @@ public class SkillClass {
 			}
 		}
 
-		// Unknown matches every skill; any other effect has to share a bit with this skill's
+		// None matches every skill; any other effect has to share a bit with this skill's
 		// effect mask.
-		if (effect != SkillEffect.Unknown && (effect & this.effect) == 0) {
+		if (effect != SkillEffect.None && (effect & this.effect) == 0) {
 			if (effect == SkillEffect.Shield) {
 				isLeaderEffective = false;
 				return 0;
@@ -284,7 +284,7 @@ public class SkillClass {
 				}
 			}
 			return myPoint;
-		} else if ((SkillPointType.SelfSpPercent & pointType) > 0) {
+		} else if ((SkillPointType.SelfRpPercent & pointType) > 0) {
 			if (originalPoint != sender.TotalRp) {
 			}
 			myPoint = (originalPoint * point) / 100;

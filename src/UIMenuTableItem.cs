@@ -85,7 +85,7 @@ public class UIMenuTableItem : HWTableItem
 				break;
 			case StageType.Activity:
 				// Limited activity stages use purple and the rest use red.
-				if ((m_Stage.Flag & StageFlag.Limit) > 0) {
+				if ((m_Stage.Flag & (StageFlag.TimeLimitNone | StageFlag.TimeLimitOnce)) > 0) {
 					m_Bg.spriteName = "button_purple";
 				} else {
 					m_Bg.spriteName = "button_red";

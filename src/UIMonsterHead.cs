@@ -2,24 +2,6 @@ using UnityEngine;
 
 
 /// <summary>
-/// 用于UIMonsterHead当前的排序方式是什么
-/// </summary>
-public enum MonsterOrder
-{
-	None,
-	ElementProperty,
-	Favorite,
-	PlusCount,
-	Friend,
-	Login,
-	Newer,
-	
-	DamagePoint,
-	HealthPoint,
-	RecoverPoint,
-}
-
-/// <summary>
 /// Portrait tile for one owned creature. The label shows level, or DP/HP/RP, depending on
 /// monsterOrder.
 /// </summary>

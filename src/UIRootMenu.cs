@@ -344,14 +344,14 @@ public class UIRootMenu : MonoBehaviour
 		m_MenuItems.Add (new MenuTableItem ("公告", 0, mainMenu.LoadAffiche));
 		// This sub app id hides the forum, account-binding and credits entries.
 		if (SubAppId != 10041040) {
-			if (GameSystem.ReleasePlatform.Channel == GameSystem.ReleasePlatform.PlatformChannel.SolvoRia) {
+			if (GameSystem.ReleasePlatform.Channel == GameSystem.ReleasePlatform.PlatformChannel.Normal) {
 				m_MenuItems.Add (new MenuTableItem ("论坛", 0, mainMenu.OpenForum));
 			} else if (GameSystem.ReleasePlatform.Channel == GameSystem.ReleasePlatform.PlatformChannel.NetDrag) {
 				m_MenuItems.Add (new MenuTableItem ("社区", 0, GameSystem.ReleasePlatform.Platform.EnterPlatform));
 				m_MenuItems.Add (new MenuTableItem ("论坛", 0, GameSystem.ReleasePlatform.Platform.EnterBBS));
 			}
 		}
-		if (GameSystem.ReleasePlatform.Channel == GameSystem.ReleasePlatform.PlatformChannel.SolvoRia) {
+		if (GameSystem.ReleasePlatform.Channel == GameSystem.ReleasePlatform.PlatformChannel.Normal) {
 			m_MenuItems.Add (new MenuTableItem ("投诉建议", 0, mainMenu.ShowAdvicePanel));
 		} else if (GameSystem.ReleasePlatform.Channel == GameSystem.ReleasePlatform.PlatformChannel.NetDrag) {
 			m_MenuItems.Add (new MenuTableItem ("投诉建议", 0, GameSystem.ReleasePlatform.Platform.EnterUserFeedback));

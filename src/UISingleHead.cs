@@ -168,7 +168,7 @@ public class UISingleHead : HWTableItem {
         // but this value is never applied below.
         float useAlpha = 0.66f;
 
-		if (type == BagType.Gaoyang)
+		if (type == BagType.Formation)
 		{
 			isUsing = team.IsCurrentTeamUsing(monster.MonsterId);
 			// Greys out monsters already in the current team or costing more than the cost

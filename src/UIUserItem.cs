@@ -67,7 +67,7 @@ public class UIUserItem : RequestBehaviour
 				sprite.transform.localScale*=0.75f;
 			}
 			
-			if(curUserItem.User.PlayerGender == Gender.Ukn || curUserItem.User.PlayerGender == Gender.Both){
+			if(curUserItem.User.PlayerGender == Gender.Unknow || curUserItem.User.PlayerGender == Gender.Both){
 				genderSprite.alpha = 0;
 			}else{
 				genderSprite.alpha = 1;

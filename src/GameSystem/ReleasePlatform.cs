@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 
 namespace GameSystem{
-	using Protocol.Selrirex;
 	using FunctionPointVoid_String = FunctionPointerVoid_String;
 
 	/// <summary>
@@ -10,7 +9,7 @@ namespace GameSystem{
 	/// by name from the native side, so their names must not change.
 	/// </summary>
 	public class ReleasePlatform : RequestBehaviour{
-		public enum PlatformChannel{ Normal,NetDrag };
+		public enum PlatformChannel{ Normal,NetDrag,NetDragon };
 		
 		FunctionPointVoid_String m_login_callback_function;
 		

@@ -1,0 +1,179 @@
+// Stand-in for Unity's engine: Resources.Load. A plain prefab file (<path>.prefab) gives a GameObject
+// template, a text file (<path>.txt) a TextAsset, art a blank placeholder of the type asked for.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        string content = "";
+
+        public TextAsset()
+        {
+        }
+
+        internal TextAsset(string text)
+        {
+            content = text;
+        }
+
+        public string text
+        {
+            get { return content; }
+        }
+
+        public byte[] bytes
+        {
+            get { return System.Text.Encoding.UTF8.GetBytes(content); }
+        }
+    }
+
+    public static class Resources
+    {
+        static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+        static string root;
+
+        /// <summary>The Resources folder: beside the game's assembly unless the start sets it.</summary>
+        public static string Root
+        {
+            get { return root ?? Path.Combine(AppContext.BaseDirectory, "Resources"); }
+            set { root = value; }
+        }
+
+        public static Object Load(string path)
+        {
+            return Load(path, null);
+        }
+
+        public static T Load<T>(string path) where T : Object
+        {
+            return Load(path, typeof(T)) as T;
+        }
+
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            if (path == null)
+            {
+                return null;
+            }
+            string key = path + "|" + systemTypeInstance;
+            Object found;
+            if (loaded.TryGetValue(key, out found) && found != null)
+            {
+                return found;
+            }
+            found = LoadFile(path, systemTypeInstance);
+            if (found == null)
+            {
+                found = Placeholder(path, systemTypeInstance);
+            }
+            if (found != null)
+            {
+                loaded[key] = found;
+            }
+            return found;
+        }
+
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            return new AsyncOperation { done = true };
+        }
+
+        public static void UnloadAsset(Object assetToUnload)
+        {
+        }
+
+        static Object LoadFile(string path, Type type)
+        {
+            string prefab = Path.Combine(Root, path + ".prefab");
+            if (File.Exists(prefab) && (type == null || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
+            {
+                GameObject template = ReadPrefab(path, File.ReadAllLines(prefab));
+                if (type != null && typeof(Component).IsAssignableFrom(type))
+                {
+                    return template.GetComponent(type);
+                }
+                return template;
+            }
+            string text = Path.Combine(Root, path + ".txt");
+            if (File.Exists(text) && (type == null || type == typeof(TextAsset)))
+            {
+                TextAsset asset = new TextAsset(File.ReadAllText(text));
+                asset.name = Path.GetFileName(path);
+                return asset;
+            }
+            return null;
+        }
+
+        /// <summary>One line an object, "child/path: Component Component"; the root is written ".".</summary>
+        static GameObject ReadPrefab(string path, string[] lines)
+        {
+            GameObject rootObject = new GameObject(Path.GetFileName(path), true);
+            foreach (string raw in lines)
+            {
+                string line = raw.Trim();
+                if (line.Length == 0 || line.StartsWith("#"))
+                {
+                    continue;
+                }
+                int colon = line.IndexOf(':');
+                string objectPath = (colon < 0 ? line : line.Substring(0, colon)).Trim();
+                GameObject go = objectPath == "." ? rootObject : SceneBuilder.MakePath(rootObject, objectPath, true);
+                if (colon < 0)
+                {
+                    continue;
+                }
+                foreach (string typeName in line.Substring(colon + 1).Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    Type t = GameObject.TypeByName(typeName);
+                    if (t == null)
+                    {
+                        Debug.LogError("Prefab " + path + ": no component type " + typeName);
+                        continue;
+                    }
+                    if (go.GetComponent(t) == null)
+                    {
+                        go.AddComponentRaw(t);
+                    }
+                }
+            }
+            SceneBuilder.Fill(rootObject);
+            return rootObject;
+        }
+
+        /// <summary>Art is not shipped: a blank object of the type asked for (a component stands on a blank
+        /// template object). Untyped loads take the type from the folder.</summary>
+        static Object Placeholder(string path, Type type)
+        {
+            if (type == null)
+            {
+                if (path.StartsWith("Sounds/"))
+                {
+                    type = typeof(AudioClip);
+                }
+                else if (path.StartsWith("Images/") || path.StartsWith("Textures/"))
+                {
+                    type = typeof(Texture2D);
+                }
+                else
+                {
+                    return null;
+                }
+            }
+            if (type == typeof(GameObject) || type == typeof(TextAsset))
+            {
+                return null;
+            }
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                GameObject holder = new GameObject(Path.GetFileName(path), true);
+                return holder.AddComponentRaw(type);
+            }
+            Object art = (Object)Activator.CreateInstance(type, true);
+            art.name = Path.GetFileName(path);
+            return art;
+        }
+    }
+}

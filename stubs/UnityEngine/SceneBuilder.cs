@@ -1,0 +1,239 @@
+// Stand-in for Unity's engine: builds a scene from the start's table (engine scenes are not written)
+// and fills the serialized fields of a scene's or a prefab's scripts as the scene would have.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    /// <summary>One object of a scene: its path ("a/b"), the scripts it carries and the lengths of arrays a job needs.</summary>
+    public sealed class SceneObject
+    {
+        public readonly string Path;
+        public readonly Type[] Scripts;
+        public readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
+
+        public SceneObject(string path, params Type[] scripts)
+        {
+            Path = path;
+            Scripts = scripts;
+        }
+
+        /// <summary>Gives the array or list field of that name this many filled elements.</summary>
+        public SceneObject WithArray(string field, int length)
+        {
+            ArrayLengths[field] = length;
+            return this;
+        }
+    }
+
+    public static class SceneBuilder
+    {
+        static readonly Dictionary<string, SceneObject[]> scenes = new Dictionary<string, SceneObject[]>();
+
+        public static void Register(string scene, params SceneObject[] objects)
+        {
+            scenes[scene] = objects;
+        }
+
+        public static bool Has(string scene)
+        {
+            return scenes.ContainsKey(scene);
+        }
+
+        internal static void Build(string scene)
+        {
+            SceneObject[] objects;
+            if (!scenes.TryGetValue(scene, out objects))
+            {
+                Debug.LogError("Level '" + scene + "' couldn't be loaded: it is not in the scene table");
+                return;
+            }
+            using (GameObject.SuspendAwake())
+            {
+                List<GameObject> made = new List<GameObject>();
+                Dictionary<GameObject, SceneObject> specs = new Dictionary<GameObject, SceneObject>();
+                foreach (SceneObject spec in objects)
+                {
+                    GameObject go = MakePath(null, spec.Path, false);
+                    foreach (Type t in spec.Scripts)
+                    {
+                        if (go.GetComponent(t) == null)
+                        {
+                            go.AddComponent(t);
+                        }
+                    }
+                    made.Add(go);
+                    specs[go] = spec;
+                }
+                foreach (GameObject go in made)
+                {
+                    Fill(go, specs[go].ArrayLengths);
+                }
+            }
+        }
+
+        /// <summary>Finds or makes the object at path under root (or among the scene's roots).</summary>
+        internal static GameObject MakePath(GameObject root, string path, bool asset)
+        {
+            GameObject current = root;
+            if (path == "." || path == "")
+            {
+                return root;
+            }
+            foreach (string part in path.Split('/'))
+            {
+                GameObject next = null;
+                if (current == null)
+                {
+                    next = GameObject.LiveObjects().Find(g => g.transform.parent == null && g.name == part && !g.destroyed);
+                }
+                else
+                {
+                    Transform t = current.transform.Find(part);
+                    next = t == null ? null : t.gameObject;
+                }
+                if (next == null)
+                {
+                    next = new GameObject(part, asset);
+                    if (current != null)
+                    {
+                        next.transform.SetParentRaw(current.transform);
+                    }
+                }
+                current = next;
+            }
+            return current;
+        }
+
+        /// <summary>Fills every null serialized field of a Component or GameObject type of the game's scripts
+        /// on this object and its children: an existing script of the scene is reused, otherwise a child
+        /// named after the field is made with that component, and its fields are filled the same way.</summary>
+        public static void Fill(GameObject go)
+        {
+            Fill(go, new Dictionary<string, int>());
+        }
+
+        internal static void Fill(GameObject go, Dictionary<string, int> arrayLengths)
+        {
+            foreach (GameObject g in go.Subtree())
+            {
+                foreach (Component c in new System.Collections.Generic.List<Component>(g.ComponentList))
+                {
+                    FillComponent(c, arrayLengths, new HashSet<Type>(), go);
+                }
+            }
+        }
+
+        static bool IsGameType(Type t)
+        {
+            string asm = t.Assembly.GetName().Name;
+            return asm != "UnityEngine" && asm != "NGUI";
+        }
+
+        static void FillComponent(Component c, Dictionary<string, int> arrayLengths, HashSet<Type> chain, GameObject root)
+        {
+            Type type = c.GetType();
+            if (!IsGameType(type) || chain.Contains(type))
+            {
+                return;
+            }
+            chain.Add(type);
+            for (Type t = type; t != null && IsGameType(t); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!Object.IsSerialized(f) || f.Name.Contains("k__BackingField"))
+                    {
+                        continue;
+                    }
+                    Type ft = f.FieldType;
+                    int length;
+                    if ((ft.IsArray || IsList(ft)) && arrayLengths.TryGetValue(f.Name, out length))
+                    {
+                        Type element = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
+                        IList items = ft.IsArray ? (IList)Array.CreateInstance(element, length) : (IList)Activator.CreateInstance(ft);
+                        for (int i = 0; i < length; i++)
+                        {
+                            object item = Make(c.gameObject, f.Name + i, element, arrayLengths, chain, root, false);
+                            if (ft.IsArray)
+                            {
+                                items[i] = item;
+                            }
+                            else
+                            {
+                                items.Add(item);
+                            }
+                        }
+                        f.SetValue(c, items);
+                        continue;
+                    }
+                    if (!typeof(Component).IsAssignableFrom(ft) && ft != typeof(GameObject))
+                    {
+                        continue;
+                    }
+                    Object current = f.GetValue(c) as Object;
+                    if (current != null)
+                    {
+                        continue;
+                    }
+                    f.SetValue(c, Make(c.gameObject, f.Name, ft, arrayLengths, chain, root, true));
+                }
+            }
+            chain.Remove(type);
+        }
+
+        static bool IsList(Type t)
+        {
+            return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
+        }
+
+        static object Make(GameObject owner, string name, Type type, Dictionary<string, int> arrayLengths, HashSet<Type> chain, GameObject root, bool reuse)
+        {
+            if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type))
+            {
+                return type.IsValueType ? Activator.CreateInstance(type) : null;
+            }
+            if (reuse && typeof(MonoBehaviour).IsAssignableFrom(type) && IsGameType(type))
+            {
+                // A game script that already stands in the scene (or in this prefab) is reused.
+                Component existing = root.GetComponentsInChildren(type, true) is Component[] inTree && inTree.Length > 0 ? inTree[0] : null;
+                if (existing == null && !root.isAsset)
+                {
+                    foreach (GameObject g in GameObject.LiveObjects())
+                    {
+                        existing = g.GetComponent(type);
+                        if (existing != null)
+                        {
+                            break;
+                        }
+                    }
+                }
+                if (existing != null)
+                {
+                    return existing;
+                }
+            }
+            // A child of that name that the table or the prefab file already lists is used.
+            Transform listed = owner.transform.Find(name);
+            GameObject child = listed != null ? listed.gameObject : new GameObject(name, owner.isAsset);
+            if (listed == null)
+            {
+                child.transform.SetParentRaw(owner.transform);
+                child.layer = owner.layer;
+            }
+            if (type == typeof(GameObject))
+            {
+                return child;
+            }
+            if (type.IsAbstract)
+            {
+                return null;
+            }
+            Component made = child.GetComponent(type) ?? child.AddComponent(type);
+            FillComponent(made, arrayLengths, chain, root);
+            return made;
+        }
+    }
+}
