@@ -41,7 +41,9 @@ namespace Host
             Config.UserProfileV = Settings.userProfileIV;
             if (serverUrl == null)
             {
-                Server = new GameServer.Server(Settings.userProfileKey, Settings.userProfileIV);
+                // The account is kept beside the player's data, so a second start with the same --data
+                // finds the player registered.
+                Server = new GameServer.Server(Settings.userProfileKey, Settings.userProfileIV, Path.Combine(dataFolder, "server-account.json"));
                 serverUrl = Server.Start();
             }
             ServerUrl = serverUrl;

@@ -8,12 +8,70 @@ namespace Host
     {
         public static void Register()
         {
+            // Every scene's references to the waiting tip point at its prefab; a RequestBehaviour's own tip
+            // and main menu are only ever the ones that stand in the scene.
+            SceneBuilder.FieldPrefab("generalTip", "Prefabs/GeneralTip");
+            SceneBuilder.FieldPrefab("m_GeneralTip", "Prefabs/GeneralTip");
+            SceneBuilder.ReuseOnly(typeof(MainMenu), typeof(GeneralTip));
+
             SceneBuilder.Register("Start",
-                new SceneObject("UI Root", typeof(UIRoot)),
-                new SceneObject("UI Root/Camera", typeof(Camera), typeof(UICamera), typeof(SelriRexCamera)),
+                Camera(),
                 new SceneObject("UI Root/Camera/Start", typeof(UIStart)),
-                new SceneObject("UI Root/Camera/Start/startBtn", typeof(UIImageButton), typeof(BoxCollider)),
-                new SceneObject("UI Root/Camera/Start/m_GeneralTip", typeof(GeneralTip)));
+                new SceneObject("UI Root/Camera/Start/startBtn", typeof(UIImageButton), typeof(UISprite), typeof(BoxCollider)));
+
+            SceneBuilder.Register("ConnectServer",
+                Camera(),
+                new SceneObject("UI Root/Camera/ConnectServer", typeof(UIConnectServer)));
+
+            SceneBuilder.Register("Register",
+                Camera(typeof(WeiboRegister)),
+                new SceneObject("UI Root/Camera/Tips", typeof(UILabel), typeof(MainMenuTips)),
+                new SceneObject("UI Root/Camera/Register", typeof(UIRegister)),
+                new SceneObject("UI Root/Camera/Register/swichPanel").Inactive(),
+                new SceneObject("UI Root/Camera/Register/panel1", typeof(UIRegisterStepOne)).Inactive(),
+                new SceneObject("UI Root/Camera/Register/panel1/userNameInput", typeof(UIInput), typeof(UILabel)),
+                new SceneObject("UI Root/Camera/Register/panel2", typeof(UIRegisterStepTwo)).Inactive(),
+                new SceneObject("UI Root/Camera/Register/panel3", typeof(UIRegisterStepThree), typeof(NavCallBack)).Inactive(),
+                new SceneObject("UI Root/Camera/Register/panel4", typeof(UIRegisterStepFour)).Inactive(),
+                EpButton("fireEP", ElementProperty.Fire),
+                EpButton("waterEP", ElementProperty.Water),
+                EpButton("woodEP", ElementProperty.Wood),
+                WayIn("register_01_continue", "continueGame"),
+                WayIn("register_02_quickStart", "quickStart"),
+                WayIn("register_03_sinaweibo", "sina"),
+                WayIn("register_04_tcweibo", "tencent"),
+                new SceneObject("UI Root/Camera/Register/register_05_PCSinaWeibo", typeof(PCSinaWeiboLogin)),
+                new SceneObject("UI Root/Camera/Register/register_05_PCSinaWeibo/m_Input", typeof(UIInput), typeof(UILabel)));
+
+            SceneBuilder.Register("MainMenu",
+                Camera(),
+                new SceneObject("UI Root/Camera/Tips", typeof(UILabel), typeof(MainMenuTips)),
+                new SceneObject("UI Root/Camera/MainMenu", typeof(MainMenu), typeof(UIPanel)));
+
+            SceneBuilder.Register("BattlePlay",
+                Camera(),
+                new SceneObject("UI Root/Camera/Board", typeof(HWColorBallBoard)));
+        }
+
+        /// <summary>The UI camera every scene has (notices take its layer).</summary>
+        static SceneObject Camera(params System.Type[] more)
+        {
+            System.Type[] scripts = new System.Type[3 + more.Length];
+            scripts[0] = typeof(UnityEngine.Camera);
+            scripts[1] = typeof(UICamera);
+            scripts[2] = typeof(SelriRexCamera);
+            more.CopyTo(scripts, 3);
+            return new SceneObject("UI Root/Camera", scripts);
+        }
+
+        static SceneObject EpButton(string name, ElementProperty ep)
+        {
+            return new SceneObject("UI Root/Camera/Register/" + name, typeof(UISprite), typeof(SelectEP), typeof(BoxCollider)).Set("mEP", ep);
+        }
+
+        static SceneObject WayIn(string name, string buttonType)
+        {
+            return new SceneObject("UI Root/Camera/Register/" + name, typeof(SwichRegisterTpye), typeof(BoxCollider)).Set("m_ButtonTpye", buttonType);
         }
     }
 }

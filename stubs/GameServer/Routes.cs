@@ -61,7 +61,7 @@ namespace GameServer
                 ["/iap/buy"] = f => Buy(f, f.Str("trade_no")),
                 ["/iap/receipt"] = f => Buy(f, f.Str("receipt")),
                 ["/iap/message"] = PayMessage,
-                ["/push/addtoken"] = f => { User(f).DeviceToken = f.Str("device_token"); return Ok(); },
+                ["/push/addtoken"] = AddToken,
             };
         }
 
@@ -968,6 +968,12 @@ namespace GameServer
             return With(Ok(), "data", data);
         }
 
+        private Dictionary<string, object> AddToken(Form f)
+        {
+            User(f).DeviceToken = f.Str("device_token");
+            return Ok();
+        }
+
         // ---- helpers ----
 
         private static string Today
@@ -1348,7 +1354,7 @@ namespace GameServer
                 ["p_no"] = p.PNo,
                 ["product_id"] = p.ProductId,
                 ["product_name"] = p.ProductName,
-                ["product_price"] = p.ProductPrice,
+                ["price"] = p.ProductPrice,
                 ["gold"] = p.Gold,
                 ["callback_url"] = p.CallbackUrl,
             }).ToList();

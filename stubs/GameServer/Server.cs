@@ -269,13 +269,14 @@ namespace GameServer
                 string boundary = "--" + contentType.Substring(contentType.IndexOf("boundary=") + 9).Trim('"');
                 foreach (string part in body.Split(boundary))
                 {
-                    int nameAt = part.IndexOf("name=\"");
+                    int nameAt = part.IndexOf("name=");
                     int split = part.IndexOf("\r\n\r\n");
-                    if (nameAt < 0 || split < 0)
+                    if (nameAt < 0 || split < nameAt)
                     {
                         continue;
                     }
-                    string name = part.Substring(nameAt + 6, part.IndexOf('"', nameAt + 6) - nameAt - 6);
+                    // name="e_data" or name=e_data, up to ';' or the line's end
+                    string name = part.Substring(nameAt + 5).Split(';', '\r')[0].Trim('"');
                     fields[name] = part.Substring(split + 4).TrimEnd('\r', '\n');
                 }
                 return fields;

@@ -20,6 +20,23 @@ namespace UnityEngine
             Scripts = scripts;
         }
 
+        public readonly Dictionary<string, object> Values = new Dictionary<string, object>();
+        public bool StartsInactive;
+
+        /// <summary>Sets a script's field to the value the scene holds.</summary>
+        public SceneObject Set(string field, object value)
+        {
+            Values[field] = value;
+            return this;
+        }
+
+        /// <summary>The object starts switched off, as the scene saves it.</summary>
+        public SceneObject Inactive()
+        {
+            StartsInactive = true;
+            return this;
+        }
+
         /// <summary>Gives the array or list field of that name this many filled elements.</summary>
         public SceneObject WithArray(string field, int length)
         {
@@ -32,9 +49,25 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, SceneObject[]> scenes = new Dictionary<string, SceneObject[]>();
 
+        static readonly Dictionary<string, string> fieldPrefabs = new Dictionary<string, string>();
+        static readonly HashSet<Type> reuseOnly = new HashSet<Type>();
+
         public static void Register(string scene, params SceneObject[] objects)
         {
             scenes[scene] = objects;
+        }
+
+        /// <summary>A GameObject field of this name holds a prefab, as the scenes' references do: it is
+        /// filled with the template that Resources.Load(path) gives.</summary>
+        public static void FieldPrefab(string fieldName, string path)
+        {
+            fieldPrefabs[fieldName] = path;
+        }
+
+        /// <summary>Fields of these script types are filled only with a script that stands in the scene.</summary>
+        public static void ReuseOnly(params Type[] types)
+        {
+            reuseOnly.UnionWith(types);
         }
 
         public static bool Has(string scene)
@@ -63,6 +96,21 @@ namespace UnityEngine
                         {
                             go.AddComponent(t);
                         }
+                    }
+                    foreach (KeyValuePair<string, object> v in spec.Values)
+                    {
+                        foreach (Component c in go.ComponentList)
+                        {
+                            FieldInfo f = c.GetType().GetField(v.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                            if (f != null)
+                            {
+                                f.SetValue(c, v.Value);
+                            }
+                        }
+                    }
+                    if (spec.StartsInactive)
+                    {
+                        go.activeSelfValue = false;
                     }
                     made.Add(go);
                     specs[go] = spec;
@@ -178,6 +226,12 @@ namespace UnityEngine
                     {
                         continue;
                     }
+                    string prefab;
+                    if (ft == typeof(GameObject) && fieldPrefabs.TryGetValue(f.Name, out prefab))
+                    {
+                        f.SetValue(c, Resources.Load(prefab, typeof(GameObject)));
+                        continue;
+                    }
                     f.SetValue(c, Make(c.gameObject, f.Name, ft, arrayLengths, chain, root, true));
                 }
             }
@@ -199,7 +253,7 @@ namespace UnityEngine
             {
                 // A game script that already stands in the scene (or in this prefab) is reused.
                 Component existing = root.GetComponentsInChildren(type, true) is Component[] inTree && inTree.Length > 0 ? inTree[0] : null;
-                if (existing == null && !root.isAsset)
+                if (existing == null)
                 {
                     foreach (GameObject g in GameObject.LiveObjects())
                     {
@@ -210,7 +264,7 @@ namespace UnityEngine
                         }
                     }
                 }
-                if (existing != null)
+                if (existing != null || reuseOnly.Contains(type))
                 {
                     return existing;
                 }
