@@ -13,6 +13,8 @@ namespace Host
             SceneBuilder.FieldPrefab("generalTip", "Prefabs/GeneralTip");
             SceneBuilder.FieldPrefab("m_GeneralTip", "Prefabs/GeneralTip");
             SceneBuilder.ReuseOnly(typeof(MainMenu), typeof(GeneralTip));
+            SceneBuilder.Companion(typeof(UISelectButton), typeof(BoxCollider));
+            SceneBuilder.Companion(typeof(UIMenuItem), typeof(BoxCollider));
 
             SceneBuilder.Register("Start",
                 Camera(),
@@ -27,12 +29,13 @@ namespace Host
                 Camera(typeof(WeiboRegister)),
                 new SceneObject("UI Root/Camera/Tips", typeof(UILabel), typeof(MainMenuTips)),
                 new SceneObject("UI Root/Camera/Register", typeof(UIRegister)),
-                new SceneObject("UI Root/Camera/Register/swichPanel").Inactive(),
-                new SceneObject("UI Root/Camera/Register/panel1", typeof(UIRegisterStepOne)).Inactive(),
+                new SceneObject("UI Root/Camera/Register/swichPanel"),
+                new SceneObject("UI Root/Camera/Register/panel1", typeof(UIRegisterStepOne)),
                 new SceneObject("UI Root/Camera/Register/panel1/userNameInput", typeof(UIInput), typeof(UILabel)),
-                new SceneObject("UI Root/Camera/Register/panel2", typeof(UIRegisterStepTwo)).Inactive(),
-                new SceneObject("UI Root/Camera/Register/panel3", typeof(UIRegisterStepThree), typeof(NavCallBack)).Inactive(),
-                new SceneObject("UI Root/Camera/Register/panel4", typeof(UIRegisterStepFour)).Inactive(),
+                new SceneObject("UI Root/Camera/Register/panel2", typeof(UIRegisterStepTwo)),
+                new SceneObject("UI Root/Camera/Register/panel3", typeof(UIRegisterStepThree), typeof(NavCallBack))
+                    .Set("callWhenPop", "CallWhenPop").Set("eventReceiver", null),
+                new SceneObject("UI Root/Camera/Register/panel4", typeof(UIRegisterStepFour)),
                 EpButton("fireEP", ElementProperty.Fire),
                 EpButton("waterEP", ElementProperty.Water),
                 EpButton("woodEP", ElementProperty.Wood),
@@ -43,10 +46,36 @@ namespace Host
                 new SceneObject("UI Root/Camera/Register/register_05_PCSinaWeibo", typeof(PCSinaWeiboLogin)),
                 new SceneObject("UI Root/Camera/Register/register_05_PCSinaWeibo/m_Input", typeof(UIInput), typeof(UILabel)));
 
+            // The main menu: the top and bottom bars and the root menu show; each page waits, switched
+            // off, until it is pushed.
             SceneBuilder.Register("MainMenu",
                 Camera(),
                 new SceneObject("UI Root/Camera/Tips", typeof(UILabel), typeof(MainMenuTips)),
-                new SceneObject("UI Root/Camera/MainMenu", typeof(MainMenu), typeof(UIPanel)));
+                new SceneObject("UI Root/Camera/MainMenu", typeof(MainMenu), typeof(UIPanel), typeof(GameObjectRegisterWithName)).Set("GameObjectName", "MainMenu_GameObject"),
+                new SceneObject("UI Root/Camera/MainMenu/MainPanel", typeof(UIPanel), typeof(GameObjectRegisterWithName)).Set("GameObjectName", "MainMenu_MainPanel"),
+                new SceneObject("UI Root/Camera/MainMenu/menuNav", typeof(UIMenuNav), typeof(GameObjectRegisterWithName)).Set("GameObjectName", "Nav Panel"),
+                new SceneObject("UI Root/Camera/MainMenu/rootMenu", typeof(UIRootMenu), typeof(HWTableView)).Prefab("m_Prefab", "Prefabs/MainMenu/UIMenuTableItem"),
+                new SceneObject("UI Root/Camera/MainMenu/topPanel", typeof(UITopMenu)),
+                new SceneObject("UI Root/Camera/MainMenu/bottomPanel", typeof(UIBottomPanel)).WithArray("items", 5),
+                new SceneObject("UI Root/Camera/ShangCheng", typeof(ShangCheng)),
+                Page("subStage", typeof(UISubStage)),
+                Page("uiBag", typeof(UIBag)),
+                Page("superComposite", typeof(UISuperComposite)),
+                Page("formationPanel", typeof(UIFormation)),
+                Page("detailPanel", typeof(UIPanel)),
+                Page("briefPanel", typeof(UIBrief)),
+                Page("compositePanel", typeof(UIComposite)),
+                Page("aidPanel", typeof(UIAidPanel)),
+                Page("prefightPanel", typeof(UIPrefight)),
+                Page("lotteryPanel", typeof(UILottery)),
+                Page("reincarnationPanel", typeof(UIReincarnation)),
+                Page("searchPanel", typeof(UISearchPanel)),
+                Page("messagePanel", typeof(UIMessagePanel)),
+                Page("friendsPanel", typeof(UIFriendsPanel)),
+                Page("msgPanel", typeof(UIMsgPanel)),
+                Page("replyPanel", typeof(UIReplyPanel)),
+                Page("friendBriefPanel", typeof(UIFriendBrief)),
+                Page("characterBookMark", typeof(CharacterBookMarkTool)));
 
             SceneBuilder.Register("BattlePlay",
                 Camera(),
@@ -62,6 +91,11 @@ namespace Host
             scripts[2] = typeof(SelriRexCamera);
             more.CopyTo(scripts, 3);
             return new SceneObject("UI Root/Camera", scripts);
+        }
+
+        static SceneObject Page(string name, System.Type script)
+        {
+            return new SceneObject("UI Root/Camera/MainMenu/" + name, script).Inactive();
         }
 
         static SceneObject EpButton(string name, ElementProperty ep)

@@ -13,7 +13,7 @@ public class HWNoticeWindowEvent : MonoBehaviour {
 	public void OnSafeClick()
 	{
 		// Closing actions get the back sound; any other action gets the normal click.
-		if (m_Method == MainMenu.Shared.Pop || m_Method == MainMenu.Shared.PopOnBlackShadow) { //返回音效
+		if (MainMenu.Shared != null && (m_Method == MainMenu.Shared.Pop || m_Method == MainMenu.Shared.PopOnBlackShadow)) { //返回音效
 			HWButtton.PlayClickBackSound();
 		} else {
 			HWButtton.PlayClickSound();

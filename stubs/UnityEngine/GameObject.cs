@@ -250,7 +250,18 @@ namespace UnityEngine
 
         internal static Type TypeByName(string name)
         {
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            List<Assembly> assemblies = new List<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
+            foreach (string known in new[] { "Game", "NGUI" })
+            {
+                try
+                {
+                    assemblies.Add(Assembly.Load(known));
+                }
+                catch (System.IO.IOException)
+                {
+                }
+            }
+            foreach (Assembly a in assemblies)
             {
                 Type t = a.GetType(name, false);
                 if (t == null)

@@ -111,6 +111,7 @@ namespace UnityEngine
         static GameObject ReadPrefab(string path, string[] lines)
         {
             GameObject rootObject = new GameObject(Path.GetFileName(path), true);
+            List<(GameObject, string)> bindings = new List<(GameObject, string)>();
             foreach (string raw in lines)
             {
                 string line = raw.Trim();
@@ -127,6 +128,13 @@ namespace UnityEngine
                 }
                 foreach (string typeName in line.Substring(colon + 1).Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries))
                 {
+                    // "field=path" binds a field of this object's scripts to the object at path ("." the
+                    // root); "field[N]" gives an array field N elements.
+                    if (typeName.Contains("=") || typeName.EndsWith("]"))
+                    {
+                        bindings.Add((go, typeName));
+                        continue;
+                    }
                     Type t = GameObject.TypeByName(typeName);
                     if (t == null)
                     {
@@ -139,7 +147,27 @@ namespace UnityEngine
                     }
                 }
             }
-            SceneBuilder.Fill(rootObject);
+            Dictionary<string, int> lengths = new Dictionary<string, int>();
+            foreach ((GameObject go, string binding) in bindings)
+            {
+                if (binding.EndsWith("]"))
+                {
+                    int open = binding.IndexOf('[');
+                    lengths[binding.Substring(0, open)] = int.Parse(binding.Substring(open + 1, binding.Length - open - 2));
+                    continue;
+                }
+                string[] parts = binding.Split('=');
+                GameObject target = parts[1] == "." ? rootObject : SceneBuilder.MakePath(rootObject, parts[1], true);
+                foreach (Component c in go.ComponentList)
+                {
+                    System.Reflection.FieldInfo f = c.GetType().GetField(parts[0]);
+                    if (f != null)
+                    {
+                        f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(f.FieldType));
+                    }
+                }
+            }
+            SceneBuilder.Fill(rootObject, lengths);
             return rootObject;
         }
 

@@ -30,6 +30,15 @@ namespace UnityEngine
             return this;
         }
 
+        /// <summary>Points a GameObject field at a prefab, as the scene's reference does (Resources.Load(path)).</summary>
+        public SceneObject Prefab(string field, string path)
+        {
+            Prefabs[field] = path;
+            return this;
+        }
+
+        public readonly Dictionary<string, string> Prefabs = new Dictionary<string, string>();
+
         /// <summary>The object starts switched off, as the scene saves it.</summary>
         public SceneObject Inactive()
         {
@@ -62,6 +71,17 @@ namespace UnityEngine
         public static void FieldPrefab(string fieldName, string path)
         {
             fieldPrefabs[fieldName] = path;
+        }
+
+        static readonly Dictionary<Type, Type[]> companions = new Dictionary<Type, Type[]>();
+        // Fields the table sets (null too) are left as the table has them.
+        static readonly HashSet<(Component, string)> kept = new HashSet<(Component, string)>();
+
+        /// <summary>An object the builder makes for a script of this type also carries these components
+        /// (a button's collider, as the scenes give it).</summary>
+        public static void Companion(Type script, params Type[] with)
+        {
+            companions[script] = with;
         }
 
         /// <summary>Fields of these script types are filled only with a script that stands in the scene.</summary>
@@ -97,7 +117,12 @@ namespace UnityEngine
                             go.AddComponent(t);
                         }
                     }
-                    foreach (KeyValuePair<string, object> v in spec.Values)
+                    Dictionary<string, object> values = new Dictionary<string, object>(spec.Values);
+                    foreach (KeyValuePair<string, string> p in spec.Prefabs)
+                    {
+                        values[p.Key] = Resources.Load(p.Value, typeof(GameObject));
+                    }
+                    foreach (KeyValuePair<string, object> v in values)
                     {
                         foreach (Component c in go.ComponentList)
                         {
@@ -105,6 +130,7 @@ namespace UnityEngine
                             if (f != null)
                             {
                                 f.SetValue(c, v.Value);
+                                kept.Add((c, v.Key));
                             }
                         }
                     }
@@ -119,6 +145,7 @@ namespace UnityEngine
                 {
                     Fill(go, specs[go].ArrayLengths);
                 }
+                kept.Clear();
             }
         }
 
@@ -192,7 +219,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!Object.IsSerialized(f) || f.Name.Contains("k__BackingField"))
+                    if (!Object.IsSerialized(f) || f.Name.Contains("k__BackingField") || kept.Contains((c, f.Name)))
                     {
                         continue;
                     }
@@ -238,6 +265,18 @@ namespace UnityEngine
             chain.Remove(type);
         }
 
+        static GameObject FindBelow(GameObject owner, string name)
+        {
+            foreach (GameObject g in owner.Subtree())
+            {
+                if (g != owner && g.name == name)
+                {
+                    return g;
+                }
+            }
+            return null;
+        }
+
         static bool IsList(Type t)
         {
             return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
@@ -248,6 +287,22 @@ namespace UnityEngine
             if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type))
             {
                 return type.IsValueType ? Activator.CreateInstance(type) : null;
+            }
+            // An object of that name that the table or the prefab file lists below the owner is used first.
+            GameObject listed = FindBelow(owner, name);
+            if (listed != null)
+            {
+                if (type == typeof(GameObject))
+                {
+                    return listed;
+                }
+                Component on = listed.GetComponent(type);
+                if (on == null && !type.IsAbstract)
+                {
+                    on = listed.AddComponent(type);
+                    FillComponent(on, arrayLengths, chain, root);
+                }
+                return on;
             }
             if (reuse && typeof(MonoBehaviour).IsAssignableFrom(type) && IsGameType(type))
             {
@@ -269,14 +324,9 @@ namespace UnityEngine
                     return existing;
                 }
             }
-            // A child of that name that the table or the prefab file already lists is used.
-            Transform listed = owner.transform.Find(name);
-            GameObject child = listed != null ? listed.gameObject : new GameObject(name, owner.isAsset);
-            if (listed == null)
-            {
-                child.transform.SetParentRaw(owner.transform);
-                child.layer = owner.layer;
-            }
+            GameObject child = new GameObject(name, owner.isAsset);
+            child.transform.SetParentRaw(owner.transform);
+            child.layer = owner.layer;
             if (type == typeof(GameObject))
             {
                 return child;
@@ -286,6 +336,17 @@ namespace UnityEngine
                 return null;
             }
             Component made = child.GetComponent(type) ?? child.AddComponent(type);
+            Type[] with;
+            if (companions.TryGetValue(type, out with))
+            {
+                foreach (Type w in with)
+                {
+                    if (child.GetComponent(w) == null)
+                    {
+                        child.AddComponent(w);
+                    }
+                }
+            }
             FillComponent(made, arrayLengths, chain, root);
             return made;
         }
