@@ -10,6 +10,8 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject gameObjectValue;
+        // Listed by the scene table or a prefab file (a script that stands in the scene).
+        internal bool listed;
 
         public GameObject gameObject
         {

@@ -143,7 +143,7 @@ namespace UnityEngine
                     }
                     if (go.GetComponent(t) == null)
                     {
-                        go.AddComponentRaw(t);
+                        go.AddComponentRaw(t).listed = true;
                     }
                 }
             }

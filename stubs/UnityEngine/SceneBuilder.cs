@@ -114,7 +114,7 @@ namespace UnityEngine
                     {
                         if (go.GetComponent(t) == null)
                         {
-                            go.AddComponent(t);
+                            go.AddComponent(t).listed = true;
                         }
                     }
                     Dictionary<string, object> values = new Dictionary<string, object>(spec.Values);
@@ -307,12 +307,14 @@ namespace UnityEngine
             if (reuse && typeof(MonoBehaviour).IsAssignableFrom(type) && IsGameType(type))
             {
                 // A game script that already stands in the scene (or in this prefab) is reused.
-                Component existing = root.GetComponentsInChildren(type, true) is Component[] inTree && inTree.Length > 0 ? inTree[0] : null;
+                // Only the scripts the table or the prefab file lists stand in the scene; the parts the
+                // builder makes for a field belong to their owner alone.
+                Component existing = Array.Find(root.GetComponentsInChildren(type, true), x => x.listed);
                 if (existing == null)
                 {
                     foreach (GameObject g in GameObject.LiveObjects())
                     {
-                        existing = g.GetComponent(type);
+                        existing = Array.Find(g.GetComponents(type), x => x.listed);
                         if (existing != null)
                         {
                             break;
