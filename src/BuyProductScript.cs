@@ -9,32 +9,8 @@ public class BuyProductScript : MonoBehaviour
     public UISprite m_Activity;
     public int productIndex;
 
-    private int m_BuyFrame = -1;
-
-    void OnClick()
-    {
-        Buy();
-    }
-
     void OnSafeClick()
     {
-        Buy();
-    }
-
-    /// <summary>
-    /// A tap that arrives as both OnClick and OnSafeClick buys once.
-    /// </summary>
-    private void Buy()
-    {
-        if (m_BuyFrame == Time.frameCount)
-        {
-            return;
-        }
-        m_BuyFrame = Time.frameCount;
-        if (ShangCheng.Products == null || productIndex < 0 || productIndex >= ShangCheng.Products.Length)
-        {
-            return;
-        }
         HWButtton.PlayClickSound();
         ShangCheng.BuyProduct(productIndex);
     }

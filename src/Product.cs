@@ -49,18 +49,10 @@ public class Product
     }
 
     /// <summary>
-    /// Where the pay service reports an Alipay order of this product: the reply's callback_url, or
-    /// else the game server's /iap/callback address for it.
+    /// Where the pay service reports an Alipay order of this product.
     /// </summary>
     public string CallbackUrl
     {
-        get
-        {
-            if (!string.IsNullOrEmpty(callbackUrl))
-            {
-                return callbackUrl;
-            }
-            return PayChannel.GetCallbackUrl((string)HWPassValue.GetValueWithKey("alipayTradeNO", true), productId, PayChannelId.Alipay);
-        }
+        get { return callbackUrl; }
     }
 }

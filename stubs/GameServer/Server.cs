@@ -198,6 +198,17 @@ namespace GameServer
         /// becomes an error reply.</summary>
         private Dictionary<string, object> Handle(string uri, Dictionary<string, string> outer)
         {
+            Dictionary<string, object> reply = Route(uri, outer);
+            // The client always takes the game server's address from a check reply, failed or not.
+            if (uri == "/checker/check" && !reply.ContainsKey("game_serv_url"))
+            {
+                reply["game_serv_url"] = BaseUrl;
+            }
+            return reply;
+        }
+
+        private Dictionary<string, object> Route(string uri, Dictionary<string, string> outer)
+        {
             int forced;
             if (failNext.TryGetValue(uri, out forced))
             {
