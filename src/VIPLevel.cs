@@ -4,25 +4,5 @@
 /// </summary>
 public enum VIPLevel
 {
-	None = 0,
-	
-	VIP1 = 1,
-	
-	VIP2 = 2,
-	
-	VIP3 = 3,
-	
-	VIP4 = 4,
-	
-	VIP5 = 5,
-	
-	VIP6 = 6,
-	
-	VIP7 = 7,
-	
-	VIP8 = 8,
-	
-	VIP9 = 9,
-	
-	VIP10 = 10
+	None = 0
 }

@@ -2,8 +2,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A text field. Its text is shown by its label when it has one. Typed characters go through
-/// Append (validator applied, backspace, Enter submits); Submit hands the text on.
+/// A text field. Its text is shown by its label when it has one; Submit hands the text on.
 /// </summary>
 public class UIInput : MonoBehaviour
 {
@@ -45,40 +44,6 @@ public class UIInput : MonoBehaviour
                 label.text = mText;
             }
         }
-    }
-
-    /// <summary>
-    /// Takes typed characters: '\b' removes the last one, '\n' or '\r' submits, any other goes
-    /// through the validator (if set) and is added unless refused.
-    /// </summary>
-    public void Append(string input)
-    {
-        string current = text;
-        foreach (char typed in input)
-        {
-            if (typed == '\b')
-            {
-                if (current.Length > 0)
-                {
-                    current = current.Substring(0, current.Length - 1);
-                }
-            }
-            else if (typed == '\n' || typed == '\r')
-            {
-                text = current;
-                Submit();
-                current = text;
-            }
-            else
-            {
-                char ch = validator != null ? validator(current, typed) : typed;
-                if (ch != (char)0)
-                {
-                    current += ch;
-                }
-            }
-        }
-        text = current;
     }
 
     /// <summary>

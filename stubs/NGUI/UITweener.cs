@@ -44,13 +44,6 @@ public abstract class UITweener : MonoBehaviour
     // Real time at the last update (set on enable and by Begin); below 0 when not yet known.
     float mLastRealTime = -1f;
 
-    /// <summary>How far along the tween is, 0 to 1, before easing.</summary>
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set { mFactor = Mathf.Clamp01(value); }
-    }
-
     /// <summary>Applies the eased factor to what the tween moves.</summary>
     protected abstract void OnUpdate(float factor, bool isFinished);
 
@@ -186,19 +179,6 @@ public abstract class UITweener : MonoBehaviour
         }
         t -= 2.625f / 2.75f;
         return k * t * t + 0.984375f;
-    }
-
-    /// <summary>Runs the tween forward (towards 1) or backward (towards 0) from where it is.</summary>
-    public void Play(bool forward)
-    {
-        mDirection = forward ? 1f : -1f;
-        enabled = true;
-    }
-
-    /// <summary>Runs the tween the other way from where it is.</summary>
-    public void Toggle()
-    {
-        Play(mDirection < 0f);
     }
 
     /// <summary>Back to the start of its direction; the delay counts again.</summary>

@@ -1,6 +1,6 @@
 // Part of the stand-in for Unity's engine: the plain classes that keep the state set on them and draw
 // or play nothing: Debug (to standard error), Screen, SystemInfo, Input, the engine's enums and
-// attributes, audio, cameras, renderers, materials, textures, particles, colliders and fonts.
+// attributes, audio, cameras, renderers, materials, textures, particles and colliders.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,17 +13,7 @@ namespace UnityEngine
     // Writes to standard error, so standard output stays for what the screen shows.
     public static class Debug
     {
-        public static bool isDebugBuild
-        {
-            get { return true; }
-        }
-
         public static void Log(object message)
-        {
-            Write(null, message);
-        }
-
-        public static void Log(object message, Object context)
         {
             Write(null, message);
         }
@@ -33,27 +23,12 @@ namespace UnityEngine
             Write("Warning: ", message);
         }
 
-        public static void LogWarning(object message, Object context)
-        {
-            Write("Warning: ", message);
-        }
-
         public static void LogError(object message)
         {
             Write("Error: ", message);
         }
 
-        public static void LogError(object message, Object context)
-        {
-            Write("Error: ", message);
-        }
-
         public static void LogException(Exception exception)
-        {
-            Write("Exception: ", exception);
-        }
-
-        public static void LogException(Exception exception, Object context)
         {
             Write("Exception: ", exception);
         }
@@ -87,23 +62,11 @@ namespace UnityEngine
         {
             get { return 320f; }
         }
-
-        public static bool fullScreen { get; set; } = true;
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            s_Width = width;
-            s_Height = height;
-            fullScreen = fullscreen;
-        }
     }
 
     public enum DeviceType
     {
-        Unknown = 0,
         Handheld = 1,
-        Console = 2,
-        Desktop = 3,
     }
 
     // The stand-in phone; the start may set other values.
@@ -113,21 +76,12 @@ namespace UnityEngine
         public static string deviceModel { get; set; } = "Stand-in Android Phone";
         public static string deviceName { get; set; } = "Stand-in Phone";
         public static DeviceType deviceType { get; set; } = DeviceType.Handheld;
-        public static string operatingSystem { get; set; } = "Android OS 4.2.2 / API-17";
     }
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        OSXWebPlayer = 3,
-        OSXDashboardPlayer = 4,
-        WindowsWebPlayer = 5,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
     }
 
     public enum NetworkReachability
@@ -141,194 +95,28 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Clear = 12,
-        Return = 13,
-        Pause = 19,
         Escape = 27,
-        Space = 32,
-        Alpha0 = 48,
-        Alpha1 = 49,
-        Alpha2 = 50,
-        Alpha3 = 51,
-        Alpha4 = 52,
-        Alpha5 = 53,
-        Alpha6 = 54,
-        Alpha7 = 55,
-        Alpha8 = 56,
-        Alpha9 = 57,
-        A = 97,
-        B = 98,
-        C = 99,
-        D = 100,
-        E = 101,
-        F = 102,
-        G = 103,
-        H = 104,
-        I = 105,
-        J = 106,
-        K = 107,
-        L = 108,
-        M = 109,
-        N = 110,
-        O = 111,
-        P = 112,
-        Q = 113,
-        R = 114,
-        S = 115,
-        T = 116,
-        U = 117,
-        V = 118,
-        W = 119,
-        X = 120,
-        Y = 121,
-        Z = 122,
-        Delete = 127,
-        KeypadEnter = 271,
-        UpArrow = 273,
-        DownArrow = 274,
-        RightArrow = 275,
-        LeftArrow = 276,
-        Insert = 277,
-        Home = 278,
-        End = 279,
-        PageUp = 280,
-        PageDown = 281,
-        RightShift = 303,
-        LeftShift = 304,
-        RightControl = 305,
-        LeftControl = 306,
-        Menu = 319,
-        Mouse0 = 323,
-        Mouse1 = 324,
-        Mouse2 = 325,
     }
 
-    public enum TouchPhase
-    {
-        Began = 0,
-        Moved = 1,
-        Stationary = 2,
-        Ended = 3,
-        Canceled = 4,
-    }
-
-    public struct Touch
-    {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
-        public TouchPhase phase { get; set; }
-    }
-
-    // Holds what the start (or a test) sets: pointer position, touches, keys and buttons.
+    // Holds what the start (or a test) sets: pointer position, keys and buttons.
     // The "down" and "up" sets are this frame's events; EndFrame clears them.
     public static class Input
     {
-        private static Touch[] s_Touches = new Touch[0];
-
         public static Vector3 mousePosition { get; set; }
         public static bool multiTouchEnabled { get; set; } = true;
         public static string inputString { get; set; } = "";
 
-        // Keys held, pressed this frame and released this frame.
-        public static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+        // Keys pressed this frame and released this frame.
         public static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         public static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 
-        // Mouse buttons (0 left, 1 right, 2 middle) held, pressed and released this frame.
-        public static readonly HashSet<int> mouseButtons = new HashSet<int>();
+        // Mouse buttons (0 left, 1 right, 2 middle) pressed and released this frame.
         public static readonly HashSet<int> mouseButtonsDown = new HashSet<int>();
         public static readonly HashSet<int> mouseButtonsUp = new HashSet<int>();
-
-        public static Touch[] touches
-        {
-            get { return (Touch[])s_Touches.Clone(); }
-        }
-
-        public static int touchCount
-        {
-            get { return s_Touches.Length; }
-        }
-
-        public static Touch GetTouch(int index)
-        {
-            return s_Touches[index];
-        }
-
-        public static void SetTouches(params Touch[] touches)
-        {
-            s_Touches = touches == null ? new Touch[0] : (Touch[])touches.Clone();
-        }
-
-        public static bool anyKey
-        {
-            get { return keys.Count > 0 || mouseButtons.Count > 0; }
-        }
-
-        public static bool anyKeyDown
-        {
-            get { return keysDown.Count > 0 || mouseButtonsDown.Count > 0; }
-        }
-
-        public static bool GetKey(KeyCode key)
-        {
-            return keys.Contains(key);
-        }
 
         public static bool GetKeyDown(KeyCode key)
         {
             return keysDown.Contains(key);
-        }
-
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return keysUp.Contains(key);
-        }
-
-        public static bool GetMouseButton(int button)
-        {
-            return mouseButtons.Contains(button);
-        }
-
-        public static bool GetMouseButtonDown(int button)
-        {
-            return mouseButtonsDown.Contains(button);
-        }
-
-        public static bool GetMouseButtonUp(int button)
-        {
-            return mouseButtonsUp.Contains(button);
-        }
-
-        // Presses (true) or releases (false) a key: held state plus this frame's event.
-        public static void SetKey(KeyCode key, bool down)
-        {
-            if (down && keys.Add(key))
-            {
-                keysDown.Add(key);
-            }
-            else if (!down && keys.Remove(key))
-            {
-                keysUp.Add(key);
-            }
-        }
-
-        // Presses (true) or releases (false) a mouse button.
-        public static void SetMouseButton(int button, bool down)
-        {
-            if (down && mouseButtons.Add(button))
-            {
-                mouseButtonsDown.Add(button);
-            }
-            else if (!down && mouseButtons.Remove(button))
-            {
-                mouseButtonsUp.Add(button);
-            }
         }
 
         // Ends this frame's events; the player loop calls it after each frame.
@@ -340,16 +128,6 @@ namespace UnityEngine
             mouseButtonsUp.Clear();
             inputString = "";
         }
-
-        // Back to nothing pressed, pointer at the origin.
-        public static void Reset()
-        {
-            EndFrame();
-            keys.Clear();
-            mouseButtons.Clear();
-            s_Touches = new Touch[0];
-            mousePosition = Vector3.zero;
-        }
     }
 
     // ---- Enums used by engine calls ----
@@ -359,20 +137,12 @@ namespace UnityEngine
     public enum CameraClearFlags
     {
         Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4,
     }
 
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        ARGB4444 = 2,
         RGB24 = 3,
-        RGBA32 = 4,
         ARGB32 = 5,
-        RGB565 = 7,
     }
 
     // ---- Attributes (read only by the scene builder, for SerializeField) ----
@@ -399,19 +169,6 @@ namespace UnityEngine
         {
             m_Type0 = requiredComponent;
         }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-            m_Type2 = requiredComponent3;
-        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -424,25 +181,16 @@ namespace UnityEngine
     {
     }
 
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ExecuteInEditMode : Attribute
-    {
-    }
-
     // ---- Audio: sources remember what they were told and play nothing ----
 
     public class AudioClip : Object
     {
         // Seconds; a placeholder clip is empty.
         public float length { get; set; }
-        public int frequency { get; set; } = 44100;
-        public int channels { get; set; } = 2;
     }
 
     public class AudioListener : Behaviour
     {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 
     public class AudioSource : Behaviour
@@ -457,7 +205,6 @@ namespace UnityEngine
         public bool loop { get; set; }
         public int priority { get; set; } = 128;
         public float panLevel { get; set; } = 1f;
-        public bool playOnAwake { get; set; } = true;
 
         // Playing from Play until Stop or Pause; a clip that does not loop ends after its length.
         // The scene's clips are not rebuilt, so a source without a clip plays (silently) until stopped.
@@ -477,20 +224,10 @@ namespace UnityEngine
             }
         }
 
-        public float time
-        {
-            get { return m_Playing ? Time.time - m_StartTime : 0f; }
-        }
-
         public void Play()
         {
             m_Playing = true;
             m_StartTime = Time.time;
-        }
-
-        public void Play(ulong delay)
-        {
-            Play();
         }
 
         public void Stop()
@@ -501,11 +238,6 @@ namespace UnityEngine
         public void Pause()
         {
             m_Playing = false;
-        }
-
-        // One-shots overlap the source's own clip and leave its state alone.
-        public void PlayOneShot(AudioClip clip)
-        {
         }
 
         public void PlayOneShot(AudioClip clip, float volumeScale)
@@ -520,14 +252,9 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; }
-        public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 
         // Normalized viewport rect, (0, 0, 1, 1) for the whole screen.
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
@@ -560,25 +287,6 @@ namespace UnityEngine
             }
         }
 
-        public float pixelWidth
-        {
-            get { return pixelRect.width; }
-        }
-
-        public float pixelHeight
-        {
-            get { return pixelRect.height; }
-        }
-
-        public float aspect
-        {
-            get
-            {
-                Rect r = pixelRect;
-                return r.height > 0f ? r.width / r.height : 1f;
-            }
-        }
-
         private Vector3 Position
         {
             get
@@ -607,36 +315,6 @@ namespace UnityEngine
             return new Vector3(c.x + (position.x - r.center.x) * u, c.y + (position.y - r.center.y) * u, c.z + position.z);
         }
 
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Rect r = pixelRect;
-            float u = UnitsPerPixel;
-            Vector3 c = Position;
-            return new Vector3((position.x - c.x) / u + r.center.x, (position.y - c.y) / u + r.center.y, position.z - c.z);
-        }
-
-        public Vector3 ScreenToViewportPoint(Vector3 position)
-        {
-            Rect r = pixelRect;
-            return new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z);
-        }
-
-        public Vector3 ViewportToScreenPoint(Vector3 position)
-        {
-            Rect r = pixelRect;
-            return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
-        }
-
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            return ScreenToWorldPoint(ViewportToScreenPoint(position));
-        }
-
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            return ScreenToViewportPoint(WorldToScreenPoint(position));
-        }
-
         // A ray from the near plane straight into the screen.
         public Ray ScreenPointToRay(Vector3 position)
         {
@@ -659,11 +337,6 @@ namespace UnityEngine
         {
         }
 
-        public Texture2D(int width, int height)
-            : this(width, height, TextureFormat.ARGB32, true)
-        {
-        }
-
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {
             this.width = width;
@@ -680,19 +353,7 @@ namespace UnityEngine
         {
         }
 
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
-        {
-        }
-
         public void Apply()
-        {
-        }
-
-        public void Apply(bool updateMipmaps)
-        {
-        }
-
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
         {
         }
 
@@ -771,31 +432,12 @@ namespace UnityEngine
         {
         }
 
-        public Material(Material source)
-        {
-            if (source != null)
-            {
-                name = source.name;
-                mainTexture = source.mainTexture;
-                color = source.color;
-            }
-        }
-
         public Texture mainTexture { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 
     public class Renderer : Component
     {
         private Material m_Material;
-
-        public bool enabled { get; set; } = true;
-
-        public Material sharedMaterial
-        {
-            get { return m_Material; }
-            set { m_Material = value; }
-        }
 
         // A renderer always has a material to set things on.
         public Material material
@@ -812,86 +454,15 @@ namespace UnityEngine
         }
     }
 
-    public class Font : Object
-    {
-        public Font()
-        {
-        }
-
-        public Font(string name)
-        {
-            this.name = name;
-        }
-
-        public Material material { get; set; }
-    }
-
     public class ParticleSystem : Component
     {
         private bool m_Playing;
         private bool m_Paused;
 
-        public bool loop { get; set; } = true;
-        public float duration { get; set; } = 5f;
-        public bool playOnAwake { get; set; } = true;
-
-        public bool isPlaying
-        {
-            get { return m_Playing; }
-        }
-
-        public bool isPaused
-        {
-            get { return m_Paused; }
-        }
-
-        public bool isStopped
-        {
-            get { return !m_Playing && !m_Paused; }
-        }
-
         public void Play()
         {
             m_Playing = true;
             m_Paused = false;
-        }
-
-        public void Play(bool withChildren)
-        {
-            Play();
-        }
-
-        public void Stop()
-        {
-            m_Playing = false;
-            m_Paused = false;
-        }
-
-        public void Stop(bool withChildren)
-        {
-            Stop();
-        }
-
-        public void Pause()
-        {
-            if (m_Playing)
-            {
-                m_Playing = false;
-                m_Paused = true;
-            }
-        }
-
-        public void Pause(bool withChildren)
-        {
-            Pause();
-        }
-
-        public void Clear()
-        {
-        }
-
-        public void Clear(bool withChildren)
-        {
         }
     }
 
@@ -900,7 +471,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
     }
 
     public class BoxCollider : Collider

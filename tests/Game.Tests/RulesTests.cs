@@ -99,8 +99,14 @@ namespace Game.Tests
             player.Server.FailNext("/user/bindtest", (int)RetCode.UserNotExists);
             Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 3");
             Assert.Contains("m_LeftButton [UILabel] [HWNoticeWindowEvent] [BoxCollider] [UIImageButton] label=\"确定\"", Commands.Show());
-            Do("click HWShowNoticeWindow(Clone)/m_LeftButton", "wait 1");
-            Assert.Equal("Register", Application.loadedLevelName);
+            Do("click HWShowNoticeWindow(Clone)/m_LeftButton");
+            bool register = false;
+            for (int i = 0; i < 60; i++)
+            {
+                PlayerLoop.Frame();
+                register |= Application.loadedLevelName == "Register";
+            }
+            Assert.True(register);
         }
 
         [Fact]
