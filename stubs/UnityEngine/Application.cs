@@ -16,7 +16,6 @@ namespace UnityEngine
         public static RuntimePlatform platform = RuntimePlatform.Android;
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate = -1;
-        public static bool runInBackground;
 
         /// <summary>The phone's documents folder; the start sets it.</summary>
         public static string persistentDataPath
@@ -33,27 +32,7 @@ namespace UnityEngine
             set { dataFolder = value; }
         }
 
-        public static string dataPath
-        {
-            get { return persistentDataPath; }
-        }
-
-        public static string temporaryCachePath
-        {
-            get { return persistentDataPath; }
-        }
-
         public static bool isPlaying
-        {
-            get { return true; }
-        }
-
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
-        public static bool isMobilePlatform
         {
             get { return true; }
         }
@@ -61,11 +40,6 @@ namespace UnityEngine
         public static string loadedLevelName
         {
             get { return loadedLevel; }
-        }
-
-        public static bool isLoadingLevel
-        {
-            get { return pendingLevel != null; }
         }
 
         public static bool HasQuit
@@ -120,10 +94,6 @@ namespace UnityEngine
         public static void Quit()
         {
             quitRequested = true;
-        }
-
-        public static void CaptureScreenshot(string filename)
-        {
         }
 
         internal static void ResetState()

@@ -45,24 +45,9 @@ namespace UnityEngine
             set { gameObjectValue.tag = value; }
         }
 
-        public Renderer renderer
-        {
-            get { return gameObjectValue.renderer; }
-        }
-
         public AudioSource audio
         {
             get { return gameObjectValue.audio; }
-        }
-
-        public Collider collider
-        {
-            get { return gameObjectValue.collider; }
-        }
-
-        public Camera camera
-        {
-            get { return gameObjectValue.camera; }
         }
 
         public Component GetComponent(Type type)
@@ -110,16 +95,6 @@ namespace UnityEngine
             return gameObjectValue.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public T GetComponentInParent<T>() where T : Component
-        {
-            return gameObjectValue.GetComponentInParent<T>();
-        }
-
-        public bool CompareTag(string t)
-        {
-            return gameObjectValue.CompareTag(t);
-        }
-
         public void SendMessage(string methodName)
         {
             gameObjectValue.SendMessage(methodName);
@@ -153,11 +128,6 @@ namespace UnityEngine
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
         {
             gameObjectValue.BroadcastMessage(methodName, parameter, options);
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            gameObjectValue.SendMessageUpwards(methodName, value, options);
         }
 
         // Life-cycle hooks the engine calls; only MonoBehaviours receive the messages.
@@ -202,8 +172,6 @@ namespace UnityEngine
     {
         internal bool awoken;
         internal bool started;
-
-        public bool useGUILayout = true;
 
         internal bool Running
         {
@@ -257,11 +225,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return PlayerLoop.StartCoroutine(this, routine, null);
-        }
-
-        public Coroutine StartCoroutine_Auto(IEnumerator routine)
-        {
-            return StartCoroutine(routine);
         }
 
         public Coroutine StartCoroutine(string methodName)
@@ -322,16 +285,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             PlayerLoop.CancelInvokes(this, methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return PlayerLoop.IsInvoking(this, methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 
@@ -437,14 +390,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     /// <summary>A running coroutine; yielding it waits until it ends.</summary>
     public sealed class Coroutine : YieldInstruction
     {
@@ -470,7 +415,5 @@ namespace UnityEngine
         {
             get { return done ? 1f : 0f; }
         }
-
-        public bool allowSceneActivation = true;
     }
 }

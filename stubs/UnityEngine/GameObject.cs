@@ -27,7 +27,6 @@ namespace UnityEngine
 
         public int layer;
         public string tag = "Untagged";
-        public HideFlags hideFlags;
 
         public GameObject() : this("New Game Object")
         {
@@ -95,16 +94,6 @@ namespace UnityEngine
             get { return GetComponent<AudioSource>(); }
         }
 
-        public Collider collider
-        {
-            get { return GetComponent<Collider>(); }
-        }
-
-        public Camera camera
-        {
-            get { return GetComponent<Camera>(); }
-        }
-
         // ---- active state ----
 
         public bool activeSelf
@@ -154,7 +143,7 @@ namespace UnityEngine
             ApplyActivation(tree, before);
         }
 
-        static void ApplyActivation(List<GameObject> tree, List<bool> before)
+        internal static void ApplyActivation(List<GameObject> tree, List<bool> before)
         {
             for (int i = 0; i < tree.Count; i++)
             {
@@ -373,24 +362,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInParent<T>() where T : Component
-        {
-            for (Transform t = transformValue; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        public bool CompareTag(string t)
-        {
-            return tag == t;
-        }
-
         // ---- messages ----
 
         public void SendMessage(string methodName)
@@ -453,14 +424,6 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            for (Transform t = transformValue; t != null; t = t.parent)
-            {
-                t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-            }
-        }
-
         // ---- finding ----
 
         /// <summary>Finds an active object by name, or by a path such as "a/b".</summary>
@@ -498,21 +461,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag)
-        {
-            return world.Find(g => !g.destroyed && g.activeInHierarchy && g.tag == tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindWithTag(tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return world.FindAll(g => !g.destroyed && g.activeInHierarchy && g.tag == tag).ToArray();
-        }
-
         // ---- building and destroying ----
 
         internal sealed class Suspension : IDisposable
@@ -541,10 +489,6 @@ namespace UnityEngine
         {
             suspendDepth++;
             return new Suspension();
-        }
-
-        internal void RegisterPending()
-        {
         }
 
         internal void DestroyTree()

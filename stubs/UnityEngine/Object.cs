@@ -262,7 +262,6 @@ namespace UnityEngine
             {
                 CloneTree(child.gameObject, copy.transform, map);
             }
-            copy.RegisterPending();
             return copy;
         }
 
@@ -321,11 +320,5 @@ namespace UnityEngine
             }
             return value;
         }
-    }
-
-    public enum HideFlags
-    {
-        None = 0,
-        HideAndDontSave = 61
     }
 }

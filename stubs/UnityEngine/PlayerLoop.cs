@@ -201,11 +201,6 @@ namespace UnityEngine
             invokes.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Exists(e => e.owner == (object)owner && e.method == method);
-        }
-
         static void RunInvokes()
         {
             foreach (InvokeEntry e in invokes.ToArray())
@@ -347,24 +342,7 @@ namespace UnityEngine
             get { return step * timeScale; }
         }
 
-        public static float unscaledDeltaTime
-        {
-            get { return step; }
-        }
-
-        public static float smoothDeltaTime
-        {
-            get { return deltaTime; }
-        }
-
-        public static float fixedDeltaTime = 0.02f;
-
         public static float time
-        {
-            get { return timeValue; }
-        }
-
-        public static float timeSinceLevelLoad
         {
             get { return timeValue; }
         }

@@ -47,11 +47,6 @@ namespace UnityEngine
             return Load(path, null);
         }
 
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path, typeof(T)) as T;
-        }
-
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (path == null)
@@ -79,10 +74,6 @@ namespace UnityEngine
         public static AsyncOperation UnloadUnusedAssets()
         {
             return new AsyncOperation { done = true };
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
         }
 
         static Object LoadFile(string path, Type type)

@@ -90,11 +90,6 @@ namespace UnityEngine
             reuseOnly.UnionWith(types);
         }
 
-        public static bool Has(string scene)
-        {
-            return scenes.ContainsKey(scene);
-        }
-
         internal static void Build(string scene)
         {
             SceneObject[] objects;

@@ -34,11 +34,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public void SetParent(Transform p)
-        {
-            SetParent(p, true);
-        }
-
         /// <summary>Moves this object under p, keeping its world position, rotation and scale by default.</summary>
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -49,7 +44,6 @@ namespace UnityEngine
             Vector3 pos = position;
             Quaternion rot = rotation;
             Vector3 scale = lossyScale;
-            bool wasActive = gameObject.activeInHierarchy;
             List<GameObject> tree = gameObject.Subtree();
             List<bool> before = tree.ConvertAll(g => g.activeInHierarchy);
             SetParentRaw(p);
@@ -60,27 +54,7 @@ namespace UnityEngine
                 Vector3 ps = p == null ? Vector3.one : p.lossyScale;
                 localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
-            if (wasActive != gameObject.activeInHierarchy)
-            {
-                for (int i = 0; i < tree.Count; i++)
-                {
-                    if (tree[i].activeInHierarchy == before[i])
-                    {
-                        continue;
-                    }
-                    foreach (Component c in tree[i].ComponentList)
-                    {
-                        if (tree[i].activeInHierarchy)
-                        {
-                            c.BecameActive();
-                        }
-                        else
-                        {
-                            c.BecameInactive();
-                        }
-                    }
-                }
-            }
+            GameObject.ApplyActivation(tree, before);
         }
 
         static float Div(float a, float b)
@@ -153,36 +127,6 @@ namespace UnityEngine
             return t;
         }
 
-        public Transform FindChild(string name)
-        {
-            return Find(name);
-        }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.parentValue)
-            {
-                if (t == p)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform c in Children())
-            {
-                c.parent = null;
-            }
-        }
-
-        public int GetSiblingIndex()
-        {
-            return parentValue == null ? 0 : parentValue.children.IndexOf(this);
-        }
-
         // ---- world space ----
 
         public Vector3 position
@@ -222,21 +166,6 @@ namespace UnityEngine
             set { rotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
-        public Vector3 forward
-        {
-            get { return rotation * Vector3.forward; }
-        }
-
         static Quaternion Inverse(Quaternion q)
         {
             return new Quaternion(-q.x, -q.y, -q.z, q.w);
@@ -259,11 +188,6 @@ namespace UnityEngine
         public Vector3 TransformDirection(Vector3 d)
         {
             return rotation * d;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 d)
-        {
-            return Inverse(rotation) * d;
         }
 
         public void Translate(Vector3 translation)
@@ -314,10 +238,6 @@ namespace UnityEngine
         public void Rotate(float x, float y, float z)
         {
             Rotate(new Vector3(x, y, z), Space.Self);
-        }
-
-        public void LookAt(Transform target)
-        {
         }
     }
 }
