@@ -9,22 +9,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class EngineJobsTests : IDisposable
+    public class EngineJobsTests : GameTest
     {
-        readonly string data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-
-        public EngineJobsTests()
-        {
-            PlayerLoop.Reset();
-            Directory.CreateDirectory(data);
-            Application.persistentDataPath = data;
-        }
-
-        public void Dispose()
-        {
-            PlayerLoop.Reset();
-        }
-
         [Fact]
         public void MoveSpeedDownReachesItsPlaceAndCallsBackAfterItsDuration()
         {

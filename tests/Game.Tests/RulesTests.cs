@@ -10,35 +10,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class RulesTests : IDisposable
+    public class RulesTests : GameTest
     {
-        readonly string data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        Player player;
-
-        public RulesTests()
-        {
-            PlayerLoop.Reset();
-            Directory.CreateDirectory(data);
-            Application.persistentDataPath = data;
-        }
-
-        public void Dispose()
-        {
-            if (player != null)
-            {
-                player.Dispose();
-            }
-            PlayerLoop.Reset();
-        }
-
-        static void Do(params string[] commands)
-        {
-            foreach (string c in commands)
-            {
-                Commands.Run(c, TextWriter.Null);
-            }
-        }
-
         [Fact]
         public void ReplyReadsItsReturnCodeAndFallsBackToTheTechnicalMessage()
         {
@@ -100,13 +73,7 @@ namespace Game.Tests
             Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 3");
             Assert.Contains("m_LeftButton [UILabel] [HWNoticeWindowEvent] [BoxCollider] [UIImageButton] label=\"确定\"", Commands.Show());
             Do("click HWShowNoticeWindow(Clone)/m_LeftButton");
-            bool register = false;
-            for (int i = 0; i < 60; i++)
-            {
-                PlayerLoop.Frame();
-                register |= Application.loadedLevelName == "Register";
-            }
-            Assert.True(register);
+            Assert.Contains("Register", LevelsOnTheWay(60));
         }
 
         [Fact]

@@ -2,7 +2,7 @@
 // in-process server stand-in: a new player registers, a returning one goes straight back in, the other
 // ways in of the Register scene, and a failing request's notice and retry.
 using System;
-using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using Host;
 using UnityEngine;
@@ -10,32 +10,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class SignInTests : IDisposable
+    public class SignInTests : GameTest
     {
         const string Register = "UI Root/Camera/Register";
-        readonly string data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        Player player;
-
-        public SignInTests()
-        {
-            Directory.CreateDirectory(data);
-        }
-
-        public void Dispose()
-        {
-            if (player != null)
-            {
-                player.Dispose();
-            }
-        }
-
-        static void Do(params string[] commands)
-        {
-            foreach (string c in commands)
-            {
-                Commands.Run(c, TextWriter.Null);
-            }
-        }
 
         void TapToStart()
         {
@@ -75,15 +52,10 @@ namespace Game.Tests
             LoginUser.Instance = null;
 
             player = new Player(null, data);
-            bool registered = false;
             Do("wait 3", "send UI Root/Camera/Start TapToStart");
-            for (int i = 0; i < 400 && Application.loadedLevelName != "MainMenu"; i++)
-            {
-                PlayerLoop.Frame();
-                registered |= Application.loadedLevelName == "Register";
-            }
+            HashSet<string> levels = LevelsOnTheWay(400, "MainMenu");
             Do("wait 1");
-            Assert.False(registered);
+            Assert.DoesNotContain("Register", levels);
             Assert.Equal("MainMenu", Application.loadedLevelName);
             Assert.Equal(userId, player.Server.Account.UserId);
             Assert.Contains("label=\"测试玩家\"", Commands.Show());

@@ -8,22 +8,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class StartSceneTests : IDisposable
+    public class StartSceneTests : GameTest
     {
-        readonly string data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-
-        public StartSceneTests()
-        {
-            PlayerLoop.Reset();
-            Directory.CreateDirectory(data);
-            Application.persistentDataPath = data;
-        }
-
-        public void Dispose()
-        {
-            PlayerLoop.Reset();
-        }
-
         [Fact]
         public void StartSceneShowsTheLogoThenTheTapFadesTheButtonAndSignsIn()
         {
