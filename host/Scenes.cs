@@ -56,7 +56,13 @@ namespace Host
                 new SceneObject("UI Root/Camera/MainMenu/menuNav", typeof(UIMenuNav), typeof(GameObjectRegisterWithName)).Set("GameObjectName", "Nav Panel"),
                 new SceneObject("UI Root/Camera/MainMenu/rootMenu", typeof(UIRootMenu), typeof(HWTableView)).Prefab("m_Prefab", "Prefabs/MainMenu/UIMenuTableItem"),
                 new SceneObject("UI Root/Camera/MainMenu/topPanel", typeof(UITopMenu)),
-                new SceneObject("UI Root/Camera/MainMenu/bottomPanel", typeof(UIBottomPanel)).WithArray("items", 5),
+                new SceneObject("UI Root/Camera/MainMenu/bottomPanel", typeof(UIBottomPanel)).WithArray("items", 6),
+                Tab(0, LoadItems.MenuType.Zhanchang),
+                Tab(1, LoadItems.MenuType.Shenxian),
+                Tab(2, LoadItems.MenuType.Qiuxian),
+                Tab(3, LoadItems.MenuType.Shangcheng),
+                Tab(4, LoadItems.MenuType.Haoyou),
+                Tab(5, LoadItems.MenuType.Qita),
                 new SceneObject("UI Root/Camera/ShangCheng", typeof(ShangCheng)),
                 Page("subStage", typeof(UISubStage)),
                 Page("uiBag", typeof(UIBag)),
@@ -96,6 +102,12 @@ namespace Host
         static SceneObject Page(string name, System.Type script)
         {
             return new SceneObject("UI Root/Camera/MainMenu/" + name, script).Inactive();
+        }
+
+        /// <summary>A tab of the bottom bar: items[index] with its menu type.</summary>
+        static SceneObject Tab(int index, LoadItems.MenuType type)
+        {
+            return new SceneObject("UI Root/Camera/MainMenu/bottomPanel/items" + index, typeof(LoadItems), typeof(BoxCollider)).Set("menuType", type);
         }
 
         static SceneObject EpButton(string name, ElementProperty ep)
