@@ -81,7 +81,14 @@ namespace Host
                 Page("msgPanel", typeof(UIMsgPanel)),
                 Page("replyPanel", typeof(UIReplyPanel)),
                 Page("friendBriefPanel", typeof(UIFriendBrief)),
-                Page("characterBookMark", typeof(CharacterBookMarkTool)));
+                Page("characterBookMark", typeof(CharacterBookMarkTool)),
+                // Friends, mail and gifts: the rows, the sort button and the panels' pop callbacks.
+                new SceneObject("UI Root/Camera/MainMenu/friendsPanel", typeof(NavCallBack)).Set("callWhenPop", "CallWhenPop")
+                    .Prefab("userItemPrefab", "Prefabs/Friends/UserItem").Prefab("sortBtnPrefab", "Prefabs/Friends/SortButton"),
+                // The gourd lottery (and the gift reveal): tapped once the gourds are out; the stove's lid is dragged up.
+                new SceneObject("UI Root/Camera/MainMenu/lotteryPanel", typeof(UIPanel), typeof(BoxCollider), typeof(NavCallBack)).Set("callWhenPop", "CallWhenPop"),
+                new SceneObject("UI Root/Camera/MainMenu/lotteryPanel/stoveTop", typeof(UISprite), typeof(UIStoveTop), typeof(BoxCollider))
+                    .Bind("panel", "UI Root/Camera/MainMenu/lotteryPanel"));
 
             SceneBuilder.Register("BattlePlay",
                 Camera(),

@@ -1052,10 +1052,10 @@ public class MainMenu : RequestBehaviour
     public void ListMyFriend()
     {
         LoginUser loginUser = LoginUser.Instance;
+        friendsPanel.isSendMail = false;
         if (loginUser.FriendsTable.Expired) {
             StartCoroutine("StartUpdateFriendsTable");
         } else {
-            friendsPanel.isSendMail = false;
             Push(friendsPanel.gameObject, String.Empty);
         }
     }
@@ -1083,10 +1083,10 @@ public class MainMenu : RequestBehaviour
     public void SendMail()
     {
         LoginUser loginUser = LoginUser.Instance;
+        friendsPanel.isSendMail = true;
         if (loginUser.FriendsTable.Expired) {
             StartCoroutine("StartUpdateFriendsTable");
         } else {
-            friendsPanel.isSendMail = true;
             Push(friendsPanel.gameObject, String.Empty);
         }
     }

@@ -228,6 +228,10 @@ namespace GameServer
         public int Friend { get; set; }
         /// <summary>1: sends every new account a friend request.</summary>
         public int RequestsFriend { get; set; }
+        /// <summary>A mail this player sends every new account (none when empty).</summary>
+        public string Mail { get; set; }
+        /// <summary>1: sends every new account a gift.</summary>
+        public int Gift { get; set; }
 
         public int LeaderMonsterId
         {

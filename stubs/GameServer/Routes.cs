@@ -142,6 +142,17 @@ namespace GameServer
                 {
                     a.FriendRequests.Add(p.UserId);
                 }
+                if (!string.IsNullOrEmpty(p.Mail))
+                {
+                    a.Mails.Add(new Mail
+                    {
+                        MailId = ++a.LastMailId, FromUserId = p.UserId, ToUserId = a.UserId, Title = p.UserName, Content = p.Mail, Time = DateTime.Now,
+                    });
+                }
+                if (p.Gift > 0)
+                {
+                    a.Gifts.Add(new Gift { GiftId = ++a.LastGiftId, FromUserId = p.UserId, Content = p.UserName + "送给你一份礼物。" });
+                }
             }
             MailInfo w = Catalogue.WelcomeMail;
             a.Mails.Add(new Mail
@@ -802,7 +813,8 @@ namespace GameServer
                     }
                     break;
             }
-            return With(Ok(), "friend_table", FriendTable());
+            // The inbox's rows read the message table from an accept or a decline.
+            return With(With(Ok(), "friend_table", FriendTable()), "message_table", MessageTable());
         }
 
         /// <summary>One gift a day to a friend: the sender gets a monster, and the friend sends one back.</summary>
@@ -881,7 +893,7 @@ namespace GameServer
             {
                 throw Refuse("no such mail", "邮件不存在。");
             }
-            return Ok();
+            return With(Ok(), "message_table", MessageTable());
         }
 
         /// <summary>A mail to a friend goes to the account's sent list (the stand-in players keep no inbox).</summary>

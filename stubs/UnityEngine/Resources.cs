@@ -120,7 +120,8 @@ namespace UnityEngine
                 foreach (string typeName in line.Substring(colon + 1).Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     // "field=path" binds a field of this object's scripts to the object at path ("." the
-                    // root); "field[N]" gives an array field N elements.
+                    // root), sets a string field to that text or a list of named entries to those names
+                    // ("a,b"); "field[N]" gives an array field N elements.
                     if (typeName.Contains("=") || typeName.EndsWith("]"))
                     {
                         bindings.Add((go, typeName));
@@ -148,12 +149,31 @@ namespace UnityEngine
                     continue;
                 }
                 string[] parts = binding.Split('=');
-                GameObject target = parts[1] == "." ? rootObject : SceneBuilder.MakePath(rootObject, parts[1], true);
+                GameObject target = null;
                 foreach (Component c in go.ComponentList)
                 {
-                    System.Reflection.FieldInfo f = c.GetType().GetField(parts[0]);
-                    if (f != null)
+                    System.Reflection.FieldInfo f = c.GetType().GetField(parts[0], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+                    System.Reflection.FieldInfo named = f != null && f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0].GetField("name") : null;
+                    if (f != null && f.FieldType == typeof(string))
                     {
+                        // A string field (a button's callWhenClick) takes the text as the prefab saves it.
+                        f.SetValue(c, parts[1]);
+                    }
+                    else if (named != null && named.FieldType == typeof(string))
+                    {
+                        // A list of named entries (an atlas's sprites) takes the names, comma-separated.
+                        System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(f.FieldType);
+                        foreach (string name in parts[1].Split(','))
+                        {
+                            object entry = Activator.CreateInstance(named.DeclaringType);
+                            named.SetValue(entry, name);
+                            list.Add(entry);
+                        }
+                        f.SetValue(c, list);
+                    }
+                    else if (f != null)
+                    {
+                        target = target ?? (parts[1] == "." ? rootObject : SceneBuilder.MakePath(rootObject, parts[1], true));
                         f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(f.FieldType));
                     }
                 }
