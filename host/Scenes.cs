@@ -88,7 +88,28 @@ namespace Host
                 // The gourd lottery (and the gift reveal): tapped once the gourds are out; the stove's lid is dragged up.
                 new SceneObject("UI Root/Camera/MainMenu/lotteryPanel", typeof(UIPanel), typeof(BoxCollider), typeof(NavCallBack)).Set("callWhenPop", "CallWhenPop"),
                 new SceneObject("UI Root/Camera/MainMenu/lotteryPanel/stoveTop", typeof(UISprite), typeof(UIStoveTop), typeof(BoxCollider))
-                    .Bind("panel", "UI Root/Camera/MainMenu/lotteryPanel"));
+                    .Bind("panel", "UI Root/Camera/MainMenu/lotteryPanel"),
+                new SceneObject("UI Root/Camera/MainMenu/friendsPanel/m_TableView", typeof(HWTableView)),
+                new SceneObject("UI Root/Camera/MainMenu/detailPanel", typeof(UIDetail)),
+                new SceneObject("UI Root/Camera/MainMenu/messagePanel").Prefab("userItemPrefab", "Prefabs/Friends/UserItem"),
+                new SceneObject("UI Root/Camera/MainMenu/messagePanel/m_TableView", typeof(HWTableView)),
+                new SceneObject("UI Root/Camera/MainMenu/msgPanel").Prefab("confirmPanelPrefab", "Prefabs/Message/ConfirmPanel"),
+                PageButton("msgPanel", "deleteBtn", "OnDelete"),
+                PageButton("msgPanel", "replyBtn", "OnReply"),
+                PageButton("msgPanel", "okBtn", "OnOK"),
+                new SceneObject("UI Root/Camera/MainMenu/replyPanel/msgInput", typeof(UIInput), typeof(UILabel)),
+                PageButton("replyPanel", "submitBtn", "OnSubmit"),
+                PageButton("replyPanel", "cancelBtn", "OnCancel"),
+                PageButton("friendBriefPanel", "addFavoriteBtn", "OnAddFavorite"),
+                PageButton("friendBriefPanel", "showDetailBtn", "OnShowDetail"),
+                PageButton("friendBriefPanel", "deleteBtn", "OnDeleteFriend"),
+                PageButton("friendBriefPanel", "cancelButton", "OnCancel"),
+                new SceneObject("UI Root/Camera/MainMenu/searchPanel", typeof(NavCallBack)).Set("callWhenPop", "CallWhenPop"),
+                new SceneObject("UI Root/Camera/MainMenu/searchPanel/searchUserIdInput", typeof(UIInput), typeof(UILabel))
+                    .Bind("eventReceiver", "UI Root/Camera/MainMenu/searchPanel"),
+                PageButton("searchPanel", "searchBtn", "OnSubmit"),
+                PageButton("searchPanel", "resultPanel/okBtn", "OnOK"),
+                PageButton("searchPanel", "resultPanel/cancelBtn", "OnCancel"));
 
             SceneBuilder.Register("BattlePlay",
                 Camera(),
@@ -115,6 +136,13 @@ namespace Host
         static SceneObject Tab(int index, LoadItems.MenuType type)
         {
             return new SceneObject("UI Root/Camera/MainMenu/bottomPanel/items" + index, typeof(LoadItems), typeof(BoxCollider)).Set("menuType", type);
+        }
+
+        /// <summary>A button of a main-menu page that sends its message to the page.</summary>
+        static SceneObject PageButton(string page, string button, string callWhenClick)
+        {
+            return new SceneObject("UI Root/Camera/MainMenu/" + page + "/" + button, typeof(UISelectButton), typeof(BoxCollider))
+                .Set("callWhenClick", callWhenClick).Bind("eventReceiver", "UI Root/Camera/MainMenu/" + page);
         }
 
         static SceneObject EpButton(string name, ElementProperty ep)

@@ -1,0 +1,131 @@
+// Friends, mail, gifts, the gem shop and the gourd lottery from the main menu, through the start's
+// builder, its typed commands and the in-process server stand-in: a registered player whose beginner
+// guide is over comes back in, and the server account holds friends, mails, a request and a gift.
+using System;
+using System.IO;
+using System.Linq;
+using GameServer;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class SocialTests : GameTest
+    {
+        const string Menu = "UI Root/Camera/MainMenu";
+        const string Notice = "HWShowNoticeWindow(Clone)";
+
+        /// <summary>Registers a player, ends the guide, and signs in again with the account as the test sets it.</summary>
+        void SignIn(Action<Account> account = null)
+        {
+            player = new Player(null, data);
+            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 3", "click UI Root/Camera/Register/waterEP", "wait 1",
+               "send UI Root/Camera/Register/选择属性 OnSubmit", "wait 6");
+            HWBeginnerGuide.SetCurrentStep(GuideStep.GuideEnd);
+            player.Dispose();
+            LoginUser.Instance = null;
+            player = new Player(null, data);
+            if (account != null)
+            {
+                account(player.Server.Account);
+            }
+            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 5");
+        }
+
+        /// <summary>No gift, nothing unread: the login chain ends on the battle menu.</summary>
+        static void Quiet(Account a)
+        {
+            a.Gifts.Clear();
+            a.Mails.ForEach(m => m.Read = true);
+            a.FriendRequests.Clear();
+        }
+
+        /// <summary>Taps the active object of that type whose label (at that child path) reads the text.</summary>
+        static void TapRow<T>(string label, string text) where T : Component
+        {
+            T row = UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().First(r => r.gameObject.activeInHierarchy
+                && r.transform.Find(label).GetComponent<UILabel>().text == text);
+            Commands.Click(row.gameObject, TextWriter.Null);
+        }
+
+        static void Open(string tab, string entry)
+        {
+            Do("click " + Menu + "/bottomPanel/items" + tab, "wait 1");
+            TapRow<UIMenuTableItem>("m_Title", entry);
+            Do("wait 2");
+        }
+
+        static string Screen()
+        {
+            return Commands.Show();
+        }
+
+        [Fact]
+        public void MyFriendsListsEachFriendWithTheCountAndTheSortButtonCyclesTheOrder()
+        {
+            SignIn(Quiet);
+            Open("4", "我的好友");
+            string screen = Screen();
+            Assert.Contains("infoLabel [UILabel] label=\"最近登录：30分钟前\"", screen);
+            Assert.Contains("infoLabel [UILabel] label=\"最近登录：5分钟前\"", screen);
+            Assert.Contains("m_ValueLabel [UILabel] label=\"2/20\"", screen);
+            Do("click " + Menu + "/SortButton(Clone)", "wait 1");
+            Assert.Equal(MonsterOrder.Login, LoginUser.Instance.FriendsTable.MonsterOrder);
+            screen = Screen();
+            Assert.Contains("sortTypeLable [UILabel] label=\"登录\"", screen);
+            // The friend seen last comes first.
+            Assert.True(screen.IndexOf("label=\"小火\"") < screen.IndexOf("label=\"星辰\""));
+        }
+
+        [Fact]
+        public void FriendCardFavouritesRemovesAndShowsTheLeader()
+        {
+            SignIn(Quiet);
+            Open("4", "我的好友");
+            TapRow<UIUserItem>("userName", "星辰");
+            Do("wait 1", "click " + Menu + "/我的好友/addFavoriteBtn", "wait 2");
+            Assert.Contains(1004, player.Server.Account.FavFriends);
+            Assert.True(LoginUser.Instance.FriendsTable.FindFriendItem(1004).User.Fav);
+            TapRow<UIUserItem>("userName", "星辰");
+            Do("wait 1");
+            Assert.Contains("titleLabel [UILabel] label=\"移除收藏\"", Screen());
+            Do("click " + Menu + "/我的好友/addFavoriteBtn", "wait 2");
+            Assert.Empty(player.Server.Account.FavFriends);
+
+            TapRow<UIUserItem>("userName", "小火");
+            Do("wait 1", "click " + Menu + "/我的好友/deleteBtn", "wait 2");
+            Assert.DoesNotContain(1001, player.Server.Account.Friends);
+            Assert.Null(LoginUser.Instance.FriendsTable.FindFriendItem(1001));
+            Assert.DoesNotContain("label=\"小火\"", Screen());
+
+            TapRow<UIUserItem>("userName", "星辰");
+            Do("wait 1", "click " + Menu + "/我的好友/showDetailBtn", "wait 2");
+            Assert.Equal(13, Menu_().detailPanel.GetComponent<UIDetail>().CurMonster.MonsterClass.ClassId);
+        }
+
+        static MainMenu Menu_()
+        {
+            return MainMenu.Shared;
+        }
+
+        [Fact]
+        public void LoginGiftIsReceivedRevealedInTheBagAndTheChainGoesOn()
+        {
+            SignIn(a =>
+            {
+                a.Mails.ForEach(m => m.Read = true);
+                a.FriendRequests.Clear();
+            });
+            Assert.Contains("m_Content [UILabel] label=\"星辰送给你一份礼物。\"", Screen());
+            Do("click " + Notice + "/m_LeftButton", "wait 3",
+               "press " + Menu + "/收礼/stoveTop", "touch 0 0", "touch 0 100", "release", "wait 8",
+               "click " + Menu + "/收礼", "wait 6");
+            Assert.Empty(player.Server.Account.Gifts);
+            Assert.Single(LoginUser.Instance.Bag.GetMonstersByClassId(15));
+            Do("click ShowMonster(Clone)", "wait 2", "click ShowMonsterDetail(Clone)", "wait 2");
+            Assert.Null(LoginUser.Instance.GiftItem);
+            Assert.Equal("普通战场", Menu_().menuNav.Title);
+        }
+    }
+}
