@@ -87,12 +87,12 @@ namespace Host
                     .Prefab("userItemPrefab", "Prefabs/Friends/UserItem").Prefab("sortBtnPrefab", "Prefabs/Friends/SortButton"),
                 // The gourd lottery (and the gift reveal): tapped once the gourds are out; the stove's lid is dragged up.
                 new SceneObject("UI Root/Camera/MainMenu/lotteryPanel", typeof(UIPanel), typeof(BoxCollider), typeof(NavCallBack)).Set("callWhenPop", "CallWhenPop"),
-                new SceneObject("UI Root/Camera/MainMenu/lotteryPanel/stoveTop", typeof(UISprite), typeof(UIStoveTop), typeof(BoxCollider))
+                new SceneObject("UI Root/Camera/MainMenu/lotteryPanel/stoveTop", typeof(UISprite), typeof(UIStoveTop), typeof(BoxCollider)).Own()
                     .Bind("panel", "UI Root/Camera/MainMenu/lotteryPanel"),
-                new SceneObject("UI Root/Camera/MainMenu/friendsPanel/m_TableView", typeof(HWTableView)),
+                new SceneObject("UI Root/Camera/MainMenu/friendsPanel/m_TableView", typeof(HWTableView)).Own(),
                 new SceneObject("UI Root/Camera/MainMenu/detailPanel", typeof(UIDetail)),
                 new SceneObject("UI Root/Camera/MainMenu/messagePanel").Prefab("userItemPrefab", "Prefabs/Friends/UserItem"),
-                new SceneObject("UI Root/Camera/MainMenu/messagePanel/m_TableView", typeof(HWTableView)),
+                new SceneObject("UI Root/Camera/MainMenu/messagePanel/m_TableView", typeof(HWTableView)).Own(),
                 new SceneObject("UI Root/Camera/MainMenu/msgPanel").Prefab("confirmPanelPrefab", "Prefabs/Message/ConfirmPanel"),
                 PageButton("msgPanel", "deleteBtn", "OnDelete"),
                 PageButton("msgPanel", "replyBtn", "OnReply"),
@@ -107,6 +107,7 @@ namespace Host
                 new SceneObject("UI Root/Camera/MainMenu/searchPanel", typeof(NavCallBack)).Set("callWhenPop", "CallWhenPop"),
                 new SceneObject("UI Root/Camera/MainMenu/searchPanel/searchUserIdInput", typeof(UIInput), typeof(UILabel))
                     .Bind("eventReceiver", "UI Root/Camera/MainMenu/searchPanel"),
+                new SceneObject("UI Root/Camera/MainMenu/searchPanel/resultPanel/userItem", typeof(UIUserItem)).Own(),
                 PageButton("searchPanel", "searchBtn", "OnSubmit"),
                 PageButton("searchPanel", "resultPanel/okBtn", "OnOK"),
                 PageButton("searchPanel", "resultPanel/cancelBtn", "OnCancel"));
@@ -142,7 +143,7 @@ namespace Host
         static SceneObject PageButton(string page, string button, string callWhenClick)
         {
             return new SceneObject("UI Root/Camera/MainMenu/" + page + "/" + button, typeof(UISelectButton), typeof(BoxCollider))
-                .Set("callWhenClick", callWhenClick).Bind("eventReceiver", "UI Root/Camera/MainMenu/" + page);
+                .Set("callWhenClick", callWhenClick).Bind("eventReceiver", "UI Root/Camera/MainMenu/" + page).Own();
         }
 
         static SceneObject EpButton(string name, ElementProperty ep)

@@ -49,6 +49,16 @@ namespace UnityEngine
 
         public readonly Dictionary<string, string> Bindings = new Dictionary<string, string>();
 
+        /// <summary>The object's scripts belong to the field of its name alone (a page's own button): they
+        /// are not reused for other fields of their type.</summary>
+        public SceneObject Own()
+        {
+            Owned = true;
+            return this;
+        }
+
+        public bool Owned;
+
         /// <summary>The object starts switched off, as the scene saves it.</summary>
         public SceneObject Inactive()
         {
@@ -119,7 +129,7 @@ namespace UnityEngine
                     {
                         if (go.GetComponent(t) == null)
                         {
-                            go.AddComponent(t).listed = true;
+                            go.AddComponent(t).listed = !spec.Owned;
                         }
                     }
                     Dictionary<string, object> values = new Dictionary<string, object>(spec.Values);

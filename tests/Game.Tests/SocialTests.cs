@@ -104,6 +104,31 @@ namespace Game.Tests
             Assert.Equal(13, Menu_().detailPanel.GetComponent<UIDetail>().CurMonster.MonsterClass.ClassId);
         }
 
+        [Fact]
+        public void SearchFindsANineDigitIdSendsTheRequestAndAnUnknownIdBringsTheSearchBack()
+        {
+            SignIn(Quiet);
+            Open("4", "搜索好友");
+            UISearchPanel search = Menu_().searchPanel;
+            Do("type " + Menu + "/searchPanel/searchUserIdInput 00000100", "wait 1");
+            Assert.False(search.searchBtn.GetComponent<BoxCollider>().enabled);
+            Do("type " + Menu + "/searchPanel/searchUserIdInput 000001003", "wait 1", "click " + Menu + "/searchPanel/searchBtn", "wait 2");
+            Assert.Equal("青木", search.userItem.userName.text);
+            Assert.Equal("ID:1003", search.userIdLabel.text);
+            Do("click " + Menu + "/searchPanel/resultPanel/okBtn", "wait 2");
+            Assert.Contains("m_Content [UILabel] label=\"已成功发送好友请求。\"", Screen());
+            Assert.Contains(1003, player.Server.Account.Friends);
+            Do("click " + Notice + "/m_LeftButton", "wait 2");
+            Assert.Equal("好友", Menu_().menuNav.Title);
+
+            Open("4", "搜索好友");
+            Do("type " + Menu + "/searchPanel/searchUserIdInput 000009999", "wait 1", "click " + Menu + "/searchPanel/searchBtn", "wait 2");
+            Assert.Contains("m_Content [UILabel] label=\"该玩家不存在。\"", Screen());
+            Do("click " + Notice + "/m_LeftButton", "wait 1");
+            Assert.Equal(0f, search.searchPanel.transform.localPosition.x);
+            Assert.Equal(800f, search.resultPanel.transform.localPosition.x);
+        }
+
         static MainMenu Menu_()
         {
             return MainMenu.Shared;
