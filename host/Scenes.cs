@@ -85,6 +85,8 @@ namespace Host
                 // Friends, mail and gifts: the rows, the sort button and the panels' pop callbacks.
                 new SceneObject("UI Root/Camera/MainMenu/friendsPanel", typeof(NavCallBack)).Set("callWhenPop", "CallWhenPop")
                     .Prefab("userItemPrefab", "Prefabs/Friends/UserItem").Prefab("sortBtnPrefab", "Prefabs/Friends/SortButton"),
+                // The black cover of a black-shadow push takes the taps while it runs.
+                new SceneObject("UI Root/Camera/MainMenu/m_BlackSprite", typeof(UISprite), typeof(BoxCollider)),
                 // The gourd lottery (and the gift reveal): tapped once the gourds are out; the stove's lid is dragged up.
                 new SceneObject("UI Root/Camera/MainMenu/lotteryPanel", typeof(UIPanel), typeof(BoxCollider), typeof(NavCallBack)).Set("callWhenPop", "CallWhenPop"),
                 new SceneObject("UI Root/Camera/MainMenu/lotteryPanel/stoveTop", typeof(UISprite), typeof(UIStoveTop), typeof(BoxCollider)).Own()

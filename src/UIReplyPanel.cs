@@ -128,8 +128,9 @@ public class UIReplyPanel : RequestBehaviour
 				MainMenu menu = NGUITools.FindInParents<MainMenu>(gameObject);
 				
 				// A reply closes two screens, this one and the mail it answers; new mail closes
-				// only this one.
-				menu.Pop();
+				// only this one. This one goes at once: a second sliding pop started before the
+				// first ends would replace it.
+				menu.RemoveFromStackAtTopWithCount(1);
 				menu.Pop();
 			}
 			else

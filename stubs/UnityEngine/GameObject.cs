@@ -17,7 +17,7 @@ namespace UnityEngine
         static readonly List<GameObject> world = new List<GameObject>();
         // While a tree is being built (Instantiate, a scene, a prefab) Awake and OnEnable wait.
         static int suspendDepth;
-        static readonly List<Component> pendingAwake = new List<Component>();
+        internal static readonly List<Component> pendingAwake = new List<Component>();
 
         readonly List<Component> components = new List<Component>();
         Transform transformValue;

@@ -257,6 +257,8 @@ namespace UnityEngine
                     ((Behaviour)cc).enabledValue = ((Behaviour)c).enabled;
                 }
                 map[c] = cc;
+                // The copy wakes (Awake, OnEnable) once its fields are copied, as Instantiate's do.
+                GameObject.pendingAwake.Add(cc);
             }
             foreach (Transform child in source.transform.Children())
             {

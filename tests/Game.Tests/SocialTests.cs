@@ -129,6 +129,116 @@ namespace Game.Tests
             Assert.Equal(800f, search.resultPanel.transform.localPosition.x);
         }
 
+        /// <summary>Taps a button of the inbox row from that sender.</summary>
+        static void TapInRow(string sender, string button)
+        {
+            UIUserItem row = UnityEngine.Object.FindObjectsOfType(typeof(UIUserItem)).Cast<UIUserItem>()
+                .First(r => r.gameObject.activeInHierarchy && r.userName.text == sender && r.transform.parent.parent == MainMenu.Shared.messagePanel.transform);
+            Commands.Click(row.transform.Find(button).gameObject, TextWriter.Null);
+        }
+
+        [Fact]
+        public void UnreadMailNoticeOpensTheInboxAndTheTabBadgeCountsIt()
+        {
+            SignIn(a => a.Gifts.Clear());
+            Assert.Contains("m_Content [UILabel] label=\"你的邮箱中有3条未阅读的消息，请查看。\"", Screen());
+            Assert.Equal(3, Menu_().bottomPanel.items[4].badge.BadgeNum);
+            Do("click " + Notice + "/m_LeftButton", "wait 2");
+            string screen = Screen();
+            Assert.Contains("infoLabel [UILabel] label=\"欢迎\"", screen);
+            Assert.Contains("userName [UILabel] label=\"小火\"", screen);
+            Assert.Contains("userName [UILabel] label=\"水月\"", screen);
+        }
+
+        [Fact]
+        public void EmptyInboxSaysSoAndGoesBackToTheFriendsMenu()
+        {
+            SignIn(a => { Quiet(a); a.Mails.Clear(); });
+            Open("4", "邮件/好友请求");
+            Assert.Contains("m_Content [UILabel] label=\"您的收件箱是空的。\"", Screen());
+            Do("click " + Notice + "/m_LeftButton", "wait 1");
+            Assert.Equal("好友", Menu_().menuNav.Title);
+        }
+
+        [Fact]
+        public void AcceptingARequestMakesAFriendAndDecliningDropsIt()
+        {
+            SignIn(a => { a.Gifts.Clear(); a.FriendRequests.Add(1003); });
+            Do("click " + Notice + "/m_LeftButton", "wait 2");
+            TapInRow("水月", "acceptBtn");
+            Do("wait 2");
+            Assert.Contains(1002, player.Server.Account.Friends);
+            Assert.Equal(3, LoginUser.Instance.FriendsTable.Items.Count);
+            TapInRow("青木", "declineBtn");
+            Do("wait 2");
+            Assert.Empty(player.Server.Account.FriendRequests);
+            Assert.DoesNotContain(1003, player.Server.Account.Friends);
+            Assert.Equal(2, LoginUser.Instance.MessageTable.Items.Count);
+            Assert.DoesNotContain("label=\"水月\"", Screen());
+        }
+
+        [Fact]
+        public void ReadingTheOperatorsMailShowsItPaysItsGemsAndClearsItsMark()
+        {
+            SignIn(a => a.Gifts.Clear());
+            Do("click " + Notice + "/m_LeftButton", "wait 2");
+            TapInRow("系统", "readBtn");
+            Do("wait 2");
+            string screen = Screen();
+            Assert.Contains("contentLabel [UILabel] label=\"欢迎加入，送上5个仙石。\"", screen);
+            Assert.Contains("goldLabel [UILabel] label=\"15\"", screen);
+            Assert.Equal(2, LoginUser.Instance.MessageNum);
+            Assert.False(Menu_().msgPanel.replyBtn.Enable);
+        }
+
+        [Fact]
+        public void ReplyingSendsWithTheMailIdAndDeletingAsksFirst()
+        {
+            SignIn(a => a.Gifts.Clear());
+            Do("click " + Notice + "/m_LeftButton", "wait 2");
+            TapInRow("小火", "readBtn");
+            Do("wait 2", "click " + Menu + "/小火/replyBtn", "wait 1",
+               "type " + Menu + "/回复/msgInput 好的，明天见", "wait 1", "click " + Menu + "/回复/submitBtn", "wait 2");
+            Mail sent = player.Server.Account.SentMails.Single();
+            Assert.Equal(1001, sent.ToUserId);
+            Assert.Equal("好的，明天见", sent.Content);
+            Assert.Same(Menu_().messagePanel.gameObject, Menu_().mStack.Last());
+
+            TapInRow("小火", "readBtn");
+            Do("wait 2", "click " + Menu + "/小火/deleteBtn", "wait 1");
+            Assert.Contains("contentLabel [UILabel] label=\"您是否要删除这封邮件？\"", Screen());
+            Do("click " + Menu + "/小火/ConfirmPanel(Clone)/confirmBtn", "wait 2");
+            Assert.DoesNotContain(player.Server.Account.Mails, m => m.FromUserId == 1001);
+            Assert.DoesNotContain("label=\"明天一起去炎之森吧！\"", Screen());
+            Assert.Same(Menu_().messagePanel.gameObject, Menu_().mStack.Last());
+        }
+
+        [Fact]
+        public void SendMailChoosesAFriendAndSends()
+        {
+            SignIn(Quiet);
+            Open("4", "发送邮件");
+            TapRow<UIUserItem>("userName", "星辰");
+            Do("wait 1", "type " + Menu + "/邮件/msgInput 你好", "wait 1", "click " + Menu + "/邮件/submitBtn", "wait 2");
+            Mail sent = player.Server.Account.SentMails.Single();
+            Assert.Equal(1004, sent.ToUserId);
+            Assert.Equal("你好", sent.Content);
+        }
+
+        [Fact]
+        public void GiftGoesToAChosenFriendRevealsTheSendersMonsterAndItsRowIsGone()
+        {
+            SignIn(Quiet);
+            Open("4", "赠送礼物");
+            Do("click " + Notice + "/m_LeftButton", "wait 2");
+            TapRow<UIUserItem>("userName", "小火");
+            Do("wait 2", "press " + Menu + "/好礼相送/stoveTop", "touch 0 0", "touch 0 100", "release", "wait 8",
+               "click " + Menu + "/好礼相送", "wait 6", "click ShowMonster(Clone)", "wait 2", "click ShowMonsterDetail(Clone)", "wait 2");
+            Assert.Single(LoginUser.Instance.Bag.GetMonstersByClassId(15));
+            Assert.Equal("好友", Menu_().menuNav.Title);
+            Assert.DoesNotContain("label=\"赠送礼物\"", Screen());
+        }
+
         static MainMenu Menu_()
         {
             return MainMenu.Shared;
