@@ -232,7 +232,7 @@ namespace Game.Tests
             Open("4", "赠送礼物");
             Do("click " + Notice + "/m_LeftButton", "wait 2");
             TapRow<UIUserItem>("userName", "小火");
-            Do("wait 2", "press " + Menu + "/好礼相送/stoveTop", "touch 0 0", "touch 0 100", "release", "wait 8",
+            Do("wait 2", "touch 0 0", "press " + Menu + "/好礼相送/stoveTop", "touch 0 100", "release", "wait 8",
                "click " + Menu + "/好礼相送", "wait 6", "click ShowMonster(Clone)", "wait 2", "click ShowMonsterDetail(Clone)", "wait 2");
             Assert.Single(LoginUser.Instance.Bag.GetMonstersByClassId(15));
             Assert.Equal("好友", Menu_().menuNav.Title);
@@ -254,7 +254,7 @@ namespace Game.Tests
             });
             Assert.Contains("m_Content [UILabel] label=\"星辰送给你一份礼物。\"", Screen());
             Do("click " + Notice + "/m_LeftButton", "wait 3",
-               "press " + Menu + "/收礼/stoveTop", "touch 0 0", "touch 0 100", "release", "wait 8",
+               "touch 0 0", "press " + Menu + "/收礼/stoveTop", "touch 0 100", "release", "wait 8",
                "click " + Menu + "/收礼", "wait 6");
             Assert.Empty(player.Server.Account.Gifts);
             Assert.Single(LoginUser.Instance.Bag.GetMonstersByClassId(15));
