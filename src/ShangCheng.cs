@@ -495,7 +495,7 @@ public class ShangCheng : RequestBehaviour
 
 	static void LoadShangChengAgain()
 	{
-		GameObject mainMenuObj = GameObjectRegisterManagerCenter.SharedInstance.GetGameObjectWithRegisterName(string.Empty);
+		GameObject mainMenuObj = GameObjectRegisterManagerCenter.SharedInstance.GetGameObjectWithRegisterName("MainMenu_GameObject");
 		if (mainMenuObj == null)				//战斗
 		{
 			LoadInBattle();

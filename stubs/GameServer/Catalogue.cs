@@ -26,6 +26,8 @@ namespace GameServer
         public List<PayChannelInfo> PayChannels { get; set; }
         public string CurrencyUnit { get; set; }
         public string News { get; set; }
+        /// <summary>1: the check reply opens the gem shop's menu entry.</summary>
+        public int AppleAppStoreOpen { get; set; }
         public MailInfo WelcomeMail { get; set; }
 
         private List<MonsterClassInfo> classes;

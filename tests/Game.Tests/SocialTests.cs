@@ -239,6 +239,59 @@ namespace Game.Tests
             Assert.DoesNotContain("label=\"赠送礼物\"", Screen());
         }
 
+        static BuyProductScript[] ShopRows()
+        {
+            return UnityEngine.Object.FindObjectsOfType(typeof(BuyProductScript)).Cast<BuyProductScript>()
+                .Where(r => r.gameObject.activeInHierarchy).OrderBy(r => r.productIndex).ToArray();
+        }
+
+        [Fact]
+        public void GemShopShowsARowAProduct()
+        {
+            SignIn(Quiet);
+            Open("3", "仙石商城");
+            Assert.Equal("仙石商城", Menu_().menuNav.Title);
+            Assert.Equal(new[] { 0, 1, 2 }, ShopRows().Select(r => r.productIndex));
+            Assert.Equal(new[] { "6仙石", "33仙石", "115仙石" }, ShangCheng.Products.Select(p => p.ProductName));
+            Assert.Equal(6f, ShangCheng.Products[0].ProductPrice);
+        }
+
+        [Fact]
+        public void ShopWaitsForItsProductsAndOffersATryAgainThatStaysInTheMainMenu()
+        {
+            SignIn(a => { Quiet(a); player.Server.FailNext("/iap/products", Server.UnknowError); });
+            ShangCheng.ClearProducts();
+            player.Server.FailNext("/iap/products", Server.UnknowError);
+            Open("3", "仙石商城");
+            Assert.Contains("label=\"正在获取商城信息...\"", Screen());
+            player.Server.FailNext("/iap/products", Server.UnknowError);
+            Do("wait 21");
+            Assert.Contains("label=\"再次尝试\"", Screen());
+            Do("click HWShowNoticeWindowTwoButtonSmall(Clone)/m_LeftButton", "wait 1");
+            // Not the battle's shop, which would wait for the products again.
+            Assert.DoesNotContain("label=\"正在获取商城信息...\"", Screen());
+            Assert.Equal("商城", Menu_().menuNav.Title);
+        }
+
+        [Fact]
+        public void BuyingGemsIsUnpaidUnlessTheTestPaysAndThenThePollSendsTheMail()
+        {
+            SignIn(Quiet);
+            Open("3", "仙石商城");
+            Commands.Click(ShopRows()[0].gameObject, TextWriter.Null);
+            Do("wait 12");
+            Assert.Equal(10, player.Server.Account.Gold);
+            Assert.DoesNotContain(player.Server.Account.Mails, m => m.Title == "购买成功");
+
+            player.Phone.Paid = true;
+            player.Server.PurchasesPaid = true;
+            Commands.Click(ShopRows()[0].gameObject, TextWriter.Null);
+            Do("wait 12");
+            Assert.Contains("label=\"您已成功购买仙石，详情请查看您的邮件。\"", Screen());
+            Mail mail = player.Server.Account.Mails.Single(m => m.Title == "购买成功");
+            Assert.Equal(6, mail.AttachNum);
+        }
+
         static MainMenu Menu_()
         {
             return MainMenu.Shared;
