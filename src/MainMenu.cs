@@ -1012,9 +1012,9 @@ public class MainMenu : RequestBehaviour
         SelrirexClient client = SelrirexClient.Instance;
         LoginUser loginUser = LoginUser.Instance;
         if (loginUser != null) {
-            // The paid and free draws send the same request. They differ only in LotteryType. The
-            // gold balance is sent in both.
-            LotteryRequest request = LotteryRequest.Request(loginUser, LotteryType.AidPoint, loginUser.Gold, LotteryTempNum);
+            // The paid and free draws send the same request. They differ only in LotteryType and
+            // the balance sent with it.
+            LotteryRequest request = LotteryRequest.Request(loginUser, LotteryType.AidPoint, loginUser.AidPoint, LotteryTempNum);
             return client.SendRequest(request, this);
         }
         return null;

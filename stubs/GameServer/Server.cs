@@ -91,6 +91,18 @@ namespace GameServer
         /// <summary>The base URL once started, e.g. http://127.0.0.1:PORT/restserver/index.php/selrirex.</summary>
         public string BaseUrl { get; private set; }
 
+        private readonly Dictionary<string, Form> lastForms = new Dictionary<string, Form>();
+
+        /// <summary>The fields of the last request to this uri, or null (for tests).</summary>
+        public Form LastForm(string uri)
+        {
+            lock (gate)
+            {
+                Form form;
+                return lastForms.TryGetValue(uri, out form) ? form : null;
+            }
+        }
+
         /// <summary>Makes the next request to this uri answer the given ret_code (for failure tests).</summary>
         public void FailNext(string uri, int retCode)
         {
@@ -232,6 +244,7 @@ namespace GameServer
             {
                 return Error(UnknowError, "bad or missing e_data", "数据异常，请稍后再试。");
             }
+            lastForms[uri] = form;
             try
             {
                 return route(form);

@@ -292,6 +292,54 @@ namespace Game.Tests
             Assert.Equal(6, mail.AttachNum);
         }
 
+        /// <summary>Drags the stove's lid up, taps the gourds and each reveal.</summary>
+        static void OpenTheStove(string panel, int monsters)
+        {
+            Do("wait 2", "touch 0 0", "press " + Menu + "/" + panel + "/stoveTop", "touch 0 100", "release", "wait 8");
+            Assert.Equal(monsters, UnityEngine.Object.FindObjectsOfType(typeof(UISprite)).Cast<UISprite>()
+                .Count(g => g.name == "gourd(Clone)" && g.gameObject.activeInHierarchy));
+            Do("click " + Menu + "/" + panel, "wait 6");
+            for (int i = 0; i < monsters; i++)
+            {
+                Do("click ShowMonster(Clone)", "wait 2", "click ShowMonsterDetail(Clone)", "wait 6");
+            }
+        }
+
+        [Fact]
+        public void AidPointLotteryDrawsTwoWithTheAidPointsAndRevealsThemIntoTheBag()
+        {
+            SignIn(a => { Quiet(a); a.AidPoint = 500; });
+            Open("2", "友情点求仙");
+            Do("click " + Menu + "/友情点求仙/m_LeftButton");
+            Form sent = player.Server.LastForm("/lottery/aidpoint");
+            Assert.Equal(500, sent.Int("aidpoint_balance"));
+            Assert.Equal(2, sent.Int("lottery_num"));
+            OpenTheStove("友情点求仙", 2);
+            Assert.Equal(100, LoginUser.Instance.AidPoint);
+            Assert.Single(LoginUser.Instance.Bag.GetMonstersByClassId(3));
+            Assert.Single(LoginUser.Instance.Bag.GetMonstersByClassId(7));
+            Assert.Equal("求仙", Menu_().menuNav.Title);
+        }
+
+        [Fact]
+        public void GemLotteryTakesItsGemsAndShortGemsLeadToTheShop()
+        {
+            SignIn(Quiet);
+            Open("2", "仙石求仙");
+            Do("click " + Menu + "/仙石求仙/m_RightButton");
+            OpenTheStove("仙石求仙", 1);
+            Assert.Equal(5, player.Server.Account.Gold);
+            Assert.Contains("goldLabel [UILabel] label=\"5\"", Screen());
+
+            player.Server.Account.Gold = 3;
+            LoginUser.Instance.Gold = 3;
+            Do("click " + Menu + "/bottomPanel/items0", "wait 1");
+            Open("2", "仙石求仙");
+            Assert.Contains("label=\"前往商城\"", Screen());
+            Do("click HWShowNoticeWindowTwoButtonSmall(Clone)/m_LeftButton", "wait 2");
+            Assert.Equal("仙石商城", Menu_().menuNav.Title);
+        }
+
         static MainMenu Menu_()
         {
             return MainMenu.Shared;
