@@ -79,6 +79,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void NoFriendsSaysSoAndPopsBack()
+        {
+            SignIn(a => { Quiet(a); a.Friends.Clear(); });
+            Open("4", "我的好友");
+            Assert.Contains("m_Content [UILabel] label=\"您还没有添加任何好友。\"", Screen());
+            Do("click " + Notice + "/m_LeftButton", "wait 1");
+            Assert.Equal("好友", Menu_().menuNav.Title);
+        }
+
+        [Fact]
         public void FriendCardFavouritesRemovesAndShowsTheLeader()
         {
             SignIn(Quiet);
@@ -135,6 +145,16 @@ namespace Game.Tests
             UIUserItem row = UnityEngine.Object.FindObjectsOfType(typeof(UIUserItem)).Cast<UIUserItem>()
                 .First(r => r.gameObject.activeInHierarchy && r.userName.text == sender && r.transform.parent.parent == MainMenu.Shared.messagePanel.transform);
             Commands.Click(row.transform.Find(button).gameObject, TextWriter.Null);
+        }
+
+        [Fact]
+        public void FailedGiftReceiveShowsTheGiftAgain()
+        {
+            SignIn(a => { a.Mails.ForEach(m => m.Read = true); a.FriendRequests.Clear(); });
+            player.Server.FailNext("/gift/recv", Server.UnknowError);
+            Do("click " + Notice + "/m_LeftButton", "wait 2");
+            Assert.Contains("m_Content [UILabel] label=\"星辰送给你一份礼物。\"", Screen());
+            Assert.Single(player.Server.Account.Gifts);
         }
 
         [Fact]
