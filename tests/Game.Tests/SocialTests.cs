@@ -222,6 +222,7 @@ namespace Game.Tests
             Mail sent = player.Server.Account.SentMails.Single();
             Assert.Equal(1001, sent.ToUserId);
             Assert.Equal("好的，明天见", sent.Content);
+            Assert.Equal(1, player.Server.LastForm("/mail/send").Int("r_mail_id"));
             Assert.Same(Menu_().messagePanel.gameObject, Menu_().mStack.Last());
 
             TapInRow("小火", "readBtn");
