@@ -331,7 +331,7 @@ namespace Game.Tests
         {
             SignIn(a => { Quiet(a); a.AidPoint = 500; });
             Open("2", "友情点求仙");
-            Do("click " + Menu + "/友情点求仙/m_LeftButton");
+            Do("click " + Menu + "/友情点求仙/m_LeftButton", "wait 1");
             Form sent = player.Server.LastForm("/lottery/aidpoint");
             Assert.Equal(500, sent.Int("aidpoint_balance"));
             Assert.Equal(2, sent.Int("lottery_num"));
