@@ -311,6 +311,8 @@ namespace Game.Tests
             Assert.Contains("label=\"您已成功购买仙石，详情请查看您的邮件。\"", Screen());
             Mail mail = player.Server.Account.Mails.Single(m => m.Title == "购买成功");
             Assert.Equal(6, mail.AttachNum);
+            Do("click " + Notice + "/m_LeftButton", "wait 2");
+            Assert.Contains("infoLabel [UILabel] label=\"购买成功\"", Screen());
         }
 
         /// <summary>Drags the stove's lid up, taps the gourds and each reveal.</summary>
