@@ -1,4 +1,4 @@
-// The start's typed commands: wait, show, click, send, type, press, touch, release, load, quit.
+// The start's typed commands: wait, show, click, send, type, press, touch, release, back, load, quit.
 using System;
 using System.Globalization;
 using System.IO;
@@ -45,6 +45,11 @@ namespace Host
                     break;
                 case "release":
                     Release();
+                    break;
+                case "back":
+                    // The phone's back key: Escape is down for one frame.
+                    Input.keysDown.Add(KeyCode.Escape);
+                    PlayerLoop.Frame();
                     break;
                 case "load":
                     Application.LoadLevel(rest);
@@ -243,6 +248,10 @@ namespace Host
             if (input != null)
             {
                 sb.Append(" input=\"").Append(input.text).Append('"');
+            }
+            if (g.transform.localScale.x == 0f)
+            {
+                sb.Append(" scale=0");
             }
             UIWidget widget = g.GetComponent<UIWidget>();
             if (widget != null && widget.alpha < 0.999f)

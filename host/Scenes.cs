@@ -54,7 +54,11 @@ namespace Host
                 new SceneObject("UI Root/Camera/MainMenu", typeof(MainMenu), typeof(UIPanel), typeof(GameObjectRegisterWithName)).Set("GameObjectName", "MainMenu_GameObject"),
                 new SceneObject("UI Root/Camera/MainMenu/MainPanel", typeof(UIPanel), typeof(GameObjectRegisterWithName)).Set("GameObjectName", "MainMenu_MainPanel"),
                 new SceneObject("UI Root/Camera/MainMenu/menuNav", typeof(UIMenuNav), typeof(GameObjectRegisterWithName)).Set("GameObjectName", "Nav Panel"),
-                new SceneObject("UI Root/Camera/MainMenu/rootMenu", typeof(UIRootMenu), typeof(HWTableView)).Prefab("m_Prefab", "Prefabs/MainMenu/UIMenuTableItem"),
+                new SceneObject("UI Root/Camera/MainMenu/menuNav/backBtn", typeof(UISelectButton), typeof(BoxCollider)).At(-270, 440)
+                    .Bind("eventReceiver", "UI Root/Camera/MainMenu").Set("callWhenClick", "Pop"),
+                new SceneObject("UI Root/Camera/MainMenu/menuNav/menuActiveity", typeof(HWMenuActivityAnchor), typeof(BoxCollider)),
+                new SceneObject("UI Root/Camera/MainMenu/Timer", typeof(TimerBehaviour)),
+                new SceneObject("UI Root/Camera/MainMenu/rootMenu", typeof(UIRootMenu), typeof(HWTableView)).Prefab("m_Prefab", "Prefabs/MainMenu/UIMenuTableItem").Inactive(),
                 new SceneObject("UI Root/Camera/MainMenu/topPanel", typeof(UITopMenu)),
                 new SceneObject("UI Root/Camera/MainMenu/bottomPanel", typeof(UIBottomPanel)).WithArray("items", 6),
                 Tab(0, LoadItems.MenuType.Zhanchang),

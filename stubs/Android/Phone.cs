@@ -40,8 +40,13 @@ namespace AndroidSide
         /// <summary>False: every payment fails (cancelled). A test sets it true to have payments go through.</summary>
         public bool Paid { get; set; }
 
+        /// <summary>The methods the game has called, in order.</summary>
+        public readonly System.Collections.Generic.List<string> Called = new System.Collections.Generic.List<string>();
+
         public object Call(string methodName, object[] args)
         {
+            Called.Add(methodName);
+            Debug.Log("Phone: " + methodName);
             switch (methodName)
             {
                 // 91 platform

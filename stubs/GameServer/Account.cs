@@ -86,6 +86,9 @@ namespace GameServer
         /// <summary>The day (yyyyMMdd) a gift was last sent; one a day.</summary>
         public string GiftSentDay { get; set; }
         public List<int> ClearedSubstages { get; set; } = new List<int>();
+        /// <summary>The day (yyyyMMdd) of the last login, and how many days in a row it has logged in.</summary>
+        public string LoginDay { get; set; }
+        public int LoginDays { get; set; }
         /// <summary>The battle prepared and not yet finished.</summary>
         public Battle Battle { get; set; }
         /// <summary>Trade numbers already paid out.</summary>

@@ -162,6 +162,22 @@ namespace GameServer
             Account a = User(f);
             a.RefreshStamina(DateTime.Now);
             Dictionary<string, object> r = Ok();
+            if (a.LoginDay != Today)
+            {
+                // The first login of a day: coins for the days in a row, and the friend points of
+                // the friends who took this player's leader along the day before.
+                a.LoginDays = a.LoginDay == DateTime.Now.AddDays(-1).ToString("yyyyMMdd") ? a.LoginDays + 1 : 1;
+                a.LoginDay = Today;
+                int coin = 100 * Math.Min(a.LoginDays, 5);
+                a.Coin += coin;
+                r["bonus_text"] = "连续登陆第" + a.LoginDays + "天，获得" + coin + "金币。";
+                if (a.Friends.Count > 0)
+                {
+                    int points = 5 * a.Friends.Count;
+                    a.AidPoint += points;
+                    r["aid_data"] = new Dictionary<string, object> { ["aid_text"] = a.Friends.Count + "位好友带着你的队长出战，你获得" + points + "友情点。" };
+                }
+            }
             r["user"] = UserDict(a, true);
             r["message_num"] = a.UnreadCount;
             r["gift_send"] = a.GiftSentDay == Today ? 0 : 1;

@@ -457,6 +457,11 @@ namespace UnityEngine
             m_Direction = direction.normalized;
         }
 
+        public Vector3 origin
+        {
+            get { return m_Origin; }
+        }
+
         public override string ToString()
         {
             return "Origin: " + m_Origin + ", Dir: " + m_Direction;
@@ -473,13 +478,31 @@ namespace UnityEngine
         }
     }
 
-    // The stand-in has no physics world: rays hit nothing.
+    // The stand-in's physics: a ray into the screen hits the nearest active, enabled box collider
+    // whose box (its object's position and scale) holds the ray's x and y.
     public static class Physics
     {
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             hitInfo = default(RaycastHit);
-            return false;
+            float nearest = float.MaxValue;
+            foreach (GameObject g in GameObject.LiveObjects())
+            {
+                BoxCollider box = g.GetComponent<BoxCollider>();
+                if (box == null || !box.enabled || !g.activeInHierarchy)
+                {
+                    continue;
+                }
+                Vector3 scale = g.transform.lossyScale;
+                Vector3 c = g.transform.position + new Vector3(box.center.x * scale.x, box.center.y * scale.y, box.center.z * scale.z);
+                Vector3 half = new Vector3(box.size.x * scale.x, box.size.y * scale.y, 0f) * 0.5f;
+                if (Mathf.Abs(ray.origin.x - c.x) <= Mathf.Abs(half.x) && Mathf.Abs(ray.origin.y - c.y) <= Mathf.Abs(half.y) && c.z < nearest)
+                {
+                    nearest = c.z;
+                    hitInfo.collider = box;
+                }
+            }
+            return hitInfo.collider != null;
         }
     }
 

@@ -46,6 +46,24 @@ namespace UnityEngine
             return this;
         }
 
+        /// <summary>The object's local position, where the scene places it.</summary>
+        public SceneObject At(float x, float y)
+        {
+            Position = new Vector3(x, y, 0f);
+            return this;
+        }
+
+        public Vector3? Position;
+
+        /// <summary>Points a GameObject field at another object of the scene, as the scene's reference does.</summary>
+        public SceneObject Bind(string field, string path)
+        {
+            Binds[field] = path;
+            return this;
+        }
+
+        public readonly Dictionary<string, string> Binds = new Dictionary<string, string>();
+
         /// <summary>Gives the array or list field of that name this many filled elements.</summary>
         public SceneObject WithArray(string field, int length)
         {
@@ -129,12 +147,32 @@ namespace UnityEngine
                             }
                         }
                     }
+                    if (spec.Position.HasValue)
+                    {
+                        go.transform.localPosition = spec.Position.Value;
+                    }
                     if (spec.StartsInactive)
                     {
                         go.activeSelfValue = false;
                     }
                     made.Add(go);
                     specs[go] = spec;
+                }
+                foreach (GameObject go in made)
+                {
+                    foreach (KeyValuePair<string, string> b in specs[go].Binds)
+                    {
+                        GameObject target = MakePath(null, b.Value, false);
+                        foreach (Component c in go.ComponentList)
+                        {
+                            FieldInfo f = c.GetType().GetField(b.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                            if (f != null)
+                            {
+                                f.SetValue(c, target);
+                                kept.Add((c, b.Key));
+                            }
+                        }
+                    }
                 }
                 foreach (GameObject go in made)
                 {
