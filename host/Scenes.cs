@@ -56,6 +56,10 @@ namespace Host
                 new SceneObject("UI Root/Camera/MainMenu/menuNav", typeof(UIMenuNav), typeof(GameObjectRegisterWithName)).Set("GameObjectName", "Nav Panel"),
                 new SceneObject("UI Root/Camera/MainMenu/rootMenu", typeof(UIRootMenu), typeof(HWTableView)).Prefab("m_Prefab", "Prefabs/MainMenu/UIMenuTableItem"),
                 new SceneObject("UI Root/Camera/MainMenu/topPanel", typeof(UITopMenu)),
+                // The top bar's name, which the rename page sets by its registered name.
+                new SceneObject("UI Root/Camera/MainMenu/topPanel/userNameLabel", typeof(UILabel), typeof(GameObjectRegisterWithName)).Set("GameObjectName", "LoginUserName"),
+                // The menu's music, which the settings page switches.
+                new SceneObject("UI Root/Camera/BackgroundMusic", typeof(AudioSource), typeof(BackgroundMusicController)),
                 new SceneObject("UI Root/Camera/MainMenu/bottomPanel", typeof(UIBottomPanel)).WithArray("items", 6),
                 Tab(0, LoadItems.MenuType.Zhanchang),
                 Tab(1, LoadItems.MenuType.Shenxian),

@@ -485,6 +485,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Wakes c with the others when the suspension under way ends.</summary>
+        internal static void WakeLater(Component c)
+        {
+            pendingAwake.Add(c);
+        }
+
         internal static IDisposable SuspendAwake()
         {
             suspendDepth++;

@@ -257,6 +257,8 @@ namespace UnityEngine
                     ((Behaviour)cc).enabledValue = ((Behaviour)c).enabled;
                 }
                 map[c] = cc;
+                // The copy wakes (Awake, OnEnable) once the whole tree is copied, if it is active.
+                GameObject.WakeLater(cc);
             }
             foreach (Transform child in source.transform.Children())
             {

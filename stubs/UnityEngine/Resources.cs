@@ -120,7 +120,7 @@ namespace UnityEngine
                 foreach (string typeName in line.Substring(colon + 1).Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     // "field=path" binds a field of this object's scripts to the object at path ("." the
-                    // root); "field[N]" gives an array field N elements.
+                    // root), or gives a string field that text; "field[N]" gives an array field N elements.
                     if (typeName.Contains("=") || typeName.EndsWith("]"))
                     {
                         bindings.Add((go, typeName));
@@ -148,12 +148,16 @@ namespace UnityEngine
                     continue;
                 }
                 string[] parts = binding.Split('=');
-                GameObject target = parts[1] == "." ? rootObject : SceneBuilder.MakePath(rootObject, parts[1], true);
                 foreach (Component c in go.ComponentList)
                 {
                     System.Reflection.FieldInfo f = c.GetType().GetField(parts[0]);
-                    if (f != null)
+                    if (f != null && f.FieldType == typeof(string))
                     {
+                        f.SetValue(c, parts[1]);
+                    }
+                    else if (f != null)
+                    {
+                        GameObject target = parts[1] == "." ? rootObject : SceneBuilder.MakePath(rootObject, parts[1], true);
                         f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(f.FieldType));
                     }
                 }

@@ -33,7 +33,7 @@ namespace Game.Tests
             NewPlayerRegisters();
             Assert.Equal("MainMenu", Application.loadedLevelName);
             string screen = Commands.Show();
-            Assert.Contains("userNameLabel [UILabel] label=\"测试玩家\"", screen);
+            Assert.Contains("userNameLabel [UILabel] [GameObjectRegisterWithName] label=\"测试玩家\"", screen);
             Assert.Contains("goldLabel [UILabel] label=\"10\"", screen);
             Assert.Contains("staminaLabel [UILabel] label=\"20/20\"", screen);
             int userId = PlayerPrefs.GetInt("USER_ID_KEY");

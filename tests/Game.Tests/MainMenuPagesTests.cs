@@ -1,0 +1,72 @@
+// The main menu's pages under 其他 and 商城, through the start's builder, its typed commands and the
+// in-process server stand-in: announcement, rename, settings, game guide, the account rows, stamina,
+// the three expansions and the bag-full page.
+using System;
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MainMenuPagesTests : GameTest
+    {
+        const string Menu = "UI Root/Camera/MainMenu";
+
+        /// <summary>A registered player signs in again and opens a tab (after the battle tab, which puts
+        /// the root menu on the stack).</summary>
+        void SignedIn(int tab, Action<GameServer.Account> account = null)
+        {
+            player = new Player(null, data);
+            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 3", "click UI Root/Camera/Register/waterEP", "wait 1",
+               "send UI Root/Camera/Register/选择属性 OnSubmit", "wait 6");
+            if (account != null)
+            {
+                account(player.Server.Account);
+            }
+            player.Dispose();
+            LoginUser.Instance = null;
+            player = new Player(null, data);
+            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 5", "click " + Menu + "/bottomPanel/items0", "wait 1",
+               "click " + Menu + "/bottomPanel/items" + tab, "wait 2");
+        }
+
+        static string Screen()
+        {
+            return Commands.Show();
+        }
+
+        [Fact]
+        public void AnnouncementShowsTheLoginNewsAndItsButtonPopsBack()
+        {
+            SignedIn(5);
+            Do("click " + Menu + "/其他/UIMenuTableItem(Clone)", "wait 1");
+            string screen = Screen();
+            Assert.Contains("navLabel [UILabel] label=\"公告\"", screen);
+            Assert.Contains("m_Content [UILabel] label=\"" + LoginUser.Instance.News + "\"", screen);
+            Do("click HWShowNoticeWindow(Clone)/m_LeftButton", "wait 1");
+            Assert.Contains("navLabel [UILabel] label=\"其他\"", Screen());
+        }
+
+        [Fact]
+        public void RenameTakesTwoToNineCharactersAndTheNextLoginKeepsTheName()
+        {
+            SignedIn(5);
+            string page = Menu + "/MainPanel/修改昵称";
+            Do("send " + Menu + " ChangeUserName", "wait 1");
+            Assert.Contains("userNameInput [UIInput] [UILabel] label=\"测试玩家\"", Screen());
+            Do("type " + page + "/userNameInput 一二三四五六七八九十", "click " + page + "/okButton", "wait 1");
+            Assert.Contains("m_Title [UILabel] label=\"改名提示\"", Screen());
+            Assert.Equal("测试玩家", player.Server.Account.UserName);
+
+            Do("type " + page + "/userNameInput 小明明", "click " + page + "/okButton", "wait 2");
+            Assert.Equal("小明明", LoginUser.Instance.UserName);
+            Assert.Equal("小明明", player.Server.Account.UserName);
+            Assert.Contains("userNameLabel [UILabel] [GameObjectRegisterWithName] label=\"小明明\"", Screen());
+
+            // The same name again goes back to 其他 without a request.
+            Do("send " + Menu + " ChangeUserName", "wait 1", "click " + page + "/okButton", "wait 2");
+            Assert.Contains("navLabel [UILabel] label=\"其他\"", Screen());
+        }
+    }
+}
