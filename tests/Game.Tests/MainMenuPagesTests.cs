@@ -68,5 +68,35 @@ namespace Game.Tests
             Do("send " + Menu + " ChangeUserName", "wait 1", "click " + page + "/okButton", "wait 2");
             Assert.Contains("navLabel [UILabel] label=\"其他\"", Screen());
         }
+
+        [Fact]
+        public void SettingsAreKeptInPlayerPrefsAndARestartShowsThem()
+        {
+            SignedIn(5);
+            string page = Menu + "/MainPanel/系统设置";
+            Do("send " + Menu + " GameSetting", "wait 1", "click " + page + "/backgroundMUsicOFF", "click " + page + "/soundEffectOFF",
+               "click " + page + "/fastCastRateON", "click " + page + "/MenuBack", "wait 1");
+            Assert.Contains("navLabel [UILabel] label=\"其他\"", Screen());
+            Assert.Equal(-2, PlayerPrefs.GetInt("BackGroundMusic"));
+            Assert.Equal(0f, NGUITools.soundVolume);
+            Assert.Equal(1, PlayerPrefs.GetInt("FastCastRate"));
+
+            // A restart: a new process's settings, read again by the start screen.
+            player.Dispose();
+            LoginUser.Instance = null;
+            GameSettingTool.gameSettingTool = (GameSettingTool)Activator.CreateInstance(typeof(GameSettingTool), true);
+            player = new Player(null, data);
+            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 5", "send " + Menu + " GameSetting", "wait 1");
+            GameSettingTool tool = GameSettingTool.SharedInstance;
+            Assert.Equal(GameSettingValue.OFF, tool.BackgroundMusic);
+            Assert.Equal(GameSettingValue.OFF, tool.SoundEffect);
+            Assert.True(tool.IsFastCastRate);
+            GamSettingOnEnableVule shown = GameObject.Find(page).GetComponent<GamSettingOnEnableVule>();
+            // The chosen button of each pair has the one colour, the other button the other.
+            Assert.NotEqual(shown.backgroundMusicONLabel.color, shown.backgroundMUsicOFFLabel.color);
+            Assert.Equal(shown.backgroundMUsicOFFLabel.color, shown.soundEffectOFFLabel.color);
+            Assert.Equal(shown.backgroundMUsicOFFLabel.color, shown.fastCastRateON.color);
+            GameSettingTool.gameSettingTool = (GameSettingTool)Activator.CreateInstance(typeof(GameSettingTool), true);
+        }
     }
 }
