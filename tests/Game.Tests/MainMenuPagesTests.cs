@@ -98,5 +98,45 @@ namespace Game.Tests
             Assert.Equal(shown.backgroundMUsicOFFLabel.color, shown.fastCastRateON.color);
             GameSettingTool.gameSettingTool = (GameSettingTool)Activator.CreateInstance(typeof(GameSettingTool), true);
         }
+
+        [Fact]
+        public void GameGuideListsATopicARowAndATapPushesItsText()
+        {
+            SignedIn(5);
+            Do("send " + Menu + " LoadGameGuide", "wait 1", "click " + Menu + "/MainPanel/游戏指南/m_ItemGameObject2", "wait 1");
+            GameObject list = GameObject.Find(Menu + "/MainPanel/玩家相关");
+            GameGuideDragPanelItem[] rows = list.GetComponentsInChildren<GameGuideDragPanelItem>();
+            Assert.Equal(GameGuidePanel.LoadTxt("Txt/3玩家相关").Length, rows.Length);
+            Assert.Equal("体力", rows[0].m_Label.text);
+
+            Do("click " + Menu + "/MainPanel/玩家相关/m_Panel/GameGuideDragPanelItemPrefab(Clone)", "wait 1");
+            string screen = Screen();
+            Assert.Contains("navLabel [UILabel] label=\"体力\"", screen);
+            Assert.Contains("m_Content [UILabel] label=\"进入战场需要消耗体力", screen);
+            Do("click " + Menu + "/体力/m_LeftButton", "wait 1");
+            Assert.Contains("navLabel [UILabel] label=\"玩家相关\"", Screen());
+            // Popped, the list page destroys itself; the guide page stays for the next time.
+            MainMenu.Shared.Pop();
+            Do("wait 1");
+            Assert.True(list == null);
+            Assert.Contains("navLabel [UILabel] label=\"游戏指南\"", Screen());
+        }
+
+        [Fact]
+        public void EveryGuideEntryHasATitleAndAText()
+        {
+            foreach (string path in new[] { "Txt/1基本规则", "Txt/2游戏技巧", "Txt/3玩家相关" })
+            {
+                string[] entries = GameGuidePanel.LoadTxt(path);
+                Assert.True(entries.Length >= 3);
+                foreach (string entry in entries)
+                {
+                    string[] parts = entry.Split('@');
+                    Assert.Equal(2, parts.Length);
+                    Assert.False(string.IsNullOrWhiteSpace(parts[0]) || parts[0].Contains('\n'), entry);
+                    Assert.False(string.IsNullOrWhiteSpace(parts[1]), entry);
+                }
+            }
+        }
     }
 }
