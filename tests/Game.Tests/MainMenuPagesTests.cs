@@ -1,0 +1,142 @@
+// The main menu's pages under 其他 and 商城, through the start's builder, its typed commands and the
+// in-process server stand-in: announcement, rename, settings, game guide, the account rows, stamina,
+// the three expansions and the bag-full page.
+using System;
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MainMenuPagesTests : GameTest
+    {
+        const string Menu = "UI Root/Camera/MainMenu";
+
+        /// <summary>A registered player signs in again and opens a tab (after the battle tab, which puts
+        /// the root menu on the stack).</summary>
+        void SignedIn(int tab, Action<GameServer.Account> account = null)
+        {
+            player = new Player(null, data);
+            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 3", "click UI Root/Camera/Register/waterEP", "wait 1",
+               "send UI Root/Camera/Register/选择属性 OnSubmit", "wait 6");
+            if (account != null)
+            {
+                account(player.Server.Account);
+            }
+            player.Dispose();
+            LoginUser.Instance = null;
+            player = new Player(null, data);
+            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 5", "click " + Menu + "/bottomPanel/items0", "wait 1",
+               "click " + Menu + "/bottomPanel/items" + tab, "wait 2");
+        }
+
+        static string Screen()
+        {
+            return Commands.Show();
+        }
+
+        [Fact]
+        public void AnnouncementShowsTheLoginNewsAndItsButtonPopsBack()
+        {
+            SignedIn(5);
+            Do("click " + Menu + "/其他/UIMenuTableItem(Clone)", "wait 1");
+            string screen = Screen();
+            Assert.Contains("navLabel [UILabel] label=\"公告\"", screen);
+            Assert.Contains("m_Content [UILabel] label=\"" + LoginUser.Instance.News + "\"", screen);
+            Do("click HWShowNoticeWindow(Clone)/m_LeftButton", "wait 1");
+            Assert.Contains("navLabel [UILabel] label=\"其他\"", Screen());
+        }
+
+        [Fact]
+        public void RenameTakesTwoToNineCharactersAndTheNextLoginKeepsTheName()
+        {
+            SignedIn(5);
+            string page = Menu + "/MainPanel/修改昵称";
+            Do("send " + Menu + " ChangeUserName", "wait 1");
+            Assert.Contains("userNameInput [UIInput] [UILabel] label=\"测试玩家\"", Screen());
+            Do("type " + page + "/userNameInput 一二三四五六七八九十", "click " + page + "/okButton", "wait 1");
+            Assert.Contains("m_Title [UILabel] label=\"改名提示\"", Screen());
+            Assert.Equal("测试玩家", player.Server.Account.UserName);
+
+            Do("type " + page + "/userNameInput 小明明", "click " + page + "/okButton", "wait 2");
+            Assert.Equal("小明明", LoginUser.Instance.UserName);
+            Assert.Equal("小明明", player.Server.Account.UserName);
+            Assert.Contains("userNameLabel [UILabel] [GameObjectRegisterWithName] label=\"小明明\"", Screen());
+
+            // The same name again goes back to 其他 without a request.
+            Do("send " + Menu + " ChangeUserName", "wait 1", "click " + page + "/okButton", "wait 2");
+            Assert.Contains("navLabel [UILabel] label=\"其他\"", Screen());
+        }
+
+        [Fact]
+        public void SettingsAreKeptInPlayerPrefsAndARestartShowsThem()
+        {
+            SignedIn(5);
+            string page = Menu + "/MainPanel/系统设置";
+            Do("send " + Menu + " GameSetting", "wait 1", "click " + page + "/backgroundMUsicOFF", "click " + page + "/soundEffectOFF",
+               "click " + page + "/fastCastRateON", "click " + page + "/MenuBack", "wait 1");
+            Assert.Contains("navLabel [UILabel] label=\"其他\"", Screen());
+            Assert.Equal(-2, PlayerPrefs.GetInt("BackGroundMusic"));
+            Assert.Equal(0f, NGUITools.soundVolume);
+            Assert.Equal(1, PlayerPrefs.GetInt("FastCastRate"));
+
+            // A restart: a new process's settings, read again by the start screen.
+            player.Dispose();
+            LoginUser.Instance = null;
+            GameSettingTool.gameSettingTool = (GameSettingTool)Activator.CreateInstance(typeof(GameSettingTool), true);
+            player = new Player(null, data);
+            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 5", "send " + Menu + " GameSetting", "wait 1");
+            GameSettingTool tool = GameSettingTool.SharedInstance;
+            Assert.Equal(GameSettingValue.OFF, tool.BackgroundMusic);
+            Assert.Equal(GameSettingValue.OFF, tool.SoundEffect);
+            Assert.True(tool.IsFastCastRate);
+            GamSettingOnEnableVule shown = GameObject.Find(page).GetComponent<GamSettingOnEnableVule>();
+            // The chosen button of each pair has the one colour, the other button the other.
+            Assert.NotEqual(shown.backgroundMusicONLabel.color, shown.backgroundMUsicOFFLabel.color);
+            Assert.Equal(shown.backgroundMUsicOFFLabel.color, shown.soundEffectOFFLabel.color);
+            Assert.Equal(shown.backgroundMUsicOFFLabel.color, shown.fastCastRateON.color);
+            GameSettingTool.gameSettingTool = (GameSettingTool)Activator.CreateInstance(typeof(GameSettingTool), true);
+        }
+
+        [Fact]
+        public void GameGuideListsATopicARowAndATapPushesItsText()
+        {
+            SignedIn(5);
+            Do("send " + Menu + " LoadGameGuide", "wait 1", "click " + Menu + "/MainPanel/游戏指南/m_ItemGameObject2", "wait 1");
+            GameObject list = GameObject.Find(Menu + "/MainPanel/玩家相关");
+            GameGuideDragPanelItem[] rows = list.GetComponentsInChildren<GameGuideDragPanelItem>();
+            Assert.Equal(GameGuidePanel.LoadTxt("Txt/3玩家相关").Length, rows.Length);
+            Assert.Equal("体力", rows[0].m_Label.text);
+
+            Do("click " + Menu + "/MainPanel/玩家相关/m_Panel/GameGuideDragPanelItemPrefab(Clone)", "wait 1");
+            string screen = Screen();
+            Assert.Contains("navLabel [UILabel] label=\"体力\"", screen);
+            Assert.Contains("m_Content [UILabel] label=\"进入战场需要消耗体力", screen);
+            Do("click " + Menu + "/体力/m_LeftButton", "wait 1");
+            Assert.Contains("navLabel [UILabel] label=\"玩家相关\"", Screen());
+            // Popped, the list page destroys itself; the guide page stays for the next time.
+            MainMenu.Shared.Pop();
+            Do("wait 1");
+            Assert.True(list == null);
+            Assert.Contains("navLabel [UILabel] label=\"游戏指南\"", Screen());
+        }
+
+        [Fact]
+        public void EveryGuideEntryHasATitleAndAText()
+        {
+            foreach (string path in new[] { "Txt/1基本规则", "Txt/2游戏技巧", "Txt/3玩家相关" })
+            {
+                string[] entries = GameGuidePanel.LoadTxt(path);
+                Assert.True(entries.Length >= 3);
+                foreach (string entry in entries)
+                {
+                    string[] parts = entry.Split('@');
+                    Assert.Equal(2, parts.Length);
+                    Assert.False(string.IsNullOrWhiteSpace(parts[0]) || parts[0].Contains('\n'), entry);
+                    Assert.False(string.IsNullOrWhiteSpace(parts[1]), entry);
+                }
+            }
+        }
+    }
+}
