@@ -65,14 +65,23 @@ namespace Host
                 Tab(5, LoadItems.MenuType.Qita),
                 new SceneObject("UI Root/Camera/ShangCheng", typeof(ShangCheng)),
                 Page("subStage", typeof(UISubStage)),
+                new SceneObject("UI Root/Camera/MainMenu/subStage", typeof(HWTableView)).Prefab("m_Prefab", "Prefabs/MainMenu/UIMenuTableItem"),
                 Page("uiBag", typeof(UIBag)),
                 Page("superComposite", typeof(UISuperComposite)),
                 Page("formationPanel", typeof(UIFormation)),
                 Page("detailPanel", typeof(UIPanel)),
                 Page("briefPanel", typeof(UIBrief)),
+                Button("briefPanel/selectButton", "SelectMonster", "briefPanel"),
+                Button("briefPanel/detailButton", "ShowDetail", "briefPanel"),
+                Button("briefPanel/cancelButton", "Cancel", "briefPanel"),
                 Page("compositePanel", typeof(UIComposite)),
                 Page("aidPanel", typeof(UIAidPanel)),
+                new SceneObject("UI Root/Camera/MainMenu/aidPanel", typeof(HWTableView)).Ref("m_TableView", "UI Root/Camera/MainMenu/aidPanel").Prefab("aidItemPrefab", "Prefabs/MainMenu/UIAidItem").Prefab("sortBtnPrefab", "Prefabs/MainMenu/SortButton"),
                 Page("prefightPanel", typeof(UIPrefight)),
+                // The prefight is its own page (m_parent_gameobject); pushing it tells the main menu which team was shown.
+                new SceneObject("UI Root/Camera/MainMenu/prefightPanel", typeof(NavCallBack)).Ref("m_parent_gameobject", "UI Root/Camera/MainMenu/prefightPanel")
+                    .Ref("eventReceiver", "UI Root/Camera/MainMenu").Set("callWhenPush", "UIPrefightTeamOnPush").Prefab("m_prefab", "Prefabs/MainMenu/TeamPrefightParameter"),
+                Button("prefightPanel/startBtn", "StartFight", "prefightPanel"),
                 Page("lotteryPanel", typeof(UILottery)),
                 Page("reincarnationPanel", typeof(UIReincarnation)),
                 Page("searchPanel", typeof(UISearchPanel)),
@@ -108,6 +117,13 @@ namespace Host
         static SceneObject Tab(int index, LoadItems.MenuType type)
         {
             return new SceneObject("UI Root/Camera/MainMenu/bottomPanel/items" + index, typeof(LoadItems), typeof(BoxCollider)).Set("menuType", type);
+        }
+
+        /// <summary>A button of a main menu page: a tap sends its message to the page.</summary>
+        static SceneObject Button(string path, string message, string receiver)
+        {
+            return new SceneObject("UI Root/Camera/MainMenu/" + path, typeof(UISelectButton), typeof(BoxCollider))
+                .Set("callWhenClick", message).Ref("eventReceiver", "UI Root/Camera/MainMenu/" + receiver);
         }
 
         static SceneObject EpButton(string name, ElementProperty ep)

@@ -39,6 +39,15 @@ namespace UnityEngine
 
         public readonly Dictionary<string, string> Prefabs = new Dictionary<string, string>();
 
+        /// <summary>Points a field at another object of the scene (its path), as the scene's reference does.</summary>
+        public SceneObject Ref(string field, string path)
+        {
+            Refs[field] = path;
+            return this;
+        }
+
+        public readonly Dictionary<string, string> Refs = new Dictionary<string, string>();
+
         /// <summary>The object starts switched off, as the scene saves it.</summary>
         public SceneObject Inactive()
         {
@@ -117,6 +126,10 @@ namespace UnityEngine
                     {
                         values[p.Key] = Resources.Load(p.Value, typeof(GameObject));
                     }
+                    foreach (KeyValuePair<string, string> r in spec.Refs)
+                    {
+                        values[r.Key] = MakePath(null, r.Value, false);
+                    }
                     foreach (KeyValuePair<string, object> v in values)
                     {
                         foreach (Component c in go.ComponentList)
@@ -124,7 +137,12 @@ namespace UnityEngine
                             FieldInfo f = c.GetType().GetField(v.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                             if (f != null)
                             {
-                                f.SetValue(c, v.Value);
+                                object value = v.Value;
+                                if (value is GameObject && typeof(Component).IsAssignableFrom(f.FieldType))
+                                {
+                                    value = ((GameObject)value).GetComponent(f.FieldType);
+                                }
+                                f.SetValue(c, value);
                                 kept.Add((c, v.Key));
                             }
                         }
