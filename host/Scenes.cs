@@ -64,6 +64,7 @@ namespace Host
                 Tab(4, LoadItems.MenuType.Haoyou),
                 Tab(5, LoadItems.MenuType.Qita),
                 new SceneObject("UI Root/Camera/ShangCheng", typeof(ShangCheng)),
+                new SceneObject("UI Root/Camera/BackgroundMusic", typeof(AudioSource), typeof(BackgroundMusicController)),
                 Page("subStage", typeof(UISubStage)),
                 new SceneObject("UI Root/Camera/MainMenu/subStage", typeof(HWTableView)).Prefab("m_Prefab", "Prefabs/MainMenu/UIMenuTableItem"),
                 Page("uiBag", typeof(UIBag)),
@@ -81,6 +82,7 @@ namespace Host
                 // The prefight is its own page (m_parent_gameobject); pushing it tells the main menu which team was shown.
                 new SceneObject("UI Root/Camera/MainMenu/prefightPanel", typeof(NavCallBack)).Ref("m_parent_gameobject", "UI Root/Camera/MainMenu/prefightPanel")
                     .Ref("eventReceiver", "UI Root/Camera/MainMenu").Set("callWhenPush", "UIPrefightTeamOnPush").Prefab("m_prefab", "Prefabs/MainMenu/TeamPrefightParameter"),
+                new SceneObject("UI Root/Camera/MainMenu/prefightPanel/m_TableView", typeof(HWHorizontalTableView)),
                 Button("prefightPanel/startBtn", "StartFight", "prefightPanel"),
                 Page("lotteryPanel", typeof(UILottery)),
                 Page("reincarnationPanel", typeof(UIReincarnation)),
