@@ -94,9 +94,35 @@ namespace Host
                 Page("friendBriefPanel", typeof(UIFriendBrief)),
                 Page("characterBookMark", typeof(CharacterBookMarkTool)));
 
+            // The battle: the board with its templates (each field an object carrying what its copies need),
+            // the battle music and the boss music (priorities 128 and 129), and the 3D corridor behind.
             SceneBuilder.Register("BattlePlay",
                 Camera(),
-                new SceneObject("UI Root/Camera/Board", typeof(HWColorBallBoard)));
+                new SceneObject("UI Root/Camera/Board", typeof(HWColorBallBoard), typeof(AudioSource), typeof(AudioSource)).SetEach("priority", 128, 129),
+                Board("colorBall", typeof(UISprite), typeof(HWColorBall), typeof(BoxCollider)),
+                Board("pureColorBall", typeof(UISprite)),
+                Board("comboText", typeof(UILabel)),
+                Board("bloodPanel", typeof(UIPanel), typeof(HWBloodBar)),
+                Board("colorHero", typeof(UIPanel), typeof(HWHero), typeof(BoxCollider)),
+                Board("colorMonster", typeof(UIPanel), typeof(HWMonster), typeof(BoxCollider)),
+                Board("powerBall", typeof(UISprite), typeof(HWHeroPowerChange), typeof(HWParameter)),
+                Board("menuLabel", typeof(UILabel), typeof(HWBattleMenu), typeof(BoxCollider)),
+                Board("bigBen", typeof(UIPanel), typeof(HWBigBen)),
+                Board("particleDropCoin", typeof(UIPanel), typeof(ParticleSystem)),
+                Board("heroInfo", typeof(UIPanel), typeof(HWHeroInfo)),
+                Board("attackEffect", typeof(UISprite), typeof(HWSpriteAnimation)),
+                Board("timePanel", typeof(UIPanel)).Inactive(),
+                Board("timePanel/slider", typeof(UISlider)),
+                Board("topBox", typeof(UISprite), typeof(HWSpriteAnimation)),
+                new SceneObject("3D Camera", typeof(UnityEngine.Camera), typeof(ThreeD_Controller)),
+                Corridor("PanleBottom_3D", typeof(Renderer)),
+                Corridor("PanleLeft_3D", typeof(Renderer)),
+                Corridor("PanleRight_3D", typeof(Renderer)),
+                Corridor("PanleUp_3D", typeof(Renderer)),
+                Corridor("PanelSky_3D", typeof(Renderer)),
+                Corridor("PanelExit_3D", typeof(UISprite)),
+                Corridor("3D_Shadow", typeof(UISprite)),
+                Corridor("Fog_3D"));
         }
 
         /// <summary>The UI camera every scene has (notices take its layer).</summary>
@@ -119,6 +145,21 @@ namespace Host
         static SceneObject Tab(int index, LoadItems.MenuType type)
         {
             return new SceneObject("UI Root/Camera/MainMenu/bottomPanel/items" + index, typeof(LoadItems), typeof(BoxCollider)).Set("menuType", type);
+        }
+
+        /// <summary>A template of the battle board (one of its fields) and what it carries.</summary>
+        static SceneObject Board(string path, params System.Type[] scripts)
+        {
+            return new SceneObject("UI Root/Camera/Board/" + path, scripts);
+        }
+
+        /// <summary>A part of the 3D corridor, found by its registered name.</summary>
+        static SceneObject Corridor(string name, params System.Type[] scripts)
+        {
+            System.Type[] all = new System.Type[scripts.Length + 1];
+            all[0] = typeof(GameObjectRegisterWithName);
+            scripts.CopyTo(all, 1);
+            return new SceneObject("3D Camera/" + name, all).Set("GameObjectName", name);
         }
 
         /// <summary>A button of a main menu page: a tap sends its message to the page.</summary>

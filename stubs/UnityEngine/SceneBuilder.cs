@@ -48,6 +48,16 @@ namespace UnityEngine
 
         public readonly Dictionary<string, string> Refs = new Dictionary<string, string>();
 
+        /// <summary>Sets a member (field or property) of the n-th component that has it to the n-th value:
+        /// two components of one type on an object, each with its own setting.</summary>
+        public SceneObject SetEach(string member, params object[] values)
+        {
+            Each[member] = values;
+            return this;
+        }
+
+        public readonly Dictionary<string, object[]> Each = new Dictionary<string, object[]>();
+
         /// <summary>The object starts switched off, as the scene saves it.</summary>
         public SceneObject Inactive()
         {
@@ -116,9 +126,30 @@ namespace UnityEngine
                     GameObject go = MakePath(null, spec.Path, false);
                     foreach (Type t in spec.Scripts)
                     {
-                        if (go.GetComponent(t) == null)
+                        // A type listed twice puts two of that component on the object.
+                        if (go.GetComponents(t).Length < Array.FindAll(spec.Scripts, x => x == t).Length)
                         {
                             go.AddComponent(t).listed = true;
+                        }
+                    }
+                    foreach (KeyValuePair<string, object[]> e in spec.Each)
+                    {
+                        int n = 0;
+                        foreach (Component c in go.ComponentList)
+                        {
+                            PropertyInfo p = c.GetType().GetProperty(e.Key);
+                            FieldInfo f = c.GetType().GetField(e.Key);
+                            if ((p != null || f != null) && n < e.Value.Length)
+                            {
+                                if (p != null)
+                                {
+                                    p.SetValue(c, e.Value[n++]);
+                                }
+                                else
+                                {
+                                    f.SetValue(c, e.Value[n++]);
+                                }
+                            }
                         }
                     }
                     Dictionary<string, object> values = new Dictionary<string, object>(spec.Values);
