@@ -83,6 +83,7 @@ namespace UnityEngine
             }
 
             Time.Advance();
+            System.Timers.Timer.Advance(Time.deltaTime);
 
             List<MonoBehaviour> behaviours = Behaviours();
             foreach (MonoBehaviour b in behaviours)
@@ -114,7 +115,7 @@ namespace UnityEngine
             Application.LoadPendingLevel();
         }
 
-        static void Guard(Action a)
+        internal static void Guard(Action a)
         {
             try
             {
