@@ -98,7 +98,8 @@ namespace Host
             // the battle music and the boss music (priorities 128 and 129), and the 3D corridor behind.
             SceneBuilder.Register("BattlePlay",
                 Camera(),
-                new SceneObject("UI Root/Camera/Board", typeof(HWColorBallBoard), typeof(AudioSource), typeof(AudioSource)).SetEach("priority", 128, 129),
+                new SceneObject("UI Root/Camera/Board", typeof(HWColorBallBoard), typeof(AudioSource), typeof(AudioSource), typeof(GameObjectRegisterWithName))
+                    .SetEach("priority", 128, 129).Set("GameObjectName", "Battle_Panel"),
                 Board("colorBall", typeof(UISprite), typeof(HWColorBall), typeof(BoxCollider)),
                 Board("pureColorBall", typeof(UISprite)),
                 Board("comboText", typeof(UILabel)),

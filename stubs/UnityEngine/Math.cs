@@ -527,8 +527,22 @@ namespace UnityEngine
     public static class Random
     {
         private static readonly object s_Lock = new object();
-        private static int s_Seed = 20130601;
+        private static int s_Seed = Environment.TickCount;
         private static System.Random s_Rng = new System.Random(s_Seed);
+
+        // A run plays with a new seed each start, as the engine does; a test sets one to repeat a game.
+        public static int seed
+        {
+            get { return s_Seed; }
+            set
+            {
+                lock (s_Lock)
+                {
+                    s_Seed = value;
+                    s_Rng = new System.Random(value);
+                }
+            }
+        }
 
         // In [0, 1], both ends included.
         public static float value
