@@ -108,6 +108,9 @@ namespace Host
                 Board("colorMonster", typeof(UIPanel), typeof(HWMonster), typeof(BoxCollider)),
                 Board("bloodPanel/particleBlood", typeof(ParticleSystem)),
                 Board("colorHero/particleSkill", typeof(ParticleSystem)),
+                // The aim marks stand hidden until a tap marks the monster.
+                Board("colorMonster/aim1", typeof(UISprite)).SetEach("alpha", 0f),
+                Board("colorMonster/aim2", typeof(UISprite)).SetEach("alpha", 0f),
                 Board("colorMonster/gourdSprite", typeof(UISprite), typeof(HWBattleGourd)),
                 Board("colorMonster/coinBoxSprite", typeof(UISprite), typeof(HWCoinBox)),
                 Board("colorMonster/particleRecover", typeof(ParticleSystem)),
