@@ -208,6 +208,8 @@ namespace GameServer
         public int Bg { get; set; }
         public List<int> Enemies { get; set; }
         public int EnemyRank { get; set; }
+        /// <summary>The skill classes (owner type enemy) every enemy of the substage may use.</summary>
+        public List<int> EnemySkills { get; set; }
         public int Exp { get; set; }
         public int Coin { get; set; }
     }

@@ -634,6 +634,7 @@ namespace GameServer
                             ["sp"] = 5 * rank,
                             ["cd"] = 2 + j % 2,
                             ["current_cd"] = 2 + j % 2,
+                            ["skill_class_id"] = sub.EnemySkills == null ? "" : string.Join(",", sub.EnemySkills),
                         },
                     });
                 }
