@@ -1,4 +1,4 @@
-// The start's typed commands: wait, show, click, send, type, press, touch, release, load, quit.
+// The start's typed commands: wait, show, click, send, type, press, touch, release, load, pause, quit.
 using System;
 using System.Globalization;
 using System.IO;
@@ -49,6 +49,9 @@ namespace Host
                 case "load":
                     Application.LoadLevel(rest);
                     PlayerLoop.Frame();
+                    break;
+                case "pause":
+                    Pause();
                     break;
                 case "quit":
                     return false;
@@ -177,6 +180,15 @@ namespace Host
             {
                 pressed.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
                 pressed = null;
+            }
+        }
+
+        /// <summary>The phone's home button: every active object hears OnApplicationPause(true).</summary>
+        static void Pause()
+        {
+            foreach (GameObject g in RootObjects())
+            {
+                g.BroadcastMessage("OnApplicationPause", true, SendMessageOptions.DontRequireReceiver);
             }
         }
 

@@ -74,6 +74,7 @@ namespace GameServer
             r["monster_class_version"] = Catalogue.MonsterClassVersion;
             r["skill_class_version"] = Catalogue.SkillClassVersion;
             r["timeout_threshold"] = 30;
+            r["runtime_flag"] = RuntimeFlag;
             return r;
         }
 

@@ -85,6 +85,10 @@ namespace GameServer
 
         public Catalogue Catalogue { get; }
 
+        /// <summary>The check reply's runtime_flag: 1 the client saves a battle on the phone, 2 it sends
+        /// the battle's turns with the finish; both by default.</summary>
+        public int RuntimeFlag { get; set; } = 3;
+
         /// <summary>false: every purchase answers unpaid; only a test's own call sets it.</summary>
         public bool PurchasesPaid { get; set; }
 
