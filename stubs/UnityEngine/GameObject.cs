@@ -485,6 +485,11 @@ namespace UnityEngine
             }
         }
 
+        internal void AwakeLater(Component c)
+        {
+            pendingAwake.Add(c);
+        }
+
         internal static IDisposable SuspendAwake()
         {
             suspendDepth++;

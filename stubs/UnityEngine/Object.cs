@@ -252,6 +252,8 @@ namespace UnityEngine
                     continue;
                 }
                 Component cc = copy.AddComponentRaw(c.GetType());
+                // Awake and OnEnable run once the copy is built, as Unity's Instantiate does.
+                copy.AwakeLater(cc);
                 if (c is Behaviour)
                 {
                     ((Behaviour)cc).enabledValue = ((Behaviour)c).enabled;

@@ -148,10 +148,15 @@ namespace UnityEngine
                     continue;
                 }
                 string[] parts = binding.Split('=');
+                // "field=text" on a string field sets that text (a button's type, a name to register).
+                if (StringField(go, parts[0], parts[1]))
+                {
+                    continue;
+                }
                 GameObject target = parts[1] == "." ? rootObject : SceneBuilder.MakePath(rootObject, parts[1], true);
                 foreach (Component c in go.ComponentList)
                 {
-                    System.Reflection.FieldInfo f = c.GetType().GetField(parts[0]);
+                    System.Reflection.FieldInfo f = c.GetType().GetField(parts[0], Fields);
                     if (f != null)
                     {
                         f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(f.FieldType));
@@ -160,6 +165,42 @@ namespace UnityEngine
             }
             SceneBuilder.Fill(rootObject, lengths);
             return rootObject;
+        }
+
+        const System.Reflection.BindingFlags Fields = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+
+        /// <summary>"field=text" on a string field sets it; on a list of named entries (an atlas's
+        /// sprites) "field=a,b" gives one entry a name.</summary>
+        static bool StringField(GameObject go, string field, string text)
+        {
+            bool set = false;
+            foreach (Component c in go.ComponentList)
+            {
+                System.Reflection.FieldInfo f = c.GetType().GetField(field, Fields);
+                if (f == null)
+                {
+                    continue;
+                }
+                if (f.FieldType == typeof(string))
+                {
+                    f.SetValue(c, text);
+                    set = true;
+                }
+                else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) && f.FieldType.GetGenericArguments()[0].GetField("name") != null)
+                {
+                    Type entry = f.FieldType.GetGenericArguments()[0];
+                    System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(f.FieldType);
+                    foreach (string name in text.Split(','))
+                    {
+                        object e = Activator.CreateInstance(entry);
+                        entry.GetField("name").SetValue(e, name);
+                        list.Add(e);
+                    }
+                    f.SetValue(c, list);
+                    set = true;
+                }
+            }
+            return set;
         }
 
         /// <summary>Art is not shipped: a blank object of the type asked for (a component stands on a blank

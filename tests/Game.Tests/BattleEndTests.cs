@@ -1,0 +1,97 @@
+// The battle's end through the start's builder, its typed commands and the in-process server stand-in:
+// the result screen after a won battle, the battle's save on the phone and its offer on the next start.
+using System;
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class BattleEndTests : GameTest
+    {
+        const string Register = "UI Root/Camera/Register";
+
+        /// <summary>Catches one reply of a request the test sends as the game's scripts do.</summary>
+        sealed class Reply : IRequestDelegate
+        {
+            public Response Response;
+
+            public void RequestDidStart(SelrirexClient client, Request request)
+            {
+            }
+
+            public void RequestDidFinish(SelrirexClient client, Request request, Response response)
+            {
+                Response = response;
+            }
+        }
+
+        void NewPlayer()
+        {
+            player = new Player(null, data);
+            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 3",
+               "click " + Register + "/waterEP", "wait 1", "send " + Register + "/选择属性 OnSubmit", "wait 6");
+            Assert.Equal("MainMenu", Application.loadedLevelName);
+        }
+
+        static Response Send(Request request)
+        {
+            Reply reply = new Reply();
+            MainMenu.Shared.StartCoroutine(SelrirexClient.Instance.SendRequest(request, reply));
+            for (int i = 0; i < 600 && reply.Response == null; i++)
+            {
+                PlayerLoop.Frame();
+            }
+            return reply.Response;
+        }
+
+        /// <summary>A battle of the first sub-stage with a helper who is not a friend, prepared and won
+        /// as the board reports it; the main menu then opens as after a battle.</summary>
+        BattleFinishResponse WinFirstBattleAndReturn()
+        {
+            LoginUser user = LoginUser.Instance;
+            AidItem aid = user.AidTable.Items.Cast<AidItem>().First(a => !a.Friend);
+            user.Team.SetAidMonster(aid.User.LeaderMonster, false, aid);
+            BattlePrepareResponse prepared = (BattlePrepareResponse)Send(BattlePrepareRequest.Request(user, 1, 101, aid.User.UserId, aid.User.LeaderMonster.MonsterId, false, aid.AidPoint));
+            BattleField field = prepared.BattleField;
+            BattleFinishResponse finish = (BattleFinishResponse)Send(BattleFinishRequest.Request(user, field.BattleId, FinishResult.Clear, 101,
+                aid.User.UserId, aid.User.LeaderMonster.MonsterId, new BattleTeam(user.Team), null));
+            Assert.Equal(RetCode.Success, finish.RetCode);
+            MainMenuGlobleValues.SharedInstance.BattleResult = finish.Result;
+            MainMenuGlobleValues.SharedInstance.BattleResponse = finish;
+            MainMenuGlobleValues.SharedInstance.EnterMainMenuType = EnterSceneType.ExitFromBattle;
+            HWPassValue.SetKeyAndValue("battle_stage_name", "~ 炎之森");
+            HWPassValue.SetKeyAndValue("battle_substage_name", "森林入口 ~");
+            Do("load MainMenu", "wait 4");
+            return finish;
+        }
+
+        [Fact]
+        public void ResultScreenCountsTheRewardsRevealsTheCatchAndAsksTheHelperToBeAFriend()
+        {
+            NewPlayer();
+            player.Server.Account.TotalExp = 45;
+            BattleFinishResponse finish = WinFirstBattleAndReturn();
+            Assert.Equal(2, finish.UpGradeRanks.Length);
+            string screen = Commands.Show();
+            Assert.Contains("stage [UILabel] label=\"~ 炎之森\"", screen);
+            Assert.Contains("goldValue [UILabel] label=\"" + finish.TotalDropCoin + "\"", screen);
+            Assert.Contains("恭喜您等级提升", screen);
+            Assert.Equal(2, LoginUser.Instance.Rank);
+            Assert.Equal(player.Server.Account.Coin, LoginUser.Instance.Coin);
+
+            for (int i = 0; i < 40 && GameObject.Find("友军") == null; i++)
+            {
+                GameObject top = GameObject.Find("ShowMonsterDetail(Clone)") ?? GameObject.Find("ShowMonster(Clone)") ?? GameObject.Find("BattleResult(Clone)");
+                Commands.Click(top, Console.Out);
+                Do("wait 4");
+            }
+            Assert.Equal(finish.DropMonsters.Length + 1, LoginUser.Instance.Bag.Count);
+            Assert.Contains("对方目前还不是你的好友", Commands.Show());
+            Do("click 友军/m_OkEvent", "wait 2");
+            Assert.Contains(player.Server.Account.Friends, id => id == LoginUser.Instance.Team.AidItem.User.UserId);
+            Assert.Contains("navLabel [UILabel] label=\"普通战场\"", Commands.Show());
+        }
+    }
+}
