@@ -15,6 +15,7 @@ namespace Host
             SceneBuilder.ReuseOnly(typeof(MainMenu), typeof(GeneralTip));
             SceneBuilder.Companion(typeof(UISelectButton), typeof(BoxCollider));
             SceneBuilder.Companion(typeof(UIMenuItem), typeof(BoxCollider));
+            SceneBuilder.Companion(typeof(WinStar), typeof(UISprite));
 
             SceneBuilder.Register("Start",
                 Camera(),

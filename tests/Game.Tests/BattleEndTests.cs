@@ -46,23 +46,32 @@ namespace Game.Tests
             return reply.Response;
         }
 
-        /// <summary>A battle of the first sub-stage with a helper who is not a friend, prepared and won
-        /// as the board reports it; the main menu then opens as after a battle.</summary>
-        BattleFinishResponse WinFirstBattleAndReturn()
+        /// <summary>A battle of the first sub-stage with a helper who is not a friend, prepared as the
+        /// prefight page does it (and kept on the phone when the server's runtime_flag says so).</summary>
+        static BattlePrepareResponse PrepareFirstBattle()
         {
             LoginUser user = LoginUser.Instance;
             AidItem aid = user.AidTable.Items.Cast<AidItem>().First(a => !a.Friend);
             user.Team.SetAidMonster(aid.User.LeaderMonster, false, aid);
             BattlePrepareResponse prepared = (BattlePrepareResponse)Send(BattlePrepareRequest.Request(user, 1, 101, aid.User.UserId, aid.User.LeaderMonster.MonsterId, false, aid.AidPoint));
-            BattleField field = prepared.BattleField;
+            HWPassValue.SetKeyAndValue("battle_stage_name", "~ 炎之森");
+            HWPassValue.SetKeyAndValue("battle_substage_name", "森林入口 ~");
+            BattleDataSave.SaveLocalBattleFiledBaseText(prepared.BaseText);
+            return prepared;
+        }
+
+        /// <summary>The first battle won as the board reports it; the main menu then opens as after a battle.</summary>
+        BattleFinishResponse WinFirstBattleAndReturn()
+        {
+            LoginUser user = LoginUser.Instance;
+            BattleField field = PrepareFirstBattle().BattleField;
+            AidItem aid = user.Team.AidItem;
             BattleFinishResponse finish = (BattleFinishResponse)Send(BattleFinishRequest.Request(user, field.BattleId, FinishResult.Clear, 101,
                 aid.User.UserId, aid.User.LeaderMonster.MonsterId, new BattleTeam(user.Team), null));
             Assert.Equal(RetCode.Success, finish.RetCode);
             MainMenuGlobleValues.SharedInstance.BattleResult = finish.Result;
             MainMenuGlobleValues.SharedInstance.BattleResponse = finish;
             MainMenuGlobleValues.SharedInstance.EnterMainMenuType = EnterSceneType.ExitFromBattle;
-            HWPassValue.SetKeyAndValue("battle_stage_name", "~ 炎之森");
-            HWPassValue.SetKeyAndValue("battle_substage_name", "森林入口 ~");
             Do("load MainMenu", "wait 4");
             return finish;
         }
@@ -92,6 +101,26 @@ namespace Game.Tests
             Do("click 友军/m_OkEvent", "wait 2");
             Assert.Contains(player.Server.Account.Friends, id => id == LoginUser.Instance.Team.AidItem.User.UserId);
             Assert.Contains("navLabel [UILabel] label=\"普通战场\"", Commands.Show());
+        }
+    
+
+        [Fact]
+        public void BattleKeptOnThePhoneIsOfferedOnTheNextStartAndGivingItUpDeletesIt()
+        {
+            NewPlayer();
+            Assert.True(Config.GlobalConfig.ShouldSaveBattleData);
+            PrepareFirstBattle();
+            player.Dispose();
+            LoginUser.Instance = null;
+
+            player = new Player(null, data);
+            Do("wait 3", "send UI Root/Camera/Start TapToStart");
+            LevelsOnTheWay(400, "MainMenu");
+            Do("wait 1");
+            Assert.Contains("您还有未完成的战斗，是否继续？", Commands.Show());
+            Do("click m_RightButton", "wait 1");
+            Assert.False(BattleDataSave.HasUnfinishedBattle);
+            Assert.DoesNotContain("您还有未完成的战斗", Commands.Show());
         }
     }
 }
