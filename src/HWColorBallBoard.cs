@@ -4101,12 +4101,12 @@ public class HWColorBallBoard : RequestBehaviour
     }
 
     /// <summary>
-    /// During guide lessons, a positive guide ball overrides the random choice. Types are bit
-    /// flags: 1 &lt;&lt; n.
+    /// During guide lessons, a positive guide ball overrides the random choice, except for a
+    /// refill (-1, -1), which has no place in the guide's layout. Types are bit flags: 1 &lt;&lt; n.
     /// </summary>
     private int _getRandomBall(StageBallType sbType, int i, int j)
     {
-        if (!_battleGuide.isGuideFinish())
+        if (!_battleGuide.isGuideFinish() && !(i == -1 && j == -1))
         {
             if (_battleGuide.currentBattleStep() == GuideStep.LearnFight_MoveBall_Welcome || _battleGuide.currentBattleStep() == GuideStep.LearnKill_MoveBall_GetGourd
                 || _battleGuide.currentBattleStep() == GuideStep.LearnTeam_MoveBall_AllAttack || _battleGuide.currentBattleStep() == GuideStep.LearnComposit_MoveBall_ProBlood_1
