@@ -122,5 +122,23 @@ namespace Game.Tests
             Assert.False(BattleDataSave.HasUnfinishedBattle);
             Assert.DoesNotContain("您还有未完成的战斗", Commands.Show());
         }
+    
+
+        [Fact]
+        public void KeptBattleNeedsTheServersFlagAndAnUntouchedMarkerFile()
+        {
+            NewPlayer();
+            Config.GlobalConfig.RuntimeFlag = 0;
+            PrepareFirstBattle();
+            Assert.False(BattleDataSave.HasUnfinishedBattle);
+
+            Config.GlobalConfig.RuntimeFlag = RuntimeFlag.SaveBattleData;
+            PrepareFirstBattle();
+            Assert.True(BattleDataSave.HasUnfinishedBattle);
+            // A marker written to after its creation no longer vouches for the kept battle.
+            string marker = System.IO.Path.Combine(data, "offlineFolder", "lorralix.dll");
+            System.IO.File.SetLastWriteTime(marker, System.IO.File.GetLastWriteTime(marker).AddSeconds(1));
+            Assert.False(BattleDataSave.HasUnfinishedBattle);
+        }
     }
 }
