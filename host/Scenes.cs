@@ -133,7 +133,10 @@ namespace Host
                 Corridor("PanelSky_3D", typeof(Renderer)),
                 Corridor("PanelExit_3D", typeof(UISprite)),
                 Corridor("3D_Shadow", typeof(UISprite)),
-                Corridor("Fog_3D"));
+                Corridor("Fog_3D"),
+                // The battle's panel (the final wave's red alert) and the shop that a defeat without gems opens.
+                new SceneObject("UI Root/Camera/Board", typeof(GameObjectRegisterWithName)).Set("GameObjectName", "Battle_Panel"),
+                new SceneObject("UI Root/Camera/ShangCheng", typeof(ShangCheng)));
         }
 
         /// <summary>The UI camera every scene has (notices take its layer).</summary>
