@@ -1,4 +1,4 @@
-// The start's typed commands: wait, show, click, send, type, press, touch, release, back, load, quit.
+// The start's typed commands: wait, show, click, send, type, press, touch, release, back, load, pause, quit.
 using System;
 using System.Globalization;
 using System.IO;
@@ -54,6 +54,9 @@ namespace Host
                 case "load":
                     Application.LoadLevel(rest);
                     PlayerLoop.Frame();
+                    break;
+                case "pause":
+                    Pause();
                     break;
                 case "quit":
                     return false;
@@ -182,6 +185,15 @@ namespace Host
             {
                 pressed.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
                 pressed = null;
+            }
+        }
+
+        /// <summary>The phone's home button: every active object hears OnApplicationPause(true).</summary>
+        static void Pause()
+        {
+            foreach (GameObject g in RootObjects())
+            {
+                g.BroadcastMessage("OnApplicationPause", true, SendMessageOptions.DontRequireReceiver);
             }
         }
 
