@@ -65,11 +65,17 @@ namespace Host
                 Tab(5, LoadItems.MenuType.Qita),
                 new SceneObject("UI Root/Camera/ShangCheng", typeof(ShangCheng)),
                 Page("subStage", typeof(UISubStage)),
-                Page("uiBag", typeof(UIBag)),
+                // The monster pages: the bag tells the main menu when it is pushed and popped; its rows and buttons.
+                MonsterPage("背包", typeof(UIBag), typeof(NavCallBack)).Prefab("m_Prefab", "Prefabs/UIBag/UIHeadTableItem")
+                    .Set("callWhenPush", "UIBagOnPush").Set("callWhenPop", "UIBagOnPop").Bind("eventReceiver", "UI Root/Camera/MainMenu"),
+                new SceneObject("UI Root/Camera/MainMenu/背包/m_TableView", typeof(HWTableView)),
                 Page("superComposite", typeof(UISuperComposite)),
                 Page("formationPanel", typeof(UIFormation)),
-                Page("detailPanel", typeof(UIPanel)),
+                MonsterPage("详情", typeof(UIPanel), typeof(UIDetail)),
                 Page("briefPanel", typeof(UIBrief)),
+                PageButton("briefPanel/selectButton", "briefPanel", "SelectMonster"),
+                PageButton("briefPanel/detailButton", "briefPanel", "ShowDetail"),
+                PageButton("briefPanel/cancelButton", "briefPanel", "Cancel"),
                 Page("compositePanel", typeof(UIComposite)),
                 Page("aidPanel", typeof(UIAidPanel)),
                 Page("prefightPanel", typeof(UIPrefight)),
@@ -108,6 +114,19 @@ namespace Host
         static SceneObject Tab(int index, LoadItems.MenuType type)
         {
             return new SceneObject("UI Root/Camera/MainMenu/bottomPanel/items" + index, typeof(LoadItems), typeof(BoxCollider)).Set("menuType", type);
+        }
+
+        /// <summary>A monster page of the main menu, switched off until it is pushed.</summary>
+        static SceneObject MonsterPage(string name, params System.Type[] scripts)
+        {
+            return new SceneObject("UI Root/Camera/MainMenu/" + name, scripts).Inactive();
+        }
+
+        /// <summary>A UISelectButton of a main-menu page that sends callWhenClick to the page at receiver.</summary>
+        static SceneObject PageButton(string path, string receiver, string callWhenClick)
+        {
+            return new SceneObject("UI Root/Camera/MainMenu/" + path, typeof(UISelectButton), typeof(BoxCollider))
+                .Set("callWhenClick", callWhenClick).Bind("eventReceiver", "UI Root/Camera/MainMenu/" + receiver);
         }
 
         static SceneObject EpButton(string name, ElementProperty ep)

@@ -19,6 +19,8 @@ namespace GameServer
         public List<string> SkillClasses { get; set; }
         public List<int> Starters { get; set; }
         public int GiftClassId { get; set; }
+        /// <summary>The monsters besides the starter that a new account holds: [class id, rank] each.</summary>
+        public List<int[]> StartBag { get; set; }
         public Dictionary<string, List<int>> Lottery { get; set; }
         public List<StageInfo> Stages { get; set; }
         public List<PlayerInfo> Players { get; set; }

@@ -132,6 +132,10 @@ namespace GameServer
             a.Ep = starter.MainEp;
             OwnedMonster m = a.AddMonster(starter, 1);
             a.Teams.Add(new[] { m.MonsterId, 0, 0, 0, 0 });
+            foreach (int[] held in Catalogue.StartBag)
+            {
+                a.AddMonster(Catalogue.Class(held[0]), held[1]);
+            }
             foreach (PlayerInfo p in Catalogue.Players)
             {
                 if (p.Friend > 0)

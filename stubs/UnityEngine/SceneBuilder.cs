@@ -39,6 +39,16 @@ namespace UnityEngine
 
         public readonly Dictionary<string, string> Prefabs = new Dictionary<string, string>();
 
+        /// <summary>Points a field at another object of the scene (a button's eventReceiver), as the scene's
+        /// reference does: a GameObject field takes the object at that path, a Component field its component.</summary>
+        public SceneObject Bind(string field, string path)
+        {
+            Binds[field] = path;
+            return this;
+        }
+
+        public readonly Dictionary<string, string> Binds = new Dictionary<string, string>();
+
         /// <summary>The object starts switched off, as the scene saves it.</summary>
         public SceneObject Inactive()
         {
@@ -135,6 +145,22 @@ namespace UnityEngine
                     }
                     made.Add(go);
                     specs[go] = spec;
+                }
+                foreach (GameObject go in made)
+                {
+                    foreach (KeyValuePair<string, string> b in specs[go].Binds)
+                    {
+                        GameObject target = MakePath(null, b.Value, false);
+                        foreach (Component c in go.ComponentList)
+                        {
+                            FieldInfo f = c.GetType().GetField(b.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                            if (f != null)
+                            {
+                                f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(f.FieldType));
+                                kept.Add((c, b.Key));
+                            }
+                        }
+                    }
                 }
                 foreach (GameObject go in made)
                 {

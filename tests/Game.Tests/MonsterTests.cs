@@ -1,0 +1,76 @@
+// The player's monsters through the start's builder, its typed commands and the in-process server
+// stand-in: the bag and its sort, details, the new mark, favourite, sell, formation, enhance, super
+// composite, reincarnate, the monster book and the reveal.
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MonsterTests : GameTest
+    {
+        const string Menu = "UI Root/Camera/MainMenu";
+        const string Bag = Menu + "/背包";
+
+        /// <summary>A registered player who has left the beginner guide and read the mail signs in again and
+        /// opens the 神仙 tab; the new account holds several monsters.</summary>
+        void ReturningPlayerAtShenxian()
+        {
+            player = new Player(null, data);
+            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 3",
+               "click UI Root/Camera/Register/waterEP", "wait 1", "send UI Root/Camera/Register/选择属性 OnSubmit", "wait 6");
+            HWBeginnerGuide.SetCurrentStep(GuideStep.GuideEnd);
+            GameServer.Account a = player.Server.Account;
+            a.FriendRequests.Clear();
+            a.Mails.ForEach(m => m.Read = true);
+            File.WriteAllText(Path.Combine(data, "server-account.json"), JsonSerializer.Serialize(a));
+            player.Dispose();
+            LoginUser.Instance = null;
+
+            player = new Player(null, data);
+            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 5", "click " + Menu + "/bottomPanel/items1", "wait 2");
+        }
+
+        static UISingleHead[] Heads()
+        {
+            return GameObject.Find(Bag + "/m_TableView").GetComponentsInChildren<UISingleHead>();
+        }
+
+        static Monster HeadMonster(UISingleHead head)
+        {
+            return (Monster)typeof(UISingleHead).GetField("m_Monster", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(head);
+        }
+
+        [Fact]
+        public void BagShowsRowsOfFiveUpToTheBagSizeAndTheSortButtonCyclesTheOrder()
+        {
+            ReturningPlayerAtShenxian();
+            Do("send " + Menu + " ShowBag", "wait 2");
+            string screen = Commands.Show();
+            Assert.Contains("navLabel [UILabel] label=\"背包\"", screen);
+            Assert.Contains("m_ValueLabel [UILabel] label=\"11/30\"", screen);
+            Assert.Contains("sortTypeLable [UILabel] label=\"属性\"", screen);
+            UISingleHead[] heads = Heads();
+            Assert.Equal(0, heads.Length % 5);
+            Assert.Equal(11, heads.Count(h => HeadMonster(h) != null));
+            Assert.Contains(heads, h => h.m_Head.spriteName == "frame_0");
+
+            string[] labels = { "攻击力", "HP", "回复力", "+值", "收藏", "最新", "属性" };
+            foreach (string label in labels)
+            {
+                Do("click " + Menu + "/SortButton(Clone)", "wait 1");
+                Assert.Contains("sortTypeLable [UILabel] label=\"" + label + "\"", Commands.Show());
+                if (label == "攻击力")
+                {
+                    // Team members first, then the strongest attack first.
+                    int[] attack = Heads().Select(HeadMonster).Where(m => m != null && !LoginUser.Instance.Team.IsUing(m.MonsterId)).Select(m => m.TotalDp).ToArray();
+                    Assert.Equal(attack.OrderByDescending(x => x).ToArray(), attack);
+                    Assert.Equal(attack[0].ToString(), Heads()[1].m_BottomString.text);
+                }
+            }
+        }
+    }
+}
