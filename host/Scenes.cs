@@ -15,6 +15,7 @@ namespace Host
             SceneBuilder.ReuseOnly(typeof(MainMenu), typeof(GeneralTip));
             SceneBuilder.Companion(typeof(UISelectButton), typeof(BoxCollider));
             SceneBuilder.Companion(typeof(UIMenuItem), typeof(BoxCollider));
+            SceneBuilder.OwnedOnly(typeof(UISelectButton));
 
             SceneBuilder.Register("Start",
                 Camera(),
@@ -72,6 +73,9 @@ namespace Host
                 Page("superComposite", typeof(UISuperComposite)),
                 Page("formationPanel", typeof(UIFormation)),
                 MonsterPage("详情", typeof(UIPanel), typeof(UIDetail)),
+                new SceneObject("UI Root/Camera/MainMenu").Bind("detailPanel", "UI Root/Camera/MainMenu/详情"),
+                // The black fade of PushOnBlackShadow blocks taps through its collider while it runs.
+                new SceneObject("UI Root/Camera/MainMenu/m_BlackSprite", typeof(UISprite), typeof(BoxCollider)),
                 Page("briefPanel", typeof(UIBrief)),
                 PageButton("briefPanel/selectButton", "briefPanel", "SelectMonster"),
                 PageButton("briefPanel/detailButton", "briefPanel", "ShowDetail"),

@@ -485,6 +485,21 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Every component of this tree wakes when the current suspension ends.</summary>
+        internal void QueueAwake()
+        {
+            foreach (GameObject g in Subtree())
+            {
+                foreach (Component c in g.components)
+                {
+                    if (!(c is Transform))
+                    {
+                        pendingAwake.Add(c);
+                    }
+                }
+            }
+        }
+
         internal static IDisposable SuspendAwake()
         {
             suspendDepth++;

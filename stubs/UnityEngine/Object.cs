@@ -205,6 +205,8 @@ namespace UnityEngine
                         CopyFields((Component)pair.Key, (Component)pair.Value, map);
                     }
                 }
+                // The copy wakes (Awake, OnEnable) as Instantiate returns, as in Unity.
+                copy.QueueAwake();
             }
             return comp != null ? map[comp] : copy;
         }

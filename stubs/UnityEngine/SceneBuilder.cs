@@ -100,6 +100,15 @@ namespace UnityEngine
             reuseOnly.UnionWith(types);
         }
 
+        static readonly HashSet<Type> ownedOnly = new HashSet<Type>();
+
+        /// <summary>Scripts of these types belong to the object that lists them (a page's buttons): another
+        /// script's field of the type gets its own child, never one of them.</summary>
+        public static void OwnedOnly(params Type[] types)
+        {
+            ownedOnly.UnionWith(types);
+        }
+
         internal static void Build(string scene)
         {
             SceneObject[] objects;
@@ -146,9 +155,10 @@ namespace UnityEngine
                     made.Add(go);
                     specs[go] = spec;
                 }
-                foreach (GameObject go in made)
+                for (int i = 0; i < made.Count; i++)
                 {
-                    foreach (KeyValuePair<string, string> b in specs[go].Binds)
+                    GameObject go = made[i];
+                    foreach (KeyValuePair<string, string> b in objects[i].Binds)
                     {
                         GameObject target = MakePath(null, b.Value, false);
                         foreach (Component c in go.ComponentList)
@@ -325,7 +335,7 @@ namespace UnityEngine
                 }
                 return on;
             }
-            if (reuse && typeof(MonoBehaviour).IsAssignableFrom(type) && IsGameType(type))
+            if (reuse && typeof(MonoBehaviour).IsAssignableFrom(type) && IsGameType(type) && !ownedOnly.Contains(type))
             {
                 // A game script that already stands in the scene (or in this prefab) is reused.
                 // Only the scripts the table or the prefab file lists stand in the scene; the parts the

@@ -72,5 +72,63 @@ namespace Game.Tests
                 }
             }
         }
+
+        const string Row = Bag + "/m_TableView/UIHeadTableItem(Clone)";
+
+        void OpenBag()
+        {
+            ReturningPlayerAtShenxian();
+            Do("send " + Menu + " ShowBag", "wait 2");
+        }
+
+        [Fact]
+        public void LongPressOnAHeadShowsItsDetailsAndATapPopsThem()
+        {
+            OpenBag();
+            Monster m = HeadMonster(Heads()[1]);
+            Do("send " + Row + "/m_SingleHead1 OnLongPress", "wait 1");
+            string screen = Commands.Show();
+            Assert.Contains("navLabel [UILabel] label=\"详情\"", screen);
+            Assert.Contains("label=\"" + m.MonsterClass.ClassName + "\"", screen);
+            Assert.Contains("hpLabel [UILabel] label=\"" + m.BaseHp + "\"", screen);
+            Assert.Contains("castLabel [UILabel] label=\"耗统御：" + m.MonsterClass.Cost + "\"", screen);
+            Assert.Contains("skillLabel [UILabel] label=\"技能：[AFE13C]" + m.MonsterClass.SkillClass.ClassName + "[-]\"", screen);
+            Do("click " + Menu + "/详情", "wait 1");
+            screen = Commands.Show();
+            Assert.Contains("navLabel [UILabel] label=\"背包\"", screen);
+            Assert.DoesNotContain("CharactersDetailsLabel", screen);
+        }
+
+        [Fact]
+        public void TapOnANewMonsterClearsItsMarkOnTheServerAndTheBadgeCountsDown()
+        {
+            OpenBag();
+            Monster m = HeadMonster(Heads()[2]);
+            Assert.True(m.Newer);
+            Assert.Contains("numLabel [UILabel] label=\"11\"", Commands.Show());
+            Do("click " + Row + "/m_SingleHead2", "wait 2");
+            Assert.False(m.Newer);
+            Assert.False(player.Server.Account.Monster(m.MonsterId).Newer);
+            Assert.Contains("numLabel [UILabel] label=\"10\"", Commands.Show());
+        }
+
+        [Fact]
+        public void TheBriefAddsAndRemovesAFavouriteAndTheHeadShowsTheStar()
+        {
+            OpenBag();
+            Monster m = HeadMonster(Heads()[2]);
+            string brief = Menu + "/" + m.MonsterClass.ClassName;
+            Do("click " + Row + "/m_SingleHead2", "wait 2");
+            Assert.Contains("titleLabel [UILabel] label=\"加入收藏\"", Commands.Show());
+            Do("click " + brief + "/selectButton", "wait 2");
+            Assert.True(player.Server.Account.Monster(m.MonsterId).Fav);
+            Assert.Equal("favorite_star", Heads()[2].m_Fav.spriteName);
+
+            Do("click " + Row + "/m_SingleHead2", "wait 2");
+            Assert.Contains("titleLabel [UILabel] label=\"移除收藏\"", Commands.Show());
+            Do("click " + brief + "/selectButton", "wait 2");
+            Assert.False(player.Server.Account.Monster(m.MonsterId).Fav);
+            Assert.Equal(0f, Heads()[2].m_Fav.alpha);
+        }
     }
 }
