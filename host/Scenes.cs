@@ -15,7 +15,7 @@ namespace Host
             SceneBuilder.ReuseOnly(typeof(MainMenu), typeof(GeneralTip));
             SceneBuilder.Companion(typeof(UISelectButton), typeof(BoxCollider));
             SceneBuilder.Companion(typeof(UIMenuItem), typeof(BoxCollider));
-            SceneBuilder.OwnedOnly(typeof(UISelectButton));
+            SceneBuilder.OwnedOnly(typeof(UISelectButton), typeof(HWButtton));
 
             SceneBuilder.Register("Start",
                 Camera(),
@@ -80,7 +80,14 @@ namespace Host
                 PageButton("briefPanel/selectButton", "briefPanel", "SelectMonster"),
                 PageButton("briefPanel/detailButton", "briefPanel", "ShowDetail"),
                 PageButton("briefPanel/cancelButton", "briefPanel", "Cancel"),
-                Page("compositePanel", typeof(UIComposite)),
+                // Enhance: the target's panel and the five material slots (a tap picks, a long press shows
+                // details), the add and start buttons; a tap on the page steps its result animation.
+                MonsterPage("强化", typeof(UIComposite), typeof(UIPanel), typeof(BoxCollider), typeof(NavCallBack))
+                    .Set("callWhenPop", "CallWhenPop").Set("eventReceiver", null),
+                new SceneObject("UI Root/Camera/MainMenu/强化/materialPanel", typeof(UICompositeMaterialPanel)).WithArray("m_MaterialSprites", 10),
+                MaterialSlot(0), MaterialSlot(1), MaterialSlot(2), MaterialSlot(3), MaterialSlot(4),
+                new SceneObject("UI Root/Camera/MainMenu/强化/materialPanel/m_CompositeButton", typeof(HWButtton), typeof(BoxCollider)),
+                new SceneObject("UI Root/Camera/MainMenu/强化/materialPanel/m_AddMaterialButton", typeof(HWButtton), typeof(BoxCollider)),
                 Page("aidPanel", typeof(UIAidPanel)),
                 Page("prefightPanel", typeof(UIPrefight)),
                 Page("lotteryPanel", typeof(UILottery)),
@@ -131,6 +138,11 @@ namespace Host
         {
             return new SceneObject("UI Root/Camera/MainMenu/" + path, typeof(UISelectButton), typeof(BoxCollider))
                 .Set("callWhenClick", callWhenClick).Bind("eventReceiver", "UI Root/Camera/MainMenu/" + receiver);
+        }
+
+        static SceneObject MaterialSlot(int index)
+        {
+            return new SceneObject("UI Root/Camera/MainMenu/强化/materialPanel/m_MaterialSprites" + index, typeof(UISprite), typeof(HWButtton), typeof(BoxCollider));
         }
 
         static SceneObject EpButton(string name, ElementProperty ep)

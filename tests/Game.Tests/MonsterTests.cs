@@ -130,5 +130,25 @@ namespace Game.Tests
             Assert.False(player.Server.Account.Monster(m.MonsterId).Fav);
             Assert.Equal(0f, Heads()[2].m_Fav.alpha);
         }
+
+        [Fact]
+        public void SellPicksUpToTenOutsideTheTeamAndTheCoinsGoUpByWhatTheServerPays()
+        {
+            ReturningPlayerAtShenxian();
+            Do("send " + Menu + " Sell", "wait 2");
+            UISingleHead[] heads = Heads();
+            Monster leader = HeadMonster(heads[0]), first = HeadMonster(heads[1]), second = HeadMonster(heads[3]);
+            Do("click " + Row + "/m_SingleHead0", "click " + Row + "/m_SingleHead1", "click " + Row + "/m_SingleHead3", "wait 1");
+            Assert.Equal(0, leader.ClickedIndex);
+            Assert.Equal(2, second.ClickedIndex);
+            Assert.Contains("firstLabelValue [UILabel] label=\"" + (first.Price + second.Price) + "\"", Commands.Show());
+            int coin = LoginUser.Instance.Coin;
+            Do("click " + Menu + "/MultiControl(Clone)/confirmButton", "wait 2");
+            Assert.Equal(coin + first.Price + second.Price, LoginUser.Instance.Coin);
+            Assert.Equal(player.Server.Account.Coin, LoginUser.Instance.Coin);
+            Assert.Null(LoginUser.Instance.Bag.GetMonster(first.MonsterId));
+            Assert.DoesNotContain(Heads(), h => HeadMonster(h) == first || HeadMonster(h) == second);
+            Assert.Contains("monsterNumLabelValue [UILabel] label=\"9/30\"", Commands.Show());
+        }
     }
 }
