@@ -71,7 +71,11 @@ namespace Host
                     .Set("callWhenPush", "UIBagOnPush").Set("callWhenPop", "UIBagOnPop").Bind("eventReceiver", "UI Root/Camera/MainMenu"),
                 new SceneObject("UI Root/Camera/MainMenu/背包/m_TableView", typeof(HWTableView)),
                 Page("superComposite", typeof(UISuperComposite)),
-                Page("formationPanel", typeof(UIFormation)),
+                // Formation: pushed as its own object; the main menu marks the team on push and saves it on pop.
+                MonsterPage("编队", typeof(UIFormation), typeof(NavCallBack)).Bind("m_parent_gameobject", "UI Root/Camera/MainMenu/编队")
+                    .Prefab("m_prefab", "Prefabs/UIFormation/UIFormationItem")
+                    .Set("callWhenPush", "TeamPush").Set("callWhenPop", "TeamUpdate").Bind("eventReceiver", "UI Root/Camera/MainMenu"),
+                new SceneObject("UI Root/Camera/MainMenu/编队/m_TableView", typeof(HWHorizontalTableView)),
                 MonsterPage("详情", typeof(UIPanel), typeof(UIDetail)),
                 new SceneObject("UI Root/Camera/MainMenu").Bind("detailPanel", "UI Root/Camera/MainMenu/详情"),
                 // The black fade of PushOnBlackShadow blocks taps through its collider while it runs.

@@ -150,5 +150,39 @@ namespace Game.Tests
             Assert.DoesNotContain(Heads(), h => HeadMonster(h) == first || HeadMonster(h) == second);
             Assert.Contains("monsterNumLabelValue [UILabel] label=\"9/30\"", Commands.Show());
         }
+
+        const string Formation = Menu + "/编队/m_TableView/UIFormationItem(Clone)";
+
+        [Fact]
+        public void FormationChoosesAMemberFromTheBagResetsAndSavesTheTeamOnLeaving()
+        {
+            ReturningPlayerAtShenxian();
+            Do("click " + Menu + "/神仙/UIMenuTableItem(Clone)", "wait 2");
+            Assert.Contains("leaderShipLabel [UILabel] label=\"3/20\"", Commands.Show());
+            Do("click " + Formation + "/m_teamMembers1", "wait 2");
+            // The first cell removes the slot's member; the leader, already in the team, only shows details.
+            Do("click " + Row + "/m_SingleHead1", "wait 1");
+            Assert.Contains("navLabel [UILabel] label=\"详情\"", Commands.Show());
+            Do("click " + Menu + "/详情", "wait 1");
+            Monster chosen = HeadMonster(Heads()[2]);
+            Do("click " + Row + "/m_SingleHead2", "wait 2", "click " + Menu + "/" + chosen.MonsterClass.ClassName + "/selectButton", "wait 2");
+            string screen = Commands.Show();
+            Assert.Contains("navLabel [UILabel] label=\"编队\"", screen);
+            Assert.Contains("leaderShipLabel [UILabel] label=\"" + (3 + chosen.MonsterClass.Cost) + "/20\"", screen);
+            Assert.Equal(chosen, LoginUser.Instance.Team.MonsterInTeam(0, 1));
+
+            Do("click " + Menu + "/ResetButton(Clone)", "wait 1");
+            Assert.Null(LoginUser.Instance.Team.MonsterInTeam(0, 1));
+            Do("click " + Formation + "/m_teamMembers1", "wait 2", "click " + Row + "/m_SingleHead2", "wait 2",
+               "click " + Menu + "/" + chosen.MonsterClass.ClassName + "/selectButton", "wait 2");
+            Do("click " + Menu + "/bottomPanel/items0", "wait 2");
+            Assert.Equal(chosen.MonsterId, player.Server.Account.Teams[0][1]);
+
+            player.Dispose();
+            LoginUser.Instance = null;
+            player = new Player(null, data);
+            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 5");
+            Assert.Equal(chosen.MonsterId, LoginUser.Instance.Team.MonsterInTeam(0, 1).MonsterId);
+        }
     }
 }
