@@ -16,6 +16,7 @@ namespace Host
             SceneBuilder.Companion(typeof(UISelectButton), typeof(BoxCollider));
             SceneBuilder.Companion(typeof(UIMenuItem), typeof(BoxCollider));
             SceneBuilder.Companion(typeof(WinStar), typeof(UISprite));
+            SceneBuilder.OwnedOnly(typeof(UISelectButton), typeof(HWButtton));
 
             SceneBuilder.Register("Start",
                 Camera(),
@@ -76,23 +77,40 @@ namespace Host
                 new SceneObject("UI Root/Camera/BackgroundMusic", typeof(AudioSource), typeof(BackgroundMusicController)),
                 Page("subStage", typeof(UISubStage)),
                 new SceneObject("UI Root/Camera/MainMenu/subStage", typeof(HWTableView)).Prefab("m_Prefab", "Prefabs/MainMenu/UIMenuTableItem"),
-                Page("uiBag", typeof(UIBag)),
+                // The monster pages: the bag tells the main menu when it is pushed and popped; its rows and buttons.
+                MonsterPage("背包", typeof(UIBag), typeof(NavCallBack)).Prefab("m_Prefab", "Prefabs/UIBag/UIHeadTableItem")
+                    .Set("callWhenPush", "UIBagOnPush").Set("callWhenPop", "UIBagOnPop").Bind("eventReceiver", "UI Root/Camera/MainMenu"),
+                new SceneObject("UI Root/Camera/MainMenu/背包/m_TableView", typeof(HWTableView)),
                 Page("superComposite", typeof(UISuperComposite)),
-                Page("formationPanel", typeof(UIFormation)),
-                Page("detailPanel", typeof(UIPanel)),
+                // Formation: pushed as its own object; the main menu marks the team on push and saves it on pop.
+                MonsterPage("编队", typeof(UIFormation), typeof(NavCallBack)).Bind("m_parent_gameobject", "UI Root/Camera/MainMenu/编队")
+                    .Prefab("m_prefab", "Prefabs/UIFormation/UIFormationItem")
+                    .Set("callWhenPush", "TeamPush").Set("callWhenPop", "TeamUpdate").Bind("eventReceiver", "UI Root/Camera/MainMenu"),
+                new SceneObject("UI Root/Camera/MainMenu/编队/m_TableView", typeof(HWHorizontalTableView)),
+                MonsterPage("详情", typeof(UIPanel), typeof(UIDetail)),
+                new SceneObject("UI Root/Camera/MainMenu").Bind("detailPanel", "UI Root/Camera/MainMenu/详情"),
+                // The black fade of PushOnBlackShadow blocks taps through its collider while it runs.
+                new SceneObject("UI Root/Camera/MainMenu/m_BlackSprite", typeof(UISprite), typeof(BoxCollider)),
                 Page("briefPanel", typeof(UIBrief)),
-                Button("briefPanel/selectButton", "SelectMonster", "briefPanel"),
-                Button("briefPanel/detailButton", "ShowDetail", "briefPanel"),
-                Button("briefPanel/cancelButton", "Cancel", "briefPanel"),
-                Page("compositePanel", typeof(UIComposite)),
+                PageButton("briefPanel/selectButton", "briefPanel", "SelectMonster"),
+                PageButton("briefPanel/detailButton", "briefPanel", "ShowDetail"),
+                PageButton("briefPanel/cancelButton", "briefPanel", "Cancel"),
+                // Enhance: the target's panel and the five material slots (a tap picks, a long press shows
+                // details), the add and start buttons; a tap on the page steps its result animation.
+                MonsterPage("强化", typeof(UIComposite), typeof(UIPanel), typeof(BoxCollider), typeof(NavCallBack))
+                    .Set("callWhenPop", "CallWhenPop").Set("eventReceiver", null),
+                new SceneObject("UI Root/Camera/MainMenu/强化/materialPanel", typeof(UICompositeMaterialPanel)).WithArray("m_MaterialSprites", 10),
+                MaterialSlot(0), MaterialSlot(1), MaterialSlot(2), MaterialSlot(3), MaterialSlot(4),
+                new SceneObject("UI Root/Camera/MainMenu/强化/materialPanel/m_CompositeButton", typeof(HWButtton), typeof(BoxCollider)),
+                new SceneObject("UI Root/Camera/MainMenu/强化/materialPanel/m_AddMaterialButton", typeof(HWButtton), typeof(BoxCollider)),
                 Page("aidPanel", typeof(UIAidPanel)),
-                new SceneObject("UI Root/Camera/MainMenu/aidPanel", typeof(HWTableView)).Ref("m_TableView", "UI Root/Camera/MainMenu/aidPanel").Prefab("aidItemPrefab", "Prefabs/MainMenu/UIAidItem").Prefab("sortBtnPrefab", "Prefabs/MainMenu/SortButton"),
+                new SceneObject("UI Root/Camera/MainMenu/aidPanel", typeof(HWTableView)).Bind("m_TableView", "UI Root/Camera/MainMenu/aidPanel").Prefab("aidItemPrefab", "Prefabs/MainMenu/UIAidItem").Prefab("sortBtnPrefab", "Prefabs/MainMenu/SortButton"),
                 Page("prefightPanel", typeof(UIPrefight)),
                 // The prefight is its own page (m_parent_gameobject); pushing it tells the main menu which team was shown.
-                new SceneObject("UI Root/Camera/MainMenu/prefightPanel", typeof(NavCallBack)).Ref("m_parent_gameobject", "UI Root/Camera/MainMenu/prefightPanel")
-                    .Ref("eventReceiver", "UI Root/Camera/MainMenu").Set("callWhenPush", "UIPrefightTeamOnPush").Prefab("m_prefab", "Prefabs/MainMenu/TeamPrefightParameter"),
+                new SceneObject("UI Root/Camera/MainMenu/prefightPanel", typeof(NavCallBack)).Bind("m_parent_gameobject", "UI Root/Camera/MainMenu/prefightPanel")
+                    .Bind("eventReceiver", "UI Root/Camera/MainMenu").Set("callWhenPush", "UIPrefightTeamOnPush").Prefab("m_prefab", "Prefabs/MainMenu/TeamPrefightParameter"),
                 new SceneObject("UI Root/Camera/MainMenu/prefightPanel/m_TableView", typeof(HWHorizontalTableView)),
-                Button("prefightPanel/startBtn", "StartFight", "prefightPanel"),
+                PageButton("prefightPanel/startBtn", "prefightPanel", "StartFight"),
                 Page("lotteryPanel", typeof(UILottery)),
                 Page("reincarnationPanel", typeof(UIReincarnation)),
                 Page("searchPanel", typeof(UISearchPanel)),
@@ -188,11 +206,22 @@ namespace Host
             return new SceneObject("3D Camera/" + name, all).Set("GameObjectName", name);
         }
 
-        /// <summary>A button of a main menu page: a tap sends its message to the page.</summary>
-        static SceneObject Button(string path, string message, string receiver)
+        /// <summary>A monster page of the main menu, switched off until it is pushed.</summary>
+        static SceneObject MonsterPage(string name, params System.Type[] scripts)
+        {
+            return new SceneObject("UI Root/Camera/MainMenu/" + name, scripts).Inactive();
+        }
+
+        /// <summary>A UISelectButton of a main-menu page that sends callWhenClick to the page at receiver.</summary>
+        static SceneObject PageButton(string path, string receiver, string callWhenClick)
         {
             return new SceneObject("UI Root/Camera/MainMenu/" + path, typeof(UISelectButton), typeof(BoxCollider))
-                .Set("callWhenClick", message).Ref("eventReceiver", "UI Root/Camera/MainMenu/" + receiver);
+                .Set("callWhenClick", callWhenClick).Bind("eventReceiver", "UI Root/Camera/MainMenu/" + receiver);
+        }
+
+        static SceneObject MaterialSlot(int index)
+        {
+            return new SceneObject("UI Root/Camera/MainMenu/强化/materialPanel/m_MaterialSprites" + index, typeof(UISprite), typeof(HWButtton), typeof(BoxCollider));
         }
 
         static SceneObject EpButton(string name, ElementProperty ep)

@@ -39,15 +39,6 @@ namespace UnityEngine
 
         public readonly Dictionary<string, string> Prefabs = new Dictionary<string, string>();
 
-        /// <summary>Points a field at another object of the scene (its path), as the scene's reference does.</summary>
-        public SceneObject Ref(string field, string path)
-        {
-            Refs[field] = path;
-            return this;
-        }
-
-        public readonly Dictionary<string, string> Refs = new Dictionary<string, string>();
-
         /// <summary>Sets a member (field or property) of the n-th component that has it to the n-th value:
         /// two components of one type on an object, each with its own setting.</summary>
         public SceneObject SetEach(string member, params object[] values)
@@ -57,6 +48,16 @@ namespace UnityEngine
         }
 
         public readonly Dictionary<string, object[]> Each = new Dictionary<string, object[]>();
+
+        /// <summary>Points a field at another object of the scene (a button's eventReceiver), as the scene's
+        /// reference does: a GameObject field takes the object at that path, a Component field its component.</summary>
+        public SceneObject Bind(string field, string path)
+        {
+            Binds[field] = path;
+            return this;
+        }
+
+        public readonly Dictionary<string, string> Binds = new Dictionary<string, string>();
 
         /// <summary>The object starts switched off, as the scene saves it.</summary>
         public SceneObject Inactive()
@@ -73,15 +74,6 @@ namespace UnityEngine
         }
 
         public Vector3? Position;
-
-        /// <summary>Points a GameObject field at another object of the scene, as the scene's reference does.</summary>
-        public SceneObject Bind(string field, string path)
-        {
-            Binds[field] = path;
-            return this;
-        }
-
-        public readonly Dictionary<string, string> Binds = new Dictionary<string, string>();
 
         /// <summary>Gives the array or list field of that name this many filled elements.</summary>
         public SceneObject WithArray(string field, int length)
@@ -125,6 +117,15 @@ namespace UnityEngine
         public static void ReuseOnly(params Type[] types)
         {
             reuseOnly.UnionWith(types);
+        }
+
+        static readonly HashSet<Type> ownedOnly = new HashSet<Type>();
+
+        /// <summary>Scripts of these types belong to the object that lists them (a page's buttons): another
+        /// script's field of the type gets its own child, never one of them.</summary>
+        public static void OwnedOnly(params Type[] types)
+        {
+            ownedOnly.UnionWith(types);
         }
 
         internal static void Build(string scene)
@@ -175,10 +176,6 @@ namespace UnityEngine
                     {
                         values[p.Key] = Resources.Load(p.Value, typeof(GameObject));
                     }
-                    foreach (KeyValuePair<string, string> r in spec.Refs)
-                    {
-                        values[r.Key] = MakePath(null, r.Value, false);
-                    }
                     foreach (KeyValuePair<string, object> v in values)
                     {
                         foreach (Component c in go.ComponentList)
@@ -207,9 +204,10 @@ namespace UnityEngine
                     made.Add(go);
                     specs[go] = spec;
                 }
-                foreach (GameObject go in made)
+                for (int i = 0; i < made.Count; i++)
                 {
-                    foreach (KeyValuePair<string, string> b in specs[go].Binds)
+                    GameObject go = made[i];
+                    foreach (KeyValuePair<string, string> b in objects[i].Binds)
                     {
                         GameObject target = MakePath(null, b.Value, false);
                         foreach (Component c in go.ComponentList)
@@ -217,7 +215,7 @@ namespace UnityEngine
                             FieldInfo f = c.GetType().GetField(b.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                             if (f != null)
                             {
-                                f.SetValue(c, target);
+                                f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(f.FieldType));
                                 kept.Add((c, b.Key));
                             }
                         }
@@ -386,7 +384,7 @@ namespace UnityEngine
                 }
                 return on;
             }
-            if (reuse && typeof(MonoBehaviour).IsAssignableFrom(type) && IsGameType(type))
+            if (reuse && typeof(MonoBehaviour).IsAssignableFrom(type) && IsGameType(type) && !ownedOnly.Contains(type))
             {
                 // A game script that already stands in the scene (or in this prefab) is reused.
                 // Only the scripts the table or the prefab file lists stand in the scene; the parts the

@@ -81,6 +81,7 @@ namespace Game.Tests
         {
             NewPlayer();
             player.Server.Account.TotalExp = 45;
+            int bag = player.Server.Account.Monsters.Count;
             BattleFinishResponse finish = WinFirstBattleAndReturn();
             Assert.Equal(2, finish.UpGradeRanks.Length);
             string screen = Commands.Show();
@@ -96,7 +97,7 @@ namespace Game.Tests
                 Commands.Click(top, Console.Out);
                 Do("wait 4");
             }
-            Assert.Equal(finish.DropMonsters.Length + 1, LoginUser.Instance.Bag.Count);
+            Assert.Equal(bag + finish.DropMonsters.Length, LoginUser.Instance.Bag.Count);
             Assert.Contains("对方目前还不是你的好友", Commands.Show());
             Do("click 友军/m_OkEvent", "wait 2");
             Assert.Contains(player.Server.Account.Friends, id => id == LoginUser.Instance.Team.AidItem.User.UserId);
