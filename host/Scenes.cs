@@ -119,7 +119,35 @@ namespace Host
                 Page("msgPanel", typeof(UIMsgPanel)),
                 Page("replyPanel", typeof(UIReplyPanel)),
                 Page("friendBriefPanel", typeof(UIFriendBrief)),
-                Page("characterBookMark", typeof(CharacterBookMarkTool)));
+                Page("characterBookMark", typeof(CharacterBookMarkTool)),
+                // Friends, mail and gifts: the rows, the sort button and the panels' pop callbacks.
+                new SceneObject("UI Root/Camera/MainMenu/friendsPanel", typeof(NavCallBack)).Set("callWhenPop", "CallWhenPop")
+                    .Prefab("userItemPrefab", "Prefabs/Friends/UserItem").Prefab("sortBtnPrefab", "Prefabs/Friends/SortButton"),
+                // The gourd lottery (and the gift reveal): tapped once the gourds are out; the stove's lid is dragged up.
+                new SceneObject("UI Root/Camera/MainMenu/lotteryPanel", typeof(UIPanel), typeof(BoxCollider), typeof(NavCallBack)).Set("callWhenPop", "CallWhenPop"),
+                new SceneObject("UI Root/Camera/MainMenu/lotteryPanel/stoveTop", typeof(UISprite), typeof(UIStoveTop), typeof(BoxCollider)).Own()
+                    .Bind("panel", "UI Root/Camera/MainMenu/lotteryPanel"),
+                new SceneObject("UI Root/Camera/MainMenu/friendsPanel/m_TableView", typeof(HWTableView)).Own(),
+                new SceneObject("UI Root/Camera/MainMenu/messagePanel").Prefab("userItemPrefab", "Prefabs/Friends/UserItem"),
+                new SceneObject("UI Root/Camera/MainMenu/messagePanel/m_TableView", typeof(HWTableView)).Own(),
+                new SceneObject("UI Root/Camera/MainMenu/msgPanel").Prefab("confirmPanelPrefab", "Prefabs/Message/ConfirmPanel"),
+                PageButton("msgPanel/deleteBtn", "msgPanel", "OnDelete"),
+                PageButton("msgPanel/replyBtn", "msgPanel", "OnReply"),
+                PageButton("msgPanel/okBtn", "msgPanel", "OnOK"),
+                new SceneObject("UI Root/Camera/MainMenu/replyPanel/msgInput", typeof(UIInput), typeof(UILabel)),
+                PageButton("replyPanel/submitBtn", "replyPanel", "OnSubmit"),
+                PageButton("replyPanel/cancelBtn", "replyPanel", "OnCancel"),
+                PageButton("friendBriefPanel/addFavoriteBtn", "friendBriefPanel", "OnAddFavorite"),
+                PageButton("friendBriefPanel/showDetailBtn", "friendBriefPanel", "OnShowDetail"),
+                PageButton("friendBriefPanel/deleteBtn", "friendBriefPanel", "OnDeleteFriend"),
+                PageButton("friendBriefPanel/cancelButton", "friendBriefPanel", "OnCancel"),
+                new SceneObject("UI Root/Camera/MainMenu/searchPanel", typeof(NavCallBack)).Set("callWhenPop", "CallWhenPop"),
+                new SceneObject("UI Root/Camera/MainMenu/searchPanel/searchUserIdInput", typeof(UIInput), typeof(UILabel))
+                    .Bind("eventReceiver", "UI Root/Camera/MainMenu/searchPanel"),
+                new SceneObject("UI Root/Camera/MainMenu/searchPanel/resultPanel/userItem", typeof(UIUserItem)).Own(),
+                PageButton("searchPanel/searchBtn", "searchPanel", "OnSubmit"),
+                PageButton("searchPanel/resultPanel/okBtn", "searchPanel", "OnOK"),
+                PageButton("searchPanel/resultPanel/cancelBtn", "searchPanel", "OnCancel"));
 
             // The battle: the board with its templates (each field an object carrying what its copies need),
             // the battle music and the boss music (priorities 128 and 129), and the 3D corridor behind.
@@ -164,8 +192,7 @@ namespace Host
                 Corridor("PanelExit_3D", typeof(UISprite)),
                 Corridor("3D_Shadow", typeof(UISprite)),
                 Corridor("Fog_3D"),
-                // The battle's panel (the final wave's red alert) and the shop that a defeat without gems opens.
-                new SceneObject("UI Root/Camera/Board", typeof(GameObjectRegisterWithName)).Set("GameObjectName", "Battle_Panel"),
+                // The shop that a defeat without gems opens.
                 new SceneObject("UI Root/Camera/ShangCheng", typeof(ShangCheng)));
         }
 

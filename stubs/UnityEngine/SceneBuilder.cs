@@ -59,6 +59,16 @@ namespace UnityEngine
 
         public readonly Dictionary<string, string> Binds = new Dictionary<string, string>();
 
+        /// <summary>The object's scripts belong to the field of its name alone (a page's own button): they
+        /// are not reused for other fields of their type.</summary>
+        public SceneObject Own()
+        {
+            Owned = true;
+            return this;
+        }
+
+        public bool Owned;
+
         /// <summary>The object starts switched off, as the scene saves it.</summary>
         public SceneObject Inactive()
         {
@@ -148,7 +158,7 @@ namespace UnityEngine
                         // A type listed twice puts two of that component on the object.
                         if (go.GetComponents(t).Length < Array.FindAll(spec.Scripts, x => x == t).Length)
                         {
-                            go.AddComponent(t).listed = true;
+                            go.AddComponent(t).listed = !spec.Owned;
                         }
                     }
                     foreach (KeyValuePair<string, object[]> e in spec.Each)

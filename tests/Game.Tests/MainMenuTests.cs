@@ -22,12 +22,13 @@ namespace Game.Tests
                "send UI Root/Camera/Register/选择属性 OnSubmit", "wait 4");
         }
 
-        /// <summary>A player whose guide was skipped starts again; the same day's notices are done.</summary>
+        /// <summary>A player whose guide was skipped starts again; the same day's notices are done and the
+        /// welcome gift was taken, so the unread mail's notice shows.</summary>
         void ReturningPlayer()
         {
             NewPlayer();
             Do("click " + TwoButtons + "/m_RightButton", "wait 1", "click " + TwoButtons + "/m_LeftButton", "wait 1");
-            Restart();
+            Restart(account => account.Gifts.Clear());
         }
 
         /// <summary>Starts again with the same data; change is made to the server's account before the tap.</summary>
@@ -132,7 +133,7 @@ namespace Game.Tests
         public void UnreadMailEndsTheChainAndWithoutItTheBattleListShows()
         {
             ReturningPlayer();
-            Assert.Contains("你的邮箱中有2条未阅读的消息，请查看。", Commands.Show());
+            Assert.Contains("你的邮箱中有" + player.Server.Account.UnreadCount + "条未阅读的消息，请查看。", Commands.Show());
             Restart(account =>
             {
                 account.Mails.ForEach(m => m.Read = true);

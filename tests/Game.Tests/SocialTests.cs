@@ -1,0 +1,266 @@
+// Friends, mail, gifts, the gem shop and the gourd lottery from the main menu, through the start's
+// builder, its typed commands and the in-process server stand-in: a registered player whose beginner
+// guide is over comes back in, and the server account holds friends, mails, a request and a gift.
+using System;
+using System.IO;
+using System.Linq;
+using GameServer;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class SocialTests : GameTest
+    {
+        const string Menu = "UI Root/Camera/MainMenu";
+        const string Notice = "HWShowNoticeWindow(Clone)";
+
+        /// <summary>Registers a player, ends the guide, and signs in again with the account as the test sets it.</summary>
+        void SignIn(Action<Account> account = null)
+        {
+            player = new Player(null, data);
+            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 3", "click UI Root/Camera/Register/waterEP", "wait 1",
+               "send UI Root/Camera/Register/选择属性 OnSubmit", "wait 6");
+            HWBeginnerGuide.SetCurrentStep(GuideStep.GuideEnd);
+            player.Dispose();
+            LoginUser.Instance = null;
+            player = new Player(null, data);
+            if (account != null)
+            {
+                account(player.Server.Account);
+            }
+            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 5");
+        }
+
+        /// <summary>No gift, nothing unread: the login chain ends on the battle menu.</summary>
+        static void Quiet(Account a)
+        {
+            a.Gifts.Clear();
+            a.Mails.ForEach(m => m.Read = true);
+            a.FriendRequests.Clear();
+        }
+
+        /// <summary>Taps the active object of that type whose label (at that child path) reads the text.</summary>
+        static void TapRow<T>(string label, string text) where T : Component
+        {
+            T row = UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().First(r => r.gameObject.activeInHierarchy
+                && r.transform.Find(label).GetComponent<UILabel>().text == text);
+            Commands.Click(row.gameObject, TextWriter.Null);
+        }
+
+        static void Open(string tab, string entry)
+        {
+            Do("click " + Menu + "/bottomPanel/items" + tab, "wait 1");
+            TapRow<UIMenuTableItem>("m_Title", entry);
+            Do("wait 2");
+        }
+
+        static string Screen()
+        {
+            return Commands.Show();
+        }
+
+        [Fact]
+        public void MyFriendsListsEachFriendWithTheCountAndTheSortButtonCyclesTheOrder()
+        {
+            SignIn(Quiet);
+            Open("4", "我的好友");
+            string screen = Screen();
+            Assert.Contains("infoLabel [UILabel] label=\"最近登录：30分钟前\"", screen);
+            Assert.Contains("infoLabel [UILabel] label=\"最近登录：5分钟前\"", screen);
+            Assert.Contains("m_ValueLabel [UILabel] label=\"2/20\"", screen);
+            Do("click " + Menu + "/SortButton(Clone)", "wait 1");
+            Assert.Equal(MonsterOrder.Login, LoginUser.Instance.FriendsTable.MonsterOrder);
+            screen = Screen();
+            Assert.Contains("sortTypeLable [UILabel] label=\"登录\"", screen);
+            // The friend seen last comes first.
+            Assert.True(screen.IndexOf("label=\"小火\"") < screen.IndexOf("label=\"星辰\""));
+        }
+
+        [Fact]
+        public void FriendCardFavouritesRemovesAndShowsTheLeader()
+        {
+            SignIn(Quiet);
+            Open("4", "我的好友");
+            TapRow<UIUserItem>("userName", "星辰");
+            Do("wait 1", "click " + Menu + "/我的好友/addFavoriteBtn", "wait 2");
+            Assert.Contains(1004, player.Server.Account.FavFriends);
+            Assert.True(LoginUser.Instance.FriendsTable.FindFriendItem(1004).User.Fav);
+            TapRow<UIUserItem>("userName", "星辰");
+            Do("wait 1");
+            Assert.Contains("titleLabel [UILabel] label=\"移除收藏\"", Screen());
+            Do("click " + Menu + "/我的好友/addFavoriteBtn", "wait 2");
+            Assert.Empty(player.Server.Account.FavFriends);
+
+            TapRow<UIUserItem>("userName", "小火");
+            Do("wait 1", "click " + Menu + "/我的好友/deleteBtn", "wait 2");
+            Assert.DoesNotContain(1001, player.Server.Account.Friends);
+            Assert.Null(LoginUser.Instance.FriendsTable.FindFriendItem(1001));
+            Assert.DoesNotContain("label=\"小火\"", Screen());
+
+            TapRow<UIUserItem>("userName", "星辰");
+            Do("wait 1", "click " + Menu + "/我的好友/showDetailBtn", "wait 2");
+            Assert.Equal(13, Menu_().detailPanel.GetComponent<UIDetail>().CurMonster.MonsterClass.ClassId);
+        }
+
+        [Fact]
+        public void SearchFindsANineDigitIdSendsTheRequestAndAnUnknownIdBringsTheSearchBack()
+        {
+            SignIn(Quiet);
+            Open("4", "搜索好友");
+            UISearchPanel search = Menu_().searchPanel;
+            Do("type " + Menu + "/searchPanel/searchUserIdInput 00000100", "wait 1");
+            Assert.False(search.searchBtn.GetComponent<BoxCollider>().enabled);
+            Do("type " + Menu + "/searchPanel/searchUserIdInput 000001003", "wait 1", "click " + Menu + "/searchPanel/searchBtn", "wait 2");
+            Assert.Equal("青木", search.userItem.userName.text);
+            Assert.Equal("ID:1003", search.userIdLabel.text);
+            Do("click " + Menu + "/searchPanel/resultPanel/okBtn", "wait 2");
+            Assert.Contains("m_Content [UILabel] label=\"已成功发送好友请求。\"", Screen());
+            Assert.Contains(1003, player.Server.Account.Friends);
+            Do("click " + Notice + "/m_LeftButton", "wait 2");
+            Assert.Equal("好友", Menu_().menuNav.Title);
+
+            Open("4", "搜索好友");
+            Do("type " + Menu + "/searchPanel/searchUserIdInput 000009999", "wait 1", "click " + Menu + "/searchPanel/searchBtn", "wait 2");
+            Assert.Contains("m_Content [UILabel] label=\"该玩家不存在。\"", Screen());
+            Do("click " + Notice + "/m_LeftButton", "wait 1");
+            Assert.Equal(0f, search.searchPanel.transform.localPosition.x);
+            Assert.Equal(800f, search.resultPanel.transform.localPosition.x);
+        }
+
+        /// <summary>Taps a button of the inbox row from that sender.</summary>
+        static void TapInRow(string sender, string button)
+        {
+            UIUserItem row = UnityEngine.Object.FindObjectsOfType(typeof(UIUserItem)).Cast<UIUserItem>()
+                .First(r => r.gameObject.activeInHierarchy && r.userName.text == sender && r.transform.parent.parent == MainMenu.Shared.messagePanel.transform);
+            Commands.Click(row.transform.Find(button).gameObject, TextWriter.Null);
+        }
+
+        [Fact]
+        public void UnreadMailNoticeOpensTheInboxAndTheTabBadgeCountsIt()
+        {
+            SignIn(a => a.Gifts.Clear());
+            Assert.Contains("m_Content [UILabel] label=\"你的邮箱中有3条未阅读的消息，请查看。\"", Screen());
+            Assert.Equal(3, Menu_().bottomPanel.items[4].badge.BadgeNum);
+            Do("click " + Notice + "/m_LeftButton", "wait 2");
+            string screen = Screen();
+            Assert.Contains("infoLabel [UILabel] label=\"欢迎\"", screen);
+            Assert.Contains("userName [UILabel] label=\"小火\"", screen);
+            Assert.Contains("userName [UILabel] label=\"水月\"", screen);
+        }
+
+        [Fact]
+        public void EmptyInboxSaysSoAndGoesBackToTheFriendsMenu()
+        {
+            SignIn(a => { Quiet(a); a.Mails.Clear(); });
+            Open("4", "邮件/好友请求");
+            Assert.Contains("m_Content [UILabel] label=\"您的收件箱是空的。\"", Screen());
+            Do("click " + Notice + "/m_LeftButton", "wait 1");
+            Assert.Equal("好友", Menu_().menuNav.Title);
+        }
+
+        [Fact]
+        public void AcceptingARequestMakesAFriendAndDecliningDropsIt()
+        {
+            SignIn(a => { a.Gifts.Clear(); a.FriendRequests.Add(1003); });
+            Do("click " + Notice + "/m_LeftButton", "wait 2");
+            TapInRow("水月", "acceptBtn");
+            Do("wait 2");
+            Assert.Contains(1002, player.Server.Account.Friends);
+            Assert.Equal(3, LoginUser.Instance.FriendsTable.Items.Count);
+            TapInRow("青木", "declineBtn");
+            Do("wait 2");
+            Assert.Empty(player.Server.Account.FriendRequests);
+            Assert.DoesNotContain(1003, player.Server.Account.Friends);
+            Assert.Equal(2, LoginUser.Instance.MessageTable.Items.Count);
+            Assert.DoesNotContain("label=\"水月\"", Screen());
+        }
+
+        [Fact]
+        public void ReadingTheOperatorsMailShowsItPaysItsGemsAndClearsItsMark()
+        {
+            SignIn(a => a.Gifts.Clear());
+            Do("click " + Notice + "/m_LeftButton", "wait 2");
+            TapInRow("系统", "readBtn");
+            Do("wait 2");
+            string screen = Screen();
+            Assert.Contains("contentLabel [UILabel] label=\"欢迎加入，送上5个仙石。\"", screen);
+            Assert.Contains("goldLabel [UILabel] label=\"15\"", screen);
+            Assert.Equal(2, LoginUser.Instance.MessageNum);
+            Assert.False(Menu_().msgPanel.replyBtn.Enable);
+        }
+
+        [Fact]
+        public void ReplyingSendsWithTheMailIdAndDeletingAsksFirst()
+        {
+            SignIn(a => a.Gifts.Clear());
+            Do("click " + Notice + "/m_LeftButton", "wait 2");
+            TapInRow("小火", "readBtn");
+            Do("wait 2", "click " + Menu + "/小火/replyBtn", "wait 1",
+               "type " + Menu + "/回复/msgInput 好的，明天见", "wait 1", "click " + Menu + "/回复/submitBtn", "wait 2");
+            Mail sent = player.Server.Account.SentMails.Single();
+            Assert.Equal(1001, sent.ToUserId);
+            Assert.Equal("好的，明天见", sent.Content);
+            Assert.Same(Menu_().messagePanel.gameObject, Menu_().mStack.Last());
+
+            TapInRow("小火", "readBtn");
+            Do("wait 2", "click " + Menu + "/小火/deleteBtn", "wait 1");
+            Assert.Contains("contentLabel [UILabel] label=\"您是否要删除这封邮件？\"", Screen());
+            Do("click " + Menu + "/小火/ConfirmPanel(Clone)/confirmBtn", "wait 2");
+            Assert.DoesNotContain(player.Server.Account.Mails, m => m.FromUserId == 1001);
+            Assert.DoesNotContain("label=\"明天一起去炎之森吧！\"", Screen());
+            Assert.Same(Menu_().messagePanel.gameObject, Menu_().mStack.Last());
+        }
+
+        [Fact]
+        public void SendMailChoosesAFriendAndSends()
+        {
+            SignIn(Quiet);
+            Open("4", "发送邮件");
+            TapRow<UIUserItem>("userName", "星辰");
+            Do("wait 1", "type " + Menu + "/邮件/msgInput 你好", "wait 1", "click " + Menu + "/邮件/submitBtn", "wait 2");
+            Mail sent = player.Server.Account.SentMails.Single();
+            Assert.Equal(1004, sent.ToUserId);
+            Assert.Equal("你好", sent.Content);
+        }
+
+        [Fact]
+        public void GiftGoesToAChosenFriendRevealsTheSendersMonsterAndItsRowIsGone()
+        {
+            SignIn(Quiet);
+            Open("4", "赠送礼物");
+            Do("click " + Notice + "/m_LeftButton", "wait 2");
+            TapRow<UIUserItem>("userName", "小火");
+            Do("wait 2", "touch 0 0", "press " + Menu + "/好礼相送/stoveTop", "touch 0 100", "release", "wait 8",
+               "click " + Menu + "/好礼相送", "wait 6", "click ShowMonster(Clone)", "wait 2", "click ShowMonsterDetail(Clone)", "wait 2");
+            Assert.Single(LoginUser.Instance.Bag.GetMonstersByClassId(15));
+            Assert.Equal("好友", Menu_().menuNav.Title);
+            Assert.DoesNotContain("label=\"赠送礼物\"", Screen());
+        }
+
+        static MainMenu Menu_()
+        {
+            return MainMenu.Shared;
+        }
+
+        [Fact]
+        public void LoginGiftIsReceivedRevealedInTheBagAndTheChainGoesOn()
+        {
+            SignIn(a =>
+            {
+                a.Mails.ForEach(m => m.Read = true);
+                a.FriendRequests.Clear();
+            });
+            Assert.Contains("m_Content [UILabel] label=\"星辰送给你一份礼物。\"", Screen());
+            Do("click " + Notice + "/m_LeftButton", "wait 3",
+               "touch 0 0", "press " + Menu + "/收礼/stoveTop", "touch 0 100", "release", "wait 8",
+               "click " + Menu + "/收礼", "wait 6");
+            Assert.Empty(player.Server.Account.Gifts);
+            Assert.Single(LoginUser.Instance.Bag.GetMonstersByClassId(15));
+            Do("click ShowMonster(Clone)", "wait 2", "click ShowMonsterDetail(Clone)", "wait 2");
+            Assert.Null(LoginUser.Instance.GiftItem);
+            Assert.Equal("普通战场", Menu_().menuNav.Title);
+        }
+    }
+}
