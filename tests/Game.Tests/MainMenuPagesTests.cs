@@ -20,13 +20,13 @@ namespace Game.Tests
             player = new Player(null, data);
             Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 3", "click UI Root/Camera/Register/waterEP", "wait 1",
                "send UI Root/Camera/Register/选择属性 OnSubmit", "wait 6");
+            player.Dispose();
+            LoginUser.Instance = null;
+            player = new Player(null, data);
             if (account != null)
             {
                 account(player.Server.Account);
             }
-            player.Dispose();
-            LoginUser.Instance = null;
-            player = new Player(null, data);
             Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 5", "click " + Menu + "/bottomPanel/items0", "wait 1",
                "click " + Menu + "/bottomPanel/items" + tab, "wait 2");
         }
@@ -137,6 +137,43 @@ namespace Game.Tests
                     Assert.False(string.IsNullOrWhiteSpace(parts[1]), entry);
                 }
             }
+        }
+
+        const string TwoButtons = "HWShowNoticeWindowTwoButtonSmall(Clone)";
+
+        [Fact]
+        public void StaminaRecoveryFillsTheBarForOneGem()
+        {
+            SignedIn(3, a => { a.Stamina = 5; a.StaminaTime = DateTime.Now; });
+            Assert.Contains("staminaLabel [UILabel] label=\"5/20\"", Screen());
+            Do("click " + Menu + "/商城/UIMenuTableItem(Clone)", "wait 1");
+            Assert.Contains("m_LeftButton [UILabel] [HWNoticeWindowEvent] [BoxCollider] [UIImageButton] label=\"确定\"", Screen());
+            Do("click " + TwoButtons + "/m_LeftButton", "wait 2");
+            string screen = Screen();
+            Assert.Contains("staminaLabel [UILabel] label=\"20/20\"", screen);
+            Assert.Contains("goldLabel [UILabel] label=\"9\"", screen);
+            Assert.Contains("label=\"     [ff5500]恭喜!![-]体力已回复到最大值。\\n\"", screen);
+            Assert.Equal(9, player.Server.Account.Gold);
+        }
+
+        [Fact]
+        public void StaminaRecoveryWithAFullBarOrNoGemsSendsNothing()
+        {
+            SignedIn(3);
+            Do("click " + Menu + "/商城/UIMenuTableItem(Clone)", "wait 1", "click " + TwoButtons + "/m_LeftButton", "wait 1");
+            Assert.Contains("m_Title [UILabel] label=\"体力已满\"", Screen());
+            Assert.Equal(10, player.Server.Account.Gold);
+            Do("click HWShowNoticeWindow(Clone)/m_LeftButton", "wait 1");
+            Assert.Contains("navLabel [UILabel] label=\"商城\"", Screen());
+
+            LoginUser.Instance.Gold = 0;
+            LoginUser.Instance.CurrentStamina = 5;
+            Do("click " + Menu + "/商城/UIMenuTableItem(Clone)", "wait 1");
+            string screen = Screen();
+            Assert.Contains("label=\"前往商城\"", screen);
+            Assert.Contains("label=\"返回\"", screen);
+            Do("click " + TwoButtons + "/m_RightButton", "wait 1");
+            Assert.Contains("navLabel [UILabel] label=\"商城\"", Screen());
         }
     }
 }
