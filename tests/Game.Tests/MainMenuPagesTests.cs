@@ -175,5 +175,50 @@ namespace Game.Tests
             Do("click " + TwoButtons + "/m_RightButton", "wait 1");
             Assert.Contains("navLabel [UILabel] label=\"商城\"", Screen());
         }
+
+        [Fact]
+        public void ExpansionsSpendTheirGemsAndShowTheNewSizes()
+        {
+            SignedIn(3);
+            Do("send " + Menu + " ShowBagExpandConfirm", "wait 1", "click " + TwoButtons + "/m_LeftButton", "wait 2");
+            Assert.Equal(35, LoginUser.Instance.Bag.Size);
+            Assert.Contains("navLabel [UILabel] label=\"商城\"", Screen());
+            Do("send " + Menu + " ShowBagExpandConfirm", "wait 1");
+            Assert.Contains("目前背包最大为[f90202]35。", Screen());
+            Do("click " + TwoButtons + "/m_RightButton", "wait 1");
+
+            Do("send " + Menu + " FriendsExpand", "wait 1", "click " + TwoButtons + "/m_LeftButton", "wait 2");
+            Assert.Contains("好友上限成功扩充[f90202]5[-]个,目前好友上限为[f90202]25。", Screen());
+            Do("click HWShowNoticeWindow(Clone)/m_LeftButton", "wait 1");
+
+            Do("send " + Menu + " TeamExpand", "wait 1", "click " + TwoButtons + "/m_LeftButton", "wait 2");
+            Assert.Contains("扩充成功,您目前拥有了[f90202]2[-]套。", Screen());
+            Assert.Contains("goldLabel [UILabel] label=\"6\"", Screen());
+            GameServer.Account a = player.Server.Account;
+            Assert.Equal((6, 35, 25, 2), (a.Gold, a.BagSize, a.MaxFriends, a.Teams.Count));
+        }
+
+        [Fact]
+        public void ExpansionsWithTooFewGemsOfferTheShopAndTheServerRefusesWhatItCantBePaid()
+        {
+            SignedIn(3);
+            LoginUser.Instance.Gold = 0;
+            foreach (string page in new[] { "ShowBagExpandConfirm", "FriendsExpand", "TeamExpand" })
+            {
+                Do("send " + Menu + " " + page, "wait 1");
+                Assert.Contains("m_Title [UILabel] label=\"商城消息\"", Screen());
+                Assert.Contains("label=\"前往商城\"", Screen());
+                Do("click " + TwoButtons + "/m_RightButton", "wait 1");
+                Assert.Contains("navLabel [UILabel] label=\"商城\"", Screen());
+            }
+
+            // The client thinks it can pay; the account can't: the refusal's message, and nothing changes.
+            LoginUser.Instance.Gold = 10;
+            player.Server.Account.Gold = 1;
+            Do("send " + Menu + " TeamExpand", "wait 1", "click " + TwoButtons + "/m_LeftButton", "wait 2");
+            Assert.Contains("m_Content [UILabel] label=\"仙石不足。\"", Screen());
+            Assert.Equal(1, LoginUser.Instance.Team.TeamCount);
+            Assert.Equal((1, 1), (player.Server.Account.Gold, player.Server.Account.Teams.Count));
+        }
     }
 }
