@@ -27,8 +27,11 @@ namespace Game.Tests
             {
                 account(player.Server.Account);
             }
-            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 5", "click " + Menu + "/bottomPanel/items0", "wait 1",
-               "click " + Menu + "/bottomPanel/items" + tab, "wait 2");
+            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 5", "click " + Menu + "/bottomPanel/items0", "wait 1");
+            if (tab > 0)
+            {
+                Do("click " + Menu + "/bottomPanel/items" + tab, "wait 2");
+            }
         }
 
         static string Screen()
@@ -219,6 +222,31 @@ namespace Game.Tests
             Assert.Contains("m_Content [UILabel] label=\"仙石不足。\"", Screen());
             Assert.Equal(1, LoginUser.Instance.Team.TeamCount);
             Assert.Equal((1, 1), (player.Server.Account.Gold, player.Server.Account.Teams.Count));
+        }
+
+        [Fact]
+        public void BagOverItsSizeShowsTheBagFullPageWhoseExpandLetsTheBattlesOpen()
+        {
+            SignedIn(0, a => a.BagSize = 0);
+            string screen = Screen();
+            Assert.Contains("navLabel [UILabel] label=\"背包已满\"", screen);
+            Assert.Contains("m_Label [UILabel] label=\"[f90202]1[-]个[79EA00]神仙[-]无法进入背包\"", screen);
+            Do("click " + Menu + "/MainPanel/背包已满/BagBoxLager", "wait 1");
+            Assert.Contains("navLabel [UILabel] label=\"背包扩充\"", Screen());
+            Do("click " + TwoButtons + "/m_LeftButton", "wait 2");
+            Assert.Equal(5, LoginUser.Instance.Bag.Size);
+            Assert.Contains("navLabel [UILabel] label=\"普通战场\"", Screen());
+        }
+
+        [Fact]
+        public void BagFullPageComesBackFromTheLotteryTabWhileTheBagStaysFull()
+        {
+            SignedIn(0, a => a.BagSize = 0);
+            Do("click " + Menu + "/bottomPanel/items2", "wait 2");
+            Assert.False(HWPassValue.GetBoolWithKey("bag_box_full_isFrom", false));
+            Do("click " + Menu + "/MainPanel/背包已满/BagBoxLager", "wait 1", "click " + TwoButtons + "/m_RightButton", "wait 2");
+            Assert.Contains("navLabel [UILabel] label=\"背包已满\"", Screen());
+            Assert.Equal(1, LoginUser.Instance.Bag.Count);
         }
     }
 }
