@@ -2,6 +2,7 @@
 // in-process server stand-in: announcement, rename, settings, game guide, the account rows, stamina,
 // the three expansions and the bag-full page.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Host;
 using UnityEngine;
@@ -247,6 +248,74 @@ namespace Game.Tests
             Do("click " + Menu + "/MainPanel/背包已满/BagBoxLager", "wait 1", "click " + TwoButtons + "/m_RightButton", "wait 2");
             Assert.Contains("navLabel [UILabel] label=\"背包已满\"", Screen());
             Assert.Equal(1, LoginUser.Instance.Bag.Count);
+        }
+
+        /// <summary>The rows the root menu lists now (UIRootMenu keeps them all; only the visible ones are drawn).</summary>
+        static IList<MenuTableItem> Rows()
+        {
+            UIRootMenu menu = MainMenu.Shared.rootMenu;
+            return (IList<MenuTableItem>)typeof(UIRootMenu).GetField("m_MenuItems", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(menu);
+        }
+
+        /// <summary>What a tap on the row of that title runs.</summary>
+        static void TapRow(string title)
+        {
+            Rows().First(r => r.Title == title).ClickEvent();
+        }
+
+        [Fact]
+        public void WeiboBindOfAnUnboundAccountTurnsItsRowsIntoSwitchAccount()
+        {
+            SignedIn(5, a => a.BindType = (int)UserBindType.None);
+            Assert.Contains("绑定新浪微博", Rows().Select(r => r.Title));
+            Assert.DoesNotContain("切换账号", Rows().Select(r => r.Title));
+            TapRow("绑定新浪微博");
+            Do("wait 3");
+            Assert.Contains("绑定微博成功", Screen());
+            Assert.Equal((player.Settings.weiboId, (int)UserBindType.SinaWeibo), (player.Server.Account.BindId, player.Server.Account.BindType));
+            Assert.Contains("切换账号", Rows().Select(r => r.Title));
+            Assert.DoesNotContain("绑定腾讯微博", Rows().Select(r => r.Title));
+
+            // 切换账号 opens Register with the continue mark; on the 91 channel without its sign-in, Register goes back to Start.
+            TapRow("切换账号");
+            HashSet<string> levels = LevelsOnTheWay(300, "Start");
+            Assert.Contains("Register", levels);
+            Assert.Equal("Start", Application.loadedLevelName);
+            Assert.Equal("continueGame", HWPassValue.GetValueWithKey("continueGame", false));
+        }
+
+        [Fact]
+        public void OtherRowsFollowTheChannelAndReloginSignsInAgain()
+        {
+            SignedIn(5);
+            // The 91 channel: its community, forum and feedback pages; a 91 account gets no Weibo rows.
+            string[] titles = Rows().Select(r => r.Title).ToArray();
+            Assert.Equal(new[] { "公告", "社区", "论坛", "投诉建议", "神仙图鉴", "游戏指南", "系统设置", "修改昵称", "重新登录", "制作人员", "版权/致谢" }, titles);
+            TapRow("社区");
+            TapRow("论坛");
+            TapRow("投诉建议");
+            Do("wait 1");
+
+            TapRow("制作人员");
+            Do("wait 1");
+            Assert.Contains("navLabel [UILabel] label=\"制作人员\"", Screen());
+            Do("click " + Menu + "/制作人员/m_LeftButton", "wait 1");
+            TapRow("版权/致谢");
+            Do("wait 1");
+            Assert.Contains("navLabel [UILabel] label=\"版权/致谢\"", Screen());
+            // Its name holds a '/', so no path reaches its button: the top of the menu's stack does.
+            GameObject notice = MainMenu.Shared.mStack.Last();
+            Commands.Click(notice.transform.Find("m_LeftButton").gameObject, System.IO.TextWriter.Null);
+            Do("wait 1");
+            Assert.Contains("navLabel [UILabel] label=\"其他\"", Screen());
+
+            TapRow("重新登录");
+            Do("wait 1");
+            Assert.Equal("Start", Application.loadedLevelName);
+            Do("send UI Root/Camera/Start TapToStart");
+            HashSet<string> levels = LevelsOnTheWay(400, "MainMenu");
+            Assert.Contains("ConnectServer", levels);
+            Assert.Equal("MainMenu", Application.loadedLevelName);
         }
     }
 }
