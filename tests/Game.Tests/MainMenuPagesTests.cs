@@ -35,6 +35,19 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>The rows the root menu lists now (UIRootMenu keeps them all; only the visible ones are drawn).</summary>
+        static IList<MenuTableItem> Rows()
+        {
+            UIRootMenu menu = MainMenu.Shared.rootMenu;
+            return (IList<MenuTableItem>)typeof(UIRootMenu).GetField("m_MenuItems", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(menu);
+        }
+
+        /// <summary>What a tap on the row of that title runs.</summary>
+        static void TapRow(string title)
+        {
+            Rows().First(r => r.Title == title).ClickEvent();
+        }
+
         static string Screen()
         {
             return Commands.Show();
@@ -57,7 +70,8 @@ namespace Game.Tests
         {
             SignedIn(5);
             string page = Menu + "/MainPanel/修改昵称";
-            Do("send " + Menu + " ChangeUserName", "wait 1");
+            TapRow("修改昵称");
+            Do("wait 1");
             Assert.Contains("userNameInput [UIInput] [UILabel] label=\"测试玩家\"", Screen());
             Do("type " + page + "/userNameInput 一二三四五六七八九十", "click " + page + "/okButton", "wait 1");
             Assert.Contains("m_Title [UILabel] label=\"改名提示\"", Screen());
@@ -69,7 +83,8 @@ namespace Game.Tests
             Assert.Contains("userNameLabel [UILabel] [GameObjectRegisterWithName] label=\"小明明\"", Screen());
 
             // The same name again goes back to 其他 without a request.
-            Do("send " + Menu + " ChangeUserName", "wait 1", "click " + page + "/okButton", "wait 2");
+            TapRow("修改昵称");
+            Do("wait 1", "click " + page + "/okButton", "wait 2");
             Assert.Contains("navLabel [UILabel] label=\"其他\"", Screen());
         }
 
@@ -78,7 +93,8 @@ namespace Game.Tests
         {
             SignedIn(5);
             string page = Menu + "/MainPanel/系统设置";
-            Do("send " + Menu + " GameSetting", "wait 1", "click " + page + "/backgroundMUsicOFF", "click " + page + "/soundEffectOFF",
+            TapRow("系统设置");
+            Do("wait 1", "click " + page + "/backgroundMUsicOFF", "click " + page + "/soundEffectOFF",
                "click " + page + "/fastCastRateON", "click " + page + "/MenuBack", "wait 1");
             Assert.Contains("navLabel [UILabel] label=\"其他\"", Screen());
             Assert.Equal(-2, PlayerPrefs.GetInt("BackGroundMusic"));
@@ -107,7 +123,8 @@ namespace Game.Tests
         public void GameGuideListsATopicARowAndATapPushesItsText()
         {
             SignedIn(5);
-            Do("send " + Menu + " LoadGameGuide", "wait 1", "click " + Menu + "/MainPanel/游戏指南/m_ItemGameObject2", "wait 1");
+            TapRow("游戏指南");
+            Do("wait 1", "click " + Menu + "/MainPanel/游戏指南/m_ItemGameObject2", "wait 1");
             GameObject list = GameObject.Find(Menu + "/MainPanel/玩家相关");
             GameGuideDragPanelItem[] rows = list.GetComponentsInChildren<GameGuideDragPanelItem>();
             Assert.Equal(GameGuidePanel.LoadTxt("Txt/3玩家相关").Length, rows.Length);
@@ -184,18 +201,22 @@ namespace Game.Tests
         public void ExpansionsSpendTheirGemsAndShowTheNewSizes()
         {
             SignedIn(3);
-            Do("send " + Menu + " ShowBagExpandConfirm", "wait 1", "click " + TwoButtons + "/m_LeftButton", "wait 2");
+            TapRow("背包扩充");
+            Do("wait 1", "click " + TwoButtons + "/m_LeftButton", "wait 2");
             Assert.Equal(35, LoginUser.Instance.Bag.Size);
             Assert.Contains("navLabel [UILabel] label=\"商城\"", Screen());
-            Do("send " + Menu + " ShowBagExpandConfirm", "wait 1");
+            TapRow("背包扩充");
+            Do("wait 1");
             Assert.Contains("目前背包最大为[f90202]35。", Screen());
             Do("click " + TwoButtons + "/m_RightButton", "wait 1");
 
-            Do("send " + Menu + " FriendsExpand", "wait 1", "click " + TwoButtons + "/m_LeftButton", "wait 2");
+            TapRow("好友扩充");
+            Do("wait 1", "click " + TwoButtons + "/m_LeftButton", "wait 2");
             Assert.Contains("好友上限成功扩充[f90202]5[-]个,目前好友上限为[f90202]25。", Screen());
             Do("click HWShowNoticeWindow(Clone)/m_LeftButton", "wait 1");
 
-            Do("send " + Menu + " TeamExpand", "wait 1", "click " + TwoButtons + "/m_LeftButton", "wait 2");
+            TapRow("队伍扩充");
+            Do("wait 1", "click " + TwoButtons + "/m_LeftButton", "wait 2");
             Assert.Contains("扩充成功,您目前拥有了[f90202]2[-]套。", Screen());
             Assert.Contains("goldLabel [UILabel] label=\"6\"", Screen());
             GameServer.Account a = player.Server.Account;
@@ -207,9 +228,10 @@ namespace Game.Tests
         {
             SignedIn(3);
             LoginUser.Instance.Gold = 0;
-            foreach (string page in new[] { "ShowBagExpandConfirm", "FriendsExpand", "TeamExpand" })
+            foreach (string row in new[] { "背包扩充", "好友扩充", "队伍扩充" })
             {
-                Do("send " + Menu + " " + page, "wait 1");
+                TapRow(row);
+                Do("wait 1");
                 Assert.Contains("m_Title [UILabel] label=\"商城消息\"", Screen());
                 Assert.Contains("label=\"前往商城\"", Screen());
                 Do("click " + TwoButtons + "/m_RightButton", "wait 1");
@@ -219,7 +241,8 @@ namespace Game.Tests
             // The client thinks it can pay; the account can't: the refusal's message, and nothing changes.
             LoginUser.Instance.Gold = 10;
             player.Server.Account.Gold = 1;
-            Do("send " + Menu + " TeamExpand", "wait 1", "click " + TwoButtons + "/m_LeftButton", "wait 2");
+            TapRow("队伍扩充");
+            Do("wait 1", "click " + TwoButtons + "/m_LeftButton", "wait 2");
             Assert.Contains("m_Content [UILabel] label=\"仙石不足。\"", Screen());
             Assert.Equal(1, LoginUser.Instance.Team.TeamCount);
             Assert.Equal((1, 1), (player.Server.Account.Gold, player.Server.Account.Teams.Count));
@@ -248,19 +271,6 @@ namespace Game.Tests
             Do("click " + Menu + "/MainPanel/背包已满/BagBoxLager", "wait 1", "click " + TwoButtons + "/m_RightButton", "wait 2");
             Assert.Contains("navLabel [UILabel] label=\"背包已满\"", Screen());
             Assert.Equal(1, LoginUser.Instance.Bag.Count);
-        }
-
-        /// <summary>The rows the root menu lists now (UIRootMenu keeps them all; only the visible ones are drawn).</summary>
-        static IList<MenuTableItem> Rows()
-        {
-            UIRootMenu menu = MainMenu.Shared.rootMenu;
-            return (IList<MenuTableItem>)typeof(UIRootMenu).GetField("m_MenuItems", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(menu);
-        }
-
-        /// <summary>What a tap on the row of that title runs.</summary>
-        static void TapRow(string title)
-        {
-            Rows().First(r => r.Title == title).ClickEvent();
         }
 
         [Fact]
