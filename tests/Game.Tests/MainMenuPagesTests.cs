@@ -318,6 +318,11 @@ namespace Game.Tests
             Commands.Click(notice.transform.Find("m_LeftButton").gameObject, System.IO.TextWriter.Null);
             Do("wait 1");
             Assert.Contains("navLabel [UILabel] label=\"其他\"", Screen());
+            // No 分享送好礼 under 好友 on the 91 channel.
+            Do("click " + Menu + "/bottomPanel/items4", "wait 2");
+            Assert.Contains("我的好友", Rows().Select(r => r.Title));
+            Assert.DoesNotContain("分享送好礼", Rows().Select(r => r.Title));
+            Do("click " + Menu + "/bottomPanel/items5", "wait 2");
 
             TapRow("重新登录");
             Do("wait 1");
