@@ -251,19 +251,25 @@ namespace Game.Tests
         // ---- 5. drag ----
 
         [Fact]
-        public void DraggedOrbSwapsAlongItsPathAndALineOfThreeVanishesAndRefills()
+        public void DraggedOrbSwapsAlongItsPathAndLinesOfThreeVanishCountedAsCombos()
         {
             SignedIn();
             IntoBattle();
             PaintOneMatch(ElementProperty.Water);
+            // The dragged orb brings a second line of fire to the row above.
+            Paint(0, 0, ElementProperty.Fire);
+            Paint(1, 1, ElementProperty.Fire);
+            Paint(1, 2, ElementProperty.Fire);
             UISprite first = B.getBalls()[0][0];
-            Drag((0, 0), (1, 0), (1, 1));
-            // The dragged orb ends where the path ends; the orbs on the way moved back one cell.
-            Assert.Same(first, B.getBalls()[1][1]);
+            Drag((0, 0), (1, 0));
+            // The dragged orb ends where the path ends, the one on the way moved back a cell.
+            Assert.Same(first, B.getBalls()[1][0]);
             Assert.Equal(ElementProperty.Water, Ball(0, 0).getBallType());
-            UISprite[] line = { B.getBalls()[0][0], B.getBalls()[0][1], B.getBalls()[0][2] };
+            UISprite[] lines = { B.getBalls()[0][0], B.getBalls()[0][1], B.getBalls()[0][2], B.getBalls()[1][1], B.getBalls()[1][2] };
+            Do("wait 1");
+            Assert.Contains("label=\"Combo 2\"", Commands.Show());
             Do("wait 6");
-            Assert.All(line, s => Assert.True(s == null));
+            Assert.All(lines, s => Assert.True(s == null));
             Assert.All(B.getBalls(), row => Assert.All(row, s => Assert.True(s != null)));
         }
 
