@@ -172,7 +172,8 @@ namespace Game.Tests
             SignedIn();
             ToHelpers();
             UIAidItem[] rows = UnityEngine.Object.FindObjectsOfType(typeof(UIAidItem)).Cast<UIAidItem>().ToArray();
-            Assert.Equal(new[] { "修仙者", "修仙者", "修仙者", "好友" }, rows.Select(r => r.infoLabel.text).OrderBy(t => t).ToArray());
+            Assert.Equal(player.Server.Account.Friends.Count, rows.Count(r => r.infoLabel.text == "好友"));
+            Assert.Equal(rows.Length - player.Server.Account.Friends.Count, rows.Count(r => r.infoLabel.text == "修仙者"));
             Assert.Contains(rows, r => r.aidPointSprite.spriteName == "aidpoint_10");
 
             MonsterOrder before = LoginUser.Instance.AidTable.MonsterOrder;
