@@ -1,4 +1,4 @@
-// The start's typed commands: wait, show, click, send, type, press, touch, release, load, quit.
+// The start's typed commands: wait, show, click, send, type, press, touch, release, back, load, pause, quit.
 using System;
 using System.Globalization;
 using System.IO;
@@ -46,9 +46,17 @@ namespace Host
                 case "release":
                     Release();
                     break;
+                case "back":
+                    // The phone's back key: Escape is down for one frame.
+                    Input.keysDown.Add(KeyCode.Escape);
+                    PlayerLoop.Frame();
+                    break;
                 case "load":
                     Application.LoadLevel(rest);
                     PlayerLoop.Frame();
+                    break;
+                case "pause":
+                    Pause();
                     break;
                 case "quit":
                     return false;
@@ -180,6 +188,15 @@ namespace Host
             }
         }
 
+        /// <summary>The phone's home button: every active object hears OnApplicationPause(true).</summary>
+        static void Pause()
+        {
+            foreach (GameObject g in RootObjects())
+            {
+                g.BroadcastMessage("OnApplicationPause", true, SendMessageOptions.DontRequireReceiver);
+            }
+        }
+
         /// <summary>The active objects as a tree, with each one's scripts, label texts, sprite names and input texts.</summary>
         public static string Show()
         {
@@ -243,6 +260,10 @@ namespace Host
             if (input != null)
             {
                 sb.Append(" input=\"").Append(input.text).Append('"');
+            }
+            if (g.transform.localScale.x == 0f)
+            {
+                sb.Append(" scale=0");
             }
             UIWidget widget = g.GetComponent<UIWidget>();
             if (widget != null && widget.alpha < 0.999f)

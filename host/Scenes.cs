@@ -15,6 +15,8 @@ namespace Host
             SceneBuilder.ReuseOnly(typeof(MainMenu), typeof(GeneralTip));
             SceneBuilder.Companion(typeof(UISelectButton), typeof(BoxCollider));
             SceneBuilder.Companion(typeof(UIMenuItem), typeof(BoxCollider));
+            SceneBuilder.Companion(typeof(WinStar), typeof(UISprite));
+            SceneBuilder.OwnedOnly(typeof(UISelectButton), typeof(HWButtton));
 
             SceneBuilder.Register("Start",
                 Camera(),
@@ -54,8 +56,16 @@ namespace Host
                 new SceneObject("UI Root/Camera/MainMenu", typeof(MainMenu), typeof(UIPanel), typeof(GameObjectRegisterWithName)).Set("GameObjectName", "MainMenu_GameObject"),
                 new SceneObject("UI Root/Camera/MainMenu/MainPanel", typeof(UIPanel), typeof(GameObjectRegisterWithName)).Set("GameObjectName", "MainMenu_MainPanel"),
                 new SceneObject("UI Root/Camera/MainMenu/menuNav", typeof(UIMenuNav), typeof(GameObjectRegisterWithName)).Set("GameObjectName", "Nav Panel"),
-                new SceneObject("UI Root/Camera/MainMenu/rootMenu", typeof(UIRootMenu), typeof(HWTableView)).Prefab("m_Prefab", "Prefabs/MainMenu/UIMenuTableItem"),
+                new SceneObject("UI Root/Camera/MainMenu/menuNav/backBtn", typeof(UISelectButton), typeof(BoxCollider)).At(-270, 440)
+                    .Bind("eventReceiver", "UI Root/Camera/MainMenu").Set("callWhenClick", "Pop"),
+                new SceneObject("UI Root/Camera/MainMenu/menuNav/menuActiveity", typeof(HWMenuActivityAnchor), typeof(BoxCollider)),
+                new SceneObject("UI Root/Camera/MainMenu/Timer", typeof(TimerBehaviour)),
+                new SceneObject("UI Root/Camera/MainMenu/rootMenu", typeof(UIRootMenu), typeof(HWTableView)).Prefab("m_Prefab", "Prefabs/MainMenu/UIMenuTableItem").Inactive(),
                 new SceneObject("UI Root/Camera/MainMenu/topPanel", typeof(UITopMenu)),
+                // The top bar's name, which the rename page sets by its registered name.
+                new SceneObject("UI Root/Camera/MainMenu/topPanel/userNameLabel", typeof(UILabel), typeof(GameObjectRegisterWithName)).Set("GameObjectName", "LoginUserName"),
+                // The menu's music, which the settings page switches.
+                new SceneObject("UI Root/Camera/BackgroundMusic", typeof(AudioSource), typeof(BackgroundMusicController)),
                 new SceneObject("UI Root/Camera/MainMenu/bottomPanel", typeof(UIBottomPanel)).WithArray("items", 6),
                 Tab(0, LoadItems.MenuType.Zhanchang),
                 Tab(1, LoadItems.MenuType.Shenxian),
@@ -64,15 +74,43 @@ namespace Host
                 Tab(4, LoadItems.MenuType.Haoyou),
                 Tab(5, LoadItems.MenuType.Qita),
                 new SceneObject("UI Root/Camera/ShangCheng", typeof(ShangCheng)),
+                new SceneObject("UI Root/Camera/BackgroundMusic", typeof(AudioSource), typeof(BackgroundMusicController)),
                 Page("subStage", typeof(UISubStage)),
-                Page("uiBag", typeof(UIBag)),
+                new SceneObject("UI Root/Camera/MainMenu/subStage", typeof(HWTableView)).Prefab("m_Prefab", "Prefabs/MainMenu/UIMenuTableItem"),
+                // The monster pages: the bag tells the main menu when it is pushed and popped; its rows and buttons.
+                MonsterPage("背包", typeof(UIBag), typeof(NavCallBack)).Prefab("m_Prefab", "Prefabs/UIBag/UIHeadTableItem")
+                    .Set("callWhenPush", "UIBagOnPush").Set("callWhenPop", "UIBagOnPop").Bind("eventReceiver", "UI Root/Camera/MainMenu"),
+                new SceneObject("UI Root/Camera/MainMenu/背包/m_TableView", typeof(HWTableView)),
                 Page("superComposite", typeof(UISuperComposite)),
-                Page("formationPanel", typeof(UIFormation)),
-                Page("detailPanel", typeof(UIPanel)),
+                // Formation: pushed as its own object; the main menu marks the team on push and saves it on pop.
+                MonsterPage("编队", typeof(UIFormation), typeof(NavCallBack)).Bind("m_parent_gameobject", "UI Root/Camera/MainMenu/编队")
+                    .Prefab("m_prefab", "Prefabs/UIFormation/UIFormationItem")
+                    .Set("callWhenPush", "TeamPush").Set("callWhenPop", "TeamUpdate").Bind("eventReceiver", "UI Root/Camera/MainMenu"),
+                new SceneObject("UI Root/Camera/MainMenu/编队/m_TableView", typeof(HWHorizontalTableView)),
+                MonsterPage("详情", typeof(UIPanel), typeof(UIDetail)),
+                new SceneObject("UI Root/Camera/MainMenu").Bind("detailPanel", "UI Root/Camera/MainMenu/详情"),
+                // The black fade of PushOnBlackShadow blocks taps through its collider while it runs.
+                new SceneObject("UI Root/Camera/MainMenu/m_BlackSprite", typeof(UISprite), typeof(BoxCollider)),
                 Page("briefPanel", typeof(UIBrief)),
-                Page("compositePanel", typeof(UIComposite)),
+                PageButton("briefPanel/selectButton", "briefPanel", "SelectMonster"),
+                PageButton("briefPanel/detailButton", "briefPanel", "ShowDetail"),
+                PageButton("briefPanel/cancelButton", "briefPanel", "Cancel"),
+                // Enhance: the target's panel and the five material slots (a tap picks, a long press shows
+                // details), the add and start buttons; a tap on the page steps its result animation.
+                MonsterPage("强化", typeof(UIComposite), typeof(UIPanel), typeof(BoxCollider), typeof(NavCallBack))
+                    .Set("callWhenPop", "CallWhenPop").Set("eventReceiver", null),
+                new SceneObject("UI Root/Camera/MainMenu/强化/materialPanel", typeof(UICompositeMaterialPanel)).WithArray("m_MaterialSprites", 10),
+                MaterialSlot(0), MaterialSlot(1), MaterialSlot(2), MaterialSlot(3), MaterialSlot(4),
+                new SceneObject("UI Root/Camera/MainMenu/强化/materialPanel/m_CompositeButton", typeof(HWButtton), typeof(BoxCollider)),
+                new SceneObject("UI Root/Camera/MainMenu/强化/materialPanel/m_AddMaterialButton", typeof(HWButtton), typeof(BoxCollider)),
                 Page("aidPanel", typeof(UIAidPanel)),
+                new SceneObject("UI Root/Camera/MainMenu/aidPanel", typeof(HWTableView)).Bind("m_TableView", "UI Root/Camera/MainMenu/aidPanel").Prefab("aidItemPrefab", "Prefabs/MainMenu/UIAidItem").Prefab("sortBtnPrefab", "Prefabs/MainMenu/SortButton"),
                 Page("prefightPanel", typeof(UIPrefight)),
+                // The prefight is its own page (m_parent_gameobject); pushing it tells the main menu which team was shown.
+                new SceneObject("UI Root/Camera/MainMenu/prefightPanel", typeof(NavCallBack)).Bind("m_parent_gameobject", "UI Root/Camera/MainMenu/prefightPanel")
+                    .Bind("eventReceiver", "UI Root/Camera/MainMenu").Set("callWhenPush", "UIPrefightTeamOnPush").Prefab("m_prefab", "Prefabs/MainMenu/TeamPrefightParameter"),
+                new SceneObject("UI Root/Camera/MainMenu/prefightPanel/m_TableView", typeof(HWHorizontalTableView)),
+                PageButton("prefightPanel/startBtn", "prefightPanel", "StartFight"),
                 Page("lotteryPanel", typeof(UILottery)),
                 Page("reincarnationPanel", typeof(UIReincarnation)),
                 Page("searchPanel", typeof(UISearchPanel)),
@@ -85,38 +123,77 @@ namespace Host
                 // Friends, mail and gifts: the rows, the sort button and the panels' pop callbacks.
                 new SceneObject("UI Root/Camera/MainMenu/friendsPanel", typeof(NavCallBack)).Set("callWhenPop", "CallWhenPop")
                     .Prefab("userItemPrefab", "Prefabs/Friends/UserItem").Prefab("sortBtnPrefab", "Prefabs/Friends/SortButton"),
-                // The black cover of a black-shadow push takes the taps while it runs.
-                new SceneObject("UI Root/Camera/MainMenu/m_BlackSprite", typeof(UISprite), typeof(BoxCollider)),
                 // The gourd lottery (and the gift reveal): tapped once the gourds are out; the stove's lid is dragged up.
                 new SceneObject("UI Root/Camera/MainMenu/lotteryPanel", typeof(UIPanel), typeof(BoxCollider), typeof(NavCallBack)).Set("callWhenPop", "CallWhenPop"),
                 new SceneObject("UI Root/Camera/MainMenu/lotteryPanel/stoveTop", typeof(UISprite), typeof(UIStoveTop), typeof(BoxCollider)).Own()
                     .Bind("panel", "UI Root/Camera/MainMenu/lotteryPanel"),
                 new SceneObject("UI Root/Camera/MainMenu/friendsPanel/m_TableView", typeof(HWTableView)).Own(),
-                new SceneObject("UI Root/Camera/MainMenu/detailPanel", typeof(UIDetail)),
                 new SceneObject("UI Root/Camera/MainMenu/messagePanel").Prefab("userItemPrefab", "Prefabs/Friends/UserItem"),
                 new SceneObject("UI Root/Camera/MainMenu/messagePanel/m_TableView", typeof(HWTableView)).Own(),
                 new SceneObject("UI Root/Camera/MainMenu/msgPanel").Prefab("confirmPanelPrefab", "Prefabs/Message/ConfirmPanel"),
-                PageButton("msgPanel", "deleteBtn", "OnDelete"),
-                PageButton("msgPanel", "replyBtn", "OnReply"),
-                PageButton("msgPanel", "okBtn", "OnOK"),
+                PageButton("msgPanel/deleteBtn", "msgPanel", "OnDelete"),
+                PageButton("msgPanel/replyBtn", "msgPanel", "OnReply"),
+                PageButton("msgPanel/okBtn", "msgPanel", "OnOK"),
                 new SceneObject("UI Root/Camera/MainMenu/replyPanel/msgInput", typeof(UIInput), typeof(UILabel)),
-                PageButton("replyPanel", "submitBtn", "OnSubmit"),
-                PageButton("replyPanel", "cancelBtn", "OnCancel"),
-                PageButton("friendBriefPanel", "addFavoriteBtn", "OnAddFavorite"),
-                PageButton("friendBriefPanel", "showDetailBtn", "OnShowDetail"),
-                PageButton("friendBriefPanel", "deleteBtn", "OnDeleteFriend"),
-                PageButton("friendBriefPanel", "cancelButton", "OnCancel"),
+                PageButton("replyPanel/submitBtn", "replyPanel", "OnSubmit"),
+                PageButton("replyPanel/cancelBtn", "replyPanel", "OnCancel"),
+                PageButton("friendBriefPanel/addFavoriteBtn", "friendBriefPanel", "OnAddFavorite"),
+                PageButton("friendBriefPanel/showDetailBtn", "friendBriefPanel", "OnShowDetail"),
+                PageButton("friendBriefPanel/deleteBtn", "friendBriefPanel", "OnDeleteFriend"),
+                PageButton("friendBriefPanel/cancelButton", "friendBriefPanel", "OnCancel"),
                 new SceneObject("UI Root/Camera/MainMenu/searchPanel", typeof(NavCallBack)).Set("callWhenPop", "CallWhenPop"),
                 new SceneObject("UI Root/Camera/MainMenu/searchPanel/searchUserIdInput", typeof(UIInput), typeof(UILabel))
                     .Bind("eventReceiver", "UI Root/Camera/MainMenu/searchPanel"),
                 new SceneObject("UI Root/Camera/MainMenu/searchPanel/resultPanel/userItem", typeof(UIUserItem)).Own(),
-                PageButton("searchPanel", "searchBtn", "OnSubmit"),
-                PageButton("searchPanel", "resultPanel/okBtn", "OnOK"),
-                PageButton("searchPanel", "resultPanel/cancelBtn", "OnCancel"));
+                PageButton("searchPanel/searchBtn", "searchPanel", "OnSubmit"),
+                PageButton("searchPanel/resultPanel/okBtn", "searchPanel", "OnOK"),
+                PageButton("searchPanel/resultPanel/cancelBtn", "searchPanel", "OnCancel"));
 
+            // The battle: the board with its templates (each field an object carrying what its copies need),
+            // the battle music and the boss music (priorities 128 and 129), and the 3D corridor behind.
             SceneBuilder.Register("BattlePlay",
                 Camera(),
-                new SceneObject("UI Root/Camera/Board", typeof(HWColorBallBoard)));
+                new SceneObject("UI Root/Camera/Board", typeof(HWColorBallBoard), typeof(AudioSource), typeof(AudioSource), typeof(GameObjectRegisterWithName))
+                    .SetEach("priority", 128, 129).Set("GameObjectName", "Battle_Panel"),
+                Board("colorBall", typeof(UISprite), typeof(HWColorBall), typeof(BoxCollider)),
+                Board("pureColorBall", typeof(UISprite)),
+                Board("comboText", typeof(UILabel)),
+                Board("bloodPanel", typeof(UIPanel), typeof(HWBloodBar)),
+                Board("colorHero", typeof(UIPanel), typeof(HWHero), typeof(BoxCollider)),
+                Board("colorMonster", typeof(UIPanel), typeof(HWMonster), typeof(BoxCollider)),
+                Board("bloodPanel/particleBlood", typeof(ParticleSystem)),
+                Board("colorHero/particleSkill", typeof(ParticleSystem)),
+                // The aim marks stand hidden until a tap marks the monster.
+                Board("colorMonster/aim1", typeof(UISprite)).SetEach("alpha", 0f),
+                Board("colorMonster/aim2", typeof(UISprite)).SetEach("alpha", 0f),
+                Board("colorMonster/gourdSprite", typeof(UISprite), typeof(HWBattleGourd)),
+                Board("colorMonster/coinBoxSprite", typeof(UISprite), typeof(HWCoinBox)),
+                Board("colorMonster/particleRecover", typeof(ParticleSystem)),
+                Board("colorMonster/particleExp_r", typeof(ParticleSystem)),
+                Board("colorMonster/particleExp_g", typeof(ParticleSystem)),
+                Board("colorMonster/particleExp_b", typeof(ParticleSystem)),
+                Board("colorMonster/particleExp_l", typeof(ParticleSystem)),
+                Board("colorMonster/particleExp_d", typeof(ParticleSystem)),
+                Board("powerBall", typeof(UISprite), typeof(HWHeroPowerChange), typeof(HWParameter)),
+                Board("menuLabel", typeof(UILabel), typeof(HWBattleMenu), typeof(BoxCollider)),
+                Board("bigBen", typeof(UIPanel), typeof(HWBigBen)),
+                Board("particleDropCoin", typeof(UIPanel), typeof(ParticleSystem)),
+                Board("heroInfo", typeof(UIPanel), typeof(HWHeroInfo)),
+                Board("attackEffect", typeof(UISprite), typeof(HWSpriteAnimation)),
+                Board("timePanel", typeof(UIPanel)).Inactive(),
+                Board("timePanel/slider", typeof(UISlider)),
+                Board("topBox", typeof(UISprite), typeof(HWSpriteAnimation)),
+                new SceneObject("3D Camera", typeof(UnityEngine.Camera), typeof(ThreeD_Controller)),
+                Corridor("PanleBottom_3D", typeof(Renderer)),
+                Corridor("PanleLeft_3D", typeof(Renderer)),
+                Corridor("PanleRight_3D", typeof(Renderer)),
+                Corridor("PanleUp_3D", typeof(Renderer)),
+                Corridor("PanelSky_3D", typeof(Renderer)),
+                Corridor("PanelExit_3D", typeof(UISprite)),
+                Corridor("3D_Shadow", typeof(UISprite)),
+                Corridor("Fog_3D"),
+                // The shop that a defeat without gems opens.
+                new SceneObject("UI Root/Camera/ShangCheng", typeof(ShangCheng)));
         }
 
         /// <summary>The UI camera every scene has (notices take its layer).</summary>
@@ -141,11 +218,37 @@ namespace Host
             return new SceneObject("UI Root/Camera/MainMenu/bottomPanel/items" + index, typeof(LoadItems), typeof(BoxCollider)).Set("menuType", type);
         }
 
-        /// <summary>A button of a main-menu page that sends its message to the page.</summary>
-        static SceneObject PageButton(string page, string button, string callWhenClick)
+        /// <summary>A template of the battle board (one of its fields) and what it carries.</summary>
+        static SceneObject Board(string path, params System.Type[] scripts)
         {
-            return new SceneObject("UI Root/Camera/MainMenu/" + page + "/" + button, typeof(UISelectButton), typeof(BoxCollider))
-                .Set("callWhenClick", callWhenClick).Bind("eventReceiver", "UI Root/Camera/MainMenu/" + page).Own();
+            return new SceneObject("UI Root/Camera/Board/" + path, scripts);
+        }
+
+        /// <summary>A part of the 3D corridor, found by its registered name.</summary>
+        static SceneObject Corridor(string name, params System.Type[] scripts)
+        {
+            System.Type[] all = new System.Type[scripts.Length + 1];
+            all[0] = typeof(GameObjectRegisterWithName);
+            scripts.CopyTo(all, 1);
+            return new SceneObject("3D Camera/" + name, all).Set("GameObjectName", name);
+        }
+
+        /// <summary>A monster page of the main menu, switched off until it is pushed.</summary>
+        static SceneObject MonsterPage(string name, params System.Type[] scripts)
+        {
+            return new SceneObject("UI Root/Camera/MainMenu/" + name, scripts).Inactive();
+        }
+
+        /// <summary>A UISelectButton of a main-menu page that sends callWhenClick to the page at receiver.</summary>
+        static SceneObject PageButton(string path, string receiver, string callWhenClick)
+        {
+            return new SceneObject("UI Root/Camera/MainMenu/" + path, typeof(UISelectButton), typeof(BoxCollider))
+                .Set("callWhenClick", callWhenClick).Bind("eventReceiver", "UI Root/Camera/MainMenu/" + receiver);
+        }
+
+        static SceneObject MaterialSlot(int index)
+        {
+            return new SceneObject("UI Root/Camera/MainMenu/强化/materialPanel/m_MaterialSprites" + index, typeof(UISprite), typeof(HWButtton), typeof(BoxCollider));
         }
 
         static SceneObject EpButton(string name, ElementProperty ep)

@@ -19,6 +19,8 @@ namespace GameServer
         public List<string> SkillClasses { get; set; }
         public List<int> Starters { get; set; }
         public int GiftClassId { get; set; }
+        /// <summary>The monsters besides the starter that a new account holds: [class id, rank] each.</summary>
+        public List<int[]> StartBag { get; set; }
         public Dictionary<string, List<int>> Lottery { get; set; }
         public List<StageInfo> Stages { get; set; }
         public List<PlayerInfo> Players { get; set; }
@@ -210,6 +212,8 @@ namespace GameServer
         public int Bg { get; set; }
         public List<int> Enemies { get; set; }
         public int EnemyRank { get; set; }
+        /// <summary>The skill classes (owner type enemy) every enemy of the substage may use.</summary>
+        public List<int> EnemySkills { get; set; }
         public int Exp { get; set; }
         public int Coin { get; set; }
     }

@@ -74,6 +74,7 @@ namespace GameServer
             r["monster_class_version"] = Catalogue.MonsterClassVersion;
             r["skill_class_version"] = Catalogue.SkillClassVersion;
             r["timeout_threshold"] = 30;
+            r["runtime_flag"] = RuntimeFlag;
             r["apple_app_store_open"] = Catalogue.AppleAppStoreOpen;
             return r;
         }
@@ -133,6 +134,10 @@ namespace GameServer
             a.Ep = starter.MainEp;
             OwnedMonster m = a.AddMonster(starter, 1);
             a.Teams.Add(new[] { m.MonsterId, 0, 0, 0, 0 });
+            foreach (int[] held in Catalogue.StartBag)
+            {
+                a.AddMonster(Catalogue.Class(held[0]), held[1]);
+            }
             foreach (PlayerInfo p in Catalogue.Players)
             {
                 if (p.Friend > 0)
@@ -174,6 +179,22 @@ namespace GameServer
             Account a = User(f);
             a.RefreshStamina(DateTime.Now);
             Dictionary<string, object> r = Ok();
+            if (a.LoginDay != Today)
+            {
+                // The first login of a day: coins for the days in a row, and the friend points of
+                // the friends who took this player's leader along the day before.
+                a.LoginDays = a.LoginDay == DateTime.Now.AddDays(-1).ToString("yyyyMMdd") ? a.LoginDays + 1 : 1;
+                a.LoginDay = Today;
+                int coin = 100 * Math.Min(a.LoginDays, 5);
+                a.Coin += coin;
+                r["bonus_text"] = "连续登陆第" + a.LoginDays + "天，获得" + coin + "金币。";
+                if (a.Friends.Count > 0)
+                {
+                    int points = 5 * a.Friends.Count;
+                    a.AidPoint += points;
+                    r["aid_data"] = new Dictionary<string, object> { ["aid_text"] = a.Friends.Count + "位好友带着你的队长出战，你获得" + points + "友情点。" };
+                }
+            }
             r["user"] = UserDict(a, true);
             r["message_num"] = a.UnreadCount;
             r["gift_send"] = a.GiftSentDay == Today ? 0 : 1;
@@ -646,6 +667,7 @@ namespace GameServer
                             ["sp"] = 5 * rank,
                             ["cd"] = 2 + j % 2,
                             ["current_cd"] = 2 + j % 2,
+                            ["skill_class_id"] = sub.EnemySkills == null ? "" : string.Join(",", sub.EnemySkills),
                         },
                     });
                 }

@@ -17,7 +17,7 @@ namespace UnityEngine
         static readonly List<GameObject> world = new List<GameObject>();
         // While a tree is being built (Instantiate, a scene, a prefab) Awake and OnEnable wait.
         static int suspendDepth;
-        internal static readonly List<Component> pendingAwake = new List<Component>();
+        static readonly List<Component> pendingAwake = new List<Component>();
 
         readonly List<Component> components = new List<Component>();
         Transform transformValue;
@@ -483,6 +483,12 @@ namespace UnityEngine
                     }
                 }
             }
+        }
+
+        /// <summary>Wakes c with the others when the suspension under way ends.</summary>
+        internal static void WakeLater(Component c)
+        {
+            pendingAwake.Add(c);
         }
 
         internal static IDisposable SuspendAwake()

@@ -39,15 +39,25 @@ namespace UnityEngine
 
         public readonly Dictionary<string, string> Prefabs = new Dictionary<string, string>();
 
-        /// <summary>Points a field at another object of the scene (its path from the scene's roots), as the
-        /// scene's reference does: a GameObject field takes the object, a component field its component.</summary>
-        public SceneObject Bind(string field, string path)
+        /// <summary>Sets a member (field or property) of the n-th component that has it to the n-th value:
+        /// two components of one type on an object, each with its own setting.</summary>
+        public SceneObject SetEach(string member, params object[] values)
         {
-            Bindings[field] = path;
+            Each[member] = values;
             return this;
         }
 
-        public readonly Dictionary<string, string> Bindings = new Dictionary<string, string>();
+        public readonly Dictionary<string, object[]> Each = new Dictionary<string, object[]>();
+
+        /// <summary>Points a field at another object of the scene (a button's eventReceiver), as the scene's
+        /// reference does: a GameObject field takes the object at that path, a Component field its component.</summary>
+        public SceneObject Bind(string field, string path)
+        {
+            Binds[field] = path;
+            return this;
+        }
+
+        public readonly Dictionary<string, string> Binds = new Dictionary<string, string>();
 
         /// <summary>The object's scripts belong to the field of its name alone (a page's own button): they
         /// are not reused for other fields of their type.</summary>
@@ -65,6 +75,15 @@ namespace UnityEngine
             StartsInactive = true;
             return this;
         }
+
+        /// <summary>The object's local position, where the scene places it.</summary>
+        public SceneObject At(float x, float y)
+        {
+            Position = new Vector3(x, y, 0f);
+            return this;
+        }
+
+        public Vector3? Position;
 
         /// <summary>Gives the array or list field of that name this many filled elements.</summary>
         public SceneObject WithArray(string field, int length)
@@ -110,6 +129,15 @@ namespace UnityEngine
             reuseOnly.UnionWith(types);
         }
 
+        static readonly HashSet<Type> ownedOnly = new HashSet<Type>();
+
+        /// <summary>Scripts of these types belong to the object that lists them (a page's buttons): another
+        /// script's field of the type gets its own child, never one of them.</summary>
+        public static void OwnedOnly(params Type[] types)
+        {
+            ownedOnly.UnionWith(types);
+        }
+
         internal static void Build(string scene)
         {
             SceneObject[] objects;
@@ -127,9 +155,30 @@ namespace UnityEngine
                     GameObject go = MakePath(null, spec.Path, false);
                     foreach (Type t in spec.Scripts)
                     {
-                        if (go.GetComponent(t) == null)
+                        // A type listed twice puts two of that component on the object.
+                        if (go.GetComponents(t).Length < Array.FindAll(spec.Scripts, x => x == t).Length)
                         {
                             go.AddComponent(t).listed = !spec.Owned;
+                        }
+                    }
+                    foreach (KeyValuePair<string, object[]> e in spec.Each)
+                    {
+                        int n = 0;
+                        foreach (Component c in go.ComponentList)
+                        {
+                            PropertyInfo p = c.GetType().GetProperty(e.Key);
+                            FieldInfo f = c.GetType().GetField(e.Key);
+                            if ((p != null || f != null) && n < e.Value.Length)
+                            {
+                                if (p != null)
+                                {
+                                    p.SetValue(c, e.Value[n++]);
+                                }
+                                else
+                                {
+                                    f.SetValue(c, e.Value[n++]);
+                                }
+                            }
                         }
                     }
                     Dictionary<string, object> values = new Dictionary<string, object>(spec.Values);
@@ -144,10 +193,19 @@ namespace UnityEngine
                             FieldInfo f = c.GetType().GetField(v.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                             if (f != null)
                             {
-                                f.SetValue(c, v.Value);
+                                object value = v.Value;
+                                if (value is GameObject && typeof(Component).IsAssignableFrom(f.FieldType))
+                                {
+                                    value = ((GameObject)value).GetComponent(f.FieldType);
+                                }
+                                f.SetValue(c, value);
                                 kept.Add((c, v.Key));
                             }
                         }
+                    }
+                    if (spec.Position.HasValue)
+                    {
+                        go.transform.localPosition = spec.Position.Value;
                     }
                     if (spec.StartsInactive)
                     {
@@ -156,9 +214,10 @@ namespace UnityEngine
                     made.Add(go);
                     specs[go] = spec;
                 }
-                foreach (GameObject go in made)
+                for (int i = 0; i < made.Count; i++)
                 {
-                    foreach (KeyValuePair<string, string> b in specs[go].Bindings)
+                    GameObject go = made[i];
+                    foreach (KeyValuePair<string, string> b in objects[i].Binds)
                     {
                         GameObject target = MakePath(null, b.Value, false);
                         foreach (Component c in go.ComponentList)
@@ -335,7 +394,7 @@ namespace UnityEngine
                 }
                 return on;
             }
-            if (reuse && typeof(MonoBehaviour).IsAssignableFrom(type) && IsGameType(type))
+            if (reuse && typeof(MonoBehaviour).IsAssignableFrom(type) && IsGameType(type) && !ownedOnly.Contains(type))
             {
                 // A game script that already stands in the scene (or in this prefab) is reused.
                 // Only the scripts the table or the prefab file lists stand in the scene; the parts the

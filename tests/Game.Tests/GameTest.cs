@@ -16,6 +16,9 @@ namespace Game.Tests
         protected GameTest()
         {
             PlayerLoop.Reset();
+            // Each test is a new start of the game: its process-wide values are new.
+            MainMenuGlobleValues.mainMenuGlobleValues = new MainMenuGlobleValues();
+            LoginUser.Instance = null;
             Directory.CreateDirectory(data);
             Application.persistentDataPath = data;
         }

@@ -269,7 +269,7 @@ namespace Game.Tests
         [Fact]
         public void GemShopShowsARowAProduct()
         {
-            SignIn(Quiet);
+            SignIn(a => { Quiet(a); player.Server.Catalogue.AppleAppStoreOpen = 1; });
             Open("3", "仙石商城");
             Assert.Equal("仙石商城", Menu_().menuNav.Title);
             Assert.Equal(new[] { 0, 1, 2 }, ShopRows().Select(r => r.productIndex));
@@ -280,7 +280,7 @@ namespace Game.Tests
         [Fact]
         public void ShopWaitsForItsProductsAndOffersATryAgainThatStaysInTheMainMenu()
         {
-            SignIn(a => { Quiet(a); player.Server.FailNext("/iap/products", Server.UnknowError); });
+            SignIn(a => { Quiet(a); player.Server.Catalogue.AppleAppStoreOpen = 1; player.Server.FailNext("/iap/products", Server.UnknowError); });
             ShangCheng.ClearProducts();
             player.Server.FailNext("/iap/products", Server.UnknowError);
             Open("3", "仙石商城");
@@ -297,7 +297,7 @@ namespace Game.Tests
         [Fact]
         public void BuyingGemsIsUnpaidUnlessTheTestPaysAndThenThePollSendsTheMail()
         {
-            SignIn(Quiet);
+            SignIn(a => { Quiet(a); player.Server.Catalogue.AppleAppStoreOpen = 1; });
             Open("3", "仙石商城");
             Commands.Click(ShopRows()[0].gameObject, TextWriter.Null);
             Do("wait 12");

@@ -1,0 +1,188 @@
+// The player's monsters through the start's builder, its typed commands and the in-process server
+// stand-in: the bag and its sort, details, the new mark, favourite, sell, formation, enhance, super
+// composite, reincarnate, the monster book and the reveal.
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MonsterTests : GameTest
+    {
+        const string Menu = "UI Root/Camera/MainMenu";
+        const string Bag = Menu + "/背包";
+
+        /// <summary>A registered player who has left the beginner guide and read the mail signs in again and
+        /// opens the 神仙 tab; the new account holds several monsters.</summary>
+        void ReturningPlayerAtShenxian()
+        {
+            player = new Player(null, data);
+            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 3",
+               "click UI Root/Camera/Register/waterEP", "wait 1", "send UI Root/Camera/Register/选择属性 OnSubmit", "wait 6");
+            HWBeginnerGuide.SetCurrentStep(GuideStep.GuideEnd);
+            GameServer.Account a = player.Server.Account;
+            a.FriendRequests.Clear();
+            a.Mails.ForEach(m => m.Read = true);
+            File.WriteAllText(Path.Combine(data, "server-account.json"), JsonSerializer.Serialize(a));
+            player.Dispose();
+            LoginUser.Instance = null;
+
+            player = new Player(null, data);
+            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 5", "click " + Menu + "/bottomPanel/items1", "wait 2");
+        }
+
+        static UISingleHead[] Heads()
+        {
+            return GameObject.Find(Bag + "/m_TableView").GetComponentsInChildren<UISingleHead>();
+        }
+
+        static Monster HeadMonster(UISingleHead head)
+        {
+            return (Monster)typeof(UISingleHead).GetField("m_Monster", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(head);
+        }
+
+        [Fact]
+        public void BagShowsRowsOfFiveUpToTheBagSizeAndTheSortButtonCyclesTheOrder()
+        {
+            ReturningPlayerAtShenxian();
+            Do("send " + Menu + " ShowBag", "wait 2");
+            string screen = Commands.Show();
+            Assert.Contains("navLabel [UILabel] label=\"背包\"", screen);
+            Assert.Contains("m_ValueLabel [UILabel] label=\"11/30\"", screen);
+            Assert.Contains("sortTypeLable [UILabel] label=\"属性\"", screen);
+            UISingleHead[] heads = Heads();
+            Assert.Equal(0, heads.Length % 5);
+            Assert.Equal(11, heads.Count(h => HeadMonster(h) != null));
+            Assert.Contains(heads, h => h.m_Head.spriteName == "frame_0");
+
+            string[] labels = { "攻击力", "HP", "回复力", "+值", "收藏", "最新", "属性" };
+            foreach (string label in labels)
+            {
+                Do("click " + Menu + "/SortButton(Clone)", "wait 1");
+                Assert.Contains("sortTypeLable [UILabel] label=\"" + label + "\"", Commands.Show());
+                if (label == "攻击力")
+                {
+                    // Team members first, then the strongest attack first.
+                    int[] attack = Heads().Select(HeadMonster).Where(m => m != null && !LoginUser.Instance.Team.IsUing(m.MonsterId)).Select(m => m.TotalDp).ToArray();
+                    Assert.Equal(attack.OrderByDescending(x => x).ToArray(), attack);
+                    Assert.Equal(attack[0].ToString(), Heads()[1].m_BottomString.text);
+                }
+            }
+        }
+
+        const string Row = Bag + "/m_TableView/UIHeadTableItem(Clone)";
+
+        void OpenBag()
+        {
+            ReturningPlayerAtShenxian();
+            Do("send " + Menu + " ShowBag", "wait 2");
+        }
+
+        [Fact]
+        public void LongPressOnAHeadShowsItsDetailsAndATapPopsThem()
+        {
+            OpenBag();
+            Monster m = HeadMonster(Heads()[1]);
+            Do("send " + Row + "/m_SingleHead1 OnLongPress", "wait 1");
+            string screen = Commands.Show();
+            Assert.Contains("navLabel [UILabel] label=\"详情\"", screen);
+            Assert.Contains("label=\"" + m.MonsterClass.ClassName + "\"", screen);
+            Assert.Contains("hpLabel [UILabel] label=\"" + m.BaseHp + "\"", screen);
+            Assert.Contains("castLabel [UILabel] label=\"耗统御：" + m.MonsterClass.Cost + "\"", screen);
+            Assert.Contains("skillLabel [UILabel] label=\"技能：[AFE13C]" + m.MonsterClass.SkillClass.ClassName + "[-]\"", screen);
+            Do("click " + Menu + "/详情", "wait 1");
+            screen = Commands.Show();
+            Assert.Contains("navLabel [UILabel] label=\"背包\"", screen);
+            Assert.DoesNotContain("CharactersDetailsLabel", screen);
+        }
+
+        [Fact]
+        public void TapOnANewMonsterClearsItsMarkOnTheServerAndTheBadgeCountsDown()
+        {
+            OpenBag();
+            Monster m = HeadMonster(Heads()[2]);
+            Assert.True(m.Newer);
+            Assert.Contains("numLabel [UILabel] label=\"11\"", Commands.Show());
+            Do("click " + Row + "/m_SingleHead2", "wait 2");
+            Assert.False(m.Newer);
+            Assert.False(player.Server.Account.Monster(m.MonsterId).Newer);
+            Assert.Contains("numLabel [UILabel] label=\"10\"", Commands.Show());
+        }
+
+        [Fact]
+        public void TheBriefAddsAndRemovesAFavouriteAndTheHeadShowsTheStar()
+        {
+            OpenBag();
+            Monster m = HeadMonster(Heads()[2]);
+            string brief = Menu + "/" + m.MonsterClass.ClassName;
+            Do("click " + Row + "/m_SingleHead2", "wait 2");
+            Assert.Contains("titleLabel [UILabel] label=\"加入收藏\"", Commands.Show());
+            Do("click " + brief + "/selectButton", "wait 2");
+            Assert.True(player.Server.Account.Monster(m.MonsterId).Fav);
+            Assert.Equal("favorite_star", Heads()[2].m_Fav.spriteName);
+
+            Do("click " + Row + "/m_SingleHead2", "wait 2");
+            Assert.Contains("titleLabel [UILabel] label=\"移除收藏\"", Commands.Show());
+            Do("click " + brief + "/selectButton", "wait 2");
+            Assert.False(player.Server.Account.Monster(m.MonsterId).Fav);
+            Assert.Equal(0f, Heads()[2].m_Fav.alpha);
+        }
+
+        [Fact]
+        public void SellPicksUpToTenOutsideTheTeamAndTheCoinsGoUpByWhatTheServerPays()
+        {
+            ReturningPlayerAtShenxian();
+            Do("send " + Menu + " Sell", "wait 2");
+            UISingleHead[] heads = Heads();
+            Monster leader = HeadMonster(heads[0]), first = HeadMonster(heads[1]), second = HeadMonster(heads[3]);
+            Do("click " + Row + "/m_SingleHead0", "click " + Row + "/m_SingleHead1", "click " + Row + "/m_SingleHead3", "wait 1");
+            Assert.Equal(0, leader.ClickedIndex);
+            Assert.Equal(2, second.ClickedIndex);
+            Assert.Contains("firstLabelValue [UILabel] label=\"" + (first.Price + second.Price) + "\"", Commands.Show());
+            int coin = LoginUser.Instance.Coin;
+            Do("click " + Menu + "/MultiControl(Clone)/confirmButton", "wait 2");
+            Assert.Equal(coin + first.Price + second.Price, LoginUser.Instance.Coin);
+            Assert.Equal(player.Server.Account.Coin, LoginUser.Instance.Coin);
+            Assert.Null(LoginUser.Instance.Bag.GetMonster(first.MonsterId));
+            Assert.DoesNotContain(Heads(), h => HeadMonster(h) == first || HeadMonster(h) == second);
+            Assert.Contains("monsterNumLabelValue [UILabel] label=\"9/30\"", Commands.Show());
+        }
+
+        const string Formation = Menu + "/编队/m_TableView/UIFormationItem(Clone)";
+
+        [Fact]
+        public void FormationChoosesAMemberFromTheBagResetsAndSavesTheTeamOnLeaving()
+        {
+            ReturningPlayerAtShenxian();
+            Do("click " + Menu + "/神仙/UIMenuTableItem(Clone)", "wait 2");
+            Assert.Contains("leaderShipLabel [UILabel] label=\"3/20\"", Commands.Show());
+            Do("click " + Formation + "/m_teamMembers1", "wait 2");
+            // The first cell removes the slot's member; the leader, already in the team, only shows details.
+            Do("click " + Row + "/m_SingleHead1", "wait 1");
+            Assert.Contains("navLabel [UILabel] label=\"详情\"", Commands.Show());
+            Do("click " + Menu + "/详情", "wait 1");
+            Monster chosen = HeadMonster(Heads()[2]);
+            Do("click " + Row + "/m_SingleHead2", "wait 2", "click " + Menu + "/" + chosen.MonsterClass.ClassName + "/selectButton", "wait 2");
+            string screen = Commands.Show();
+            Assert.Contains("navLabel [UILabel] label=\"编队\"", screen);
+            Assert.Contains("leaderShipLabel [UILabel] label=\"" + (3 + chosen.MonsterClass.Cost) + "/20\"", screen);
+            Assert.Equal(chosen, LoginUser.Instance.Team.MonsterInTeam(0, 1));
+
+            Do("click " + Menu + "/ResetButton(Clone)", "wait 1");
+            Assert.Null(LoginUser.Instance.Team.MonsterInTeam(0, 1));
+            Do("click " + Formation + "/m_teamMembers1", "wait 2", "click " + Row + "/m_SingleHead2", "wait 2",
+               "click " + Menu + "/" + chosen.MonsterClass.ClassName + "/selectButton", "wait 2");
+            Do("click " + Menu + "/bottomPanel/items0", "wait 2");
+            Assert.Equal(chosen.MonsterId, player.Server.Account.Teams[0][1]);
+
+            player.Dispose();
+            LoginUser.Instance = null;
+            player = new Player(null, data);
+            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 5");
+            Assert.Equal(chosen.MonsterId, LoginUser.Instance.Team.MonsterInTeam(0, 1).MonsterId);
+        }
+    }
+}
