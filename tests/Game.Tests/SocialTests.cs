@@ -301,6 +301,7 @@ namespace Game.Tests
             Open("3", "仙石商城");
             Commands.Click(ShopRows()[0].gameObject, TextWriter.Null);
             Do("wait 12");
+            Assert.Contains("TestNdUniPayForProduct", player.Phone.Called);
             Assert.Equal(10, player.Server.Account.Gold);
             Assert.DoesNotContain(player.Server.Account.Mails, m => m.Title == "购买成功");
 
