@@ -369,8 +369,10 @@ namespace GameServer
             List<Dictionary<string, object>> steps = RankSteps(target.ExpForRank, target.MaxRank, target.RankForExp(old.TotalExp), old.TotalExp, m.Rank, m.TotalExp);
             for (int i = 0; i < steps.Count; i++)
             {
-                steps[i]["delta_hp"] = i == 0 ? m.HpPlus - old.HpPlus : 0;
-                steps[i]["delta_dp"] = i == 0 ? m.DpPlus - old.DpPlus : 0;
+                // What the step's rank-up adds (the client shows "+N" for each step), and the plus points once.
+                int r0 = (int)steps[i]["rank_0"], r1 = (int)steps[i]["rank_1"];
+                steps[i]["delta_hp"] = target.Hp(r1) - target.Hp(r0) + (i == 0 ? m.HpPlus - old.HpPlus : 0);
+                steps[i]["delta_dp"] = target.Dp(r1) - target.Dp(r0) + (i == 0 ? m.DpPlus - old.DpPlus : 0);
                 steps[i]["delta_rp"] = i == 0 ? m.RpPlus - old.RpPlus : 0;
                 steps[i]["delta_skill_rank"] = i == 0 ? m.SkillRank - old.SkillRank : 0;
             }

@@ -184,5 +184,52 @@ namespace Game.Tests
             Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 5");
             Assert.Equal(chosen.MonsterId, LoginUser.Instance.Team.MonsterInTeam(0, 1).MonsterId);
         }
+
+        const string Enhance = Menu + "/强化";
+
+        [Fact]
+        public void EnhanceFeedsMaterialsAndTheResultAnimationFollowsTheReply()
+        {
+            ReturningPlayerAtShenxian();
+            Do("send " + Menu + " Composite", "wait 2");
+            Monster target = HeadMonster(Heads()[1]);
+            Do("click " + Row + "/m_SingleHead1", "wait 2", "click " + Enhance + "/materialPanel/m_CompositeButton", "wait 1");
+            Assert.Contains("label=\"您还没有选择任何材料。\"", Commands.Show());
+            Do("click HWShowNoticeWindow(Clone)/m_LeftButton", "wait 1");
+
+            // One material through its slot (the bag opens with a remove cell first), then the multi add.
+            Do("click " + Enhance + "/materialPanel/m_MaterialSprites0", "wait 2");
+            Monster first = HeadMonster(Heads()[3]);
+            Do("click " + Row + "/m_SingleHead3", "wait 2", "click " + Menu + "/" + first.MonsterClass.ClassName + "/selectButton", "wait 2");
+            Do("click " + Enhance + "/materialPanel/m_AddMaterialButton", "wait 2");
+            Monster second = HeadMonster(Heads()[4]);
+            Do("click " + Row + "/m_SingleHead4", "click " + Menu + "/SortButton(Clone)", "wait 1");
+            Monster third = HeadMonster(Heads()[2]);
+            Do("click " + Row + "/m_SingleHead2", "wait 1");
+            UICompositeMaterialPanel panel = MainMenu.Shared.compositePanel.materialPanel;
+            Assert.Equal(3 * 100 * target.Rank, panel.SpendCoin);
+            Assert.Equal(Color.red, panel.m_CoinLabel.color);
+            Do("click " + Row + "/m_SingleHead2", "wait 1", "click " + Menu + "/MultiControl(Clone)/confirmButton", "wait 2");
+            Assert.Equal(new[] { first.MonsterId, second.MonsterId, 0, 0, 0 }, panel.MaterialMonsterIds);
+            Assert.Equal(target.GetEnhanceEarnedExp(new[] { first, second }).ToString(), panel.m_EXPLabel.text);
+            Assert.NotEqual(Color.red, panel.m_CoinLabel.color);
+
+            Do("click " + Enhance + "/materialPanel/m_CompositeButton", "wait 5");
+            GameServer.OwnedMonster after = player.Server.Account.Monster(target.MonsterId);
+            Assert.Equal(player.Server.Account.Coin, LoginUser.Instance.Coin);
+            Assert.Null(LoginUser.Instance.Bag.GetMonster(first.MonsterId));
+            Assert.Null(LoginUser.Instance.Bag.GetMonster(second.MonsterId));
+            // The first rank step shows; a tap goes on to the next, the skip jumps to the end.
+            Assert.Contains("rankLabel [UILabel] label=\"" + (after.Rank - 2) + "\"", Commands.Show());
+            Do("click " + Enhance, "wait 3");
+            Assert.Contains("rankLabel [UILabel] label=\"" + (after.Rank - 1) + "\"", Commands.Show());
+            Do("click " + Enhance + "/OnceDoneButton(Clone)", "wait 3");
+            Assert.DoesNotContain("OnceDoneButton", Commands.Show());
+            Do("click " + Enhance, "wait 2");
+            Monster now = LoginUser.Instance.Bag.GetMonster(target.MonsterId);
+            Assert.Equal(after.Rank, now.Rank);
+            Assert.Equal(after.TotalExp, now.TotalExp);
+            Assert.Contains("navLabel [UILabel] label=\"强化\"", Commands.Show());
+        }
     }
 }
