@@ -70,7 +70,10 @@ namespace Host
                 MonsterPage("背包", typeof(UIBag), typeof(NavCallBack)).Prefab("m_Prefab", "Prefabs/UIBag/UIHeadTableItem")
                     .Set("callWhenPush", "UIBagOnPush").Set("callWhenPop", "UIBagOnPop").Bind("eventReceiver", "UI Root/Camera/MainMenu"),
                 new SceneObject("UI Root/Camera/MainMenu/背包/m_TableView", typeof(HWTableView)),
-                Page("superComposite", typeof(UISuperComposite)),
+                // Super composite: before and the two outcomes, with normal enhance and evolution.
+                MonsterPage("超级强化", typeof(UISuperComposite)),
+                PageButton("超级强化/compositeBtn", "超级强化", "StartComposite"),
+                PageButton("超级强化/reincarnationBtn", "超级强化", "StartSuperReincarnation"),
                 // Formation: pushed as its own object; the main menu marks the team on push and saves it on pop.
                 MonsterPage("编队", typeof(UIFormation), typeof(NavCallBack)).Bind("m_parent_gameobject", "UI Root/Camera/MainMenu/编队")
                     .Prefab("m_prefab", "Prefabs/UIFormation/UIFormationItem")
@@ -78,6 +81,9 @@ namespace Host
                 new SceneObject("UI Root/Camera/MainMenu/编队/m_TableView", typeof(HWHorizontalTableView)),
                 MonsterPage("详情", typeof(UIPanel), typeof(UIDetail)),
                 new SceneObject("UI Root/Camera/MainMenu").Bind("detailPanel", "UI Root/Camera/MainMenu/详情"),
+                // The navigation bar's back button pops the top page.
+                new SceneObject("UI Root/Camera/MainMenu/menuNav/backBtn", typeof(UISelectButton), typeof(BoxCollider))
+                    .Set("callWhenClick", "Pop").Bind("eventReceiver", "UI Root/Camera/MainMenu"),
                 // The black fade of PushOnBlackShadow blocks taps through its collider while it runs.
                 new SceneObject("UI Root/Camera/MainMenu/m_BlackSprite", typeof(UISprite), typeof(BoxCollider)),
                 Page("briefPanel", typeof(UIBrief)),
@@ -95,7 +101,10 @@ namespace Host
                 Page("aidPanel", typeof(UIAidPanel)),
                 Page("prefightPanel", typeof(UIPrefight)),
                 Page("lotteryPanel", typeof(UILottery)),
-                Page("reincarnationPanel", typeof(UIReincarnation)),
+                // Reincarnate: before and after, the material classes held, the coin and the start button.
+                MonsterPage("转生", typeof(UIReincarnation), typeof(UIPanel), typeof(NavCallBack)).WithArray("monsterClassHeads", 5)
+                    .Prefab("monsterHeadPrefab", "Prefabs/UIBag/UIMonsterHead").Set("callWhenPop", "CallWhenPop").Set("eventReceiver", null),
+                PageButton("转生/startButton", "转生", "StartReincarnation"),
                 Page("searchPanel", typeof(UISearchPanel)),
                 Page("messagePanel", typeof(UIMessagePanel)),
                 Page("friendsPanel", typeof(UIFriendsPanel)),

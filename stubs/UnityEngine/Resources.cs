@@ -120,7 +120,8 @@ namespace UnityEngine
                 foreach (string typeName in line.Substring(colon + 1).Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     // "field=path" binds a field of this object's scripts to the object at path ("." the
-                    // root); "field[N]" gives an array field N elements.
+                    // root), "field=a,b" fills a list field with entries of those names; "field[N]"
+                    // gives an array field N elements.
                     if (typeName.Contains("=") || typeName.EndsWith("]"))
                     {
                         bindings.Add((go, typeName));
@@ -148,14 +149,29 @@ namespace UnityEngine
                     continue;
                 }
                 string[] parts = binding.Split('=');
-                GameObject target = parts[1] == "." ? rootObject : SceneBuilder.MakePath(rootObject, parts[1], true);
                 foreach (Component c in go.ComponentList)
                 {
-                    System.Reflection.FieldInfo f = c.GetType().GetField(parts[0]);
-                    if (f != null)
+                    System.Reflection.FieldInfo f = c.GetType().GetField(parts[0], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+                    if (f == null)
                     {
-                        f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(f.FieldType));
+                        continue;
                     }
+                    if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+                    {
+                        // "field=a,b": a list of named entries (an atlas's sprites).
+                        Type entry = f.FieldType.GetGenericArguments()[0];
+                        System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(f.FieldType);
+                        foreach (string name in parts[1].Split(','))
+                        {
+                            object e = Activator.CreateInstance(entry);
+                            entry.GetField("name").SetValue(e, name);
+                            list.Add(e);
+                        }
+                        f.SetValue(c, list);
+                        continue;
+                    }
+                    GameObject target = parts[1] == "." ? rootObject : SceneBuilder.MakePath(rootObject, parts[1], true);
+                    f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(f.FieldType));
                 }
             }
             SceneBuilder.Fill(rootObject, lengths);
