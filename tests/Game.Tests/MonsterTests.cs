@@ -17,7 +17,7 @@ namespace Game.Tests
 
         /// <summary>A registered player who has left the beginner guide and read the mail signs in again and
         /// opens the 神仙 tab; the new account holds several monsters.</summary>
-        void ReturningPlayerAtShenxian()
+        void ReturningPlayerAtShenxian(int coin = 0)
         {
             player = new Player(null, data);
             Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 3",
@@ -26,6 +26,10 @@ namespace Game.Tests
             GameServer.Account a = player.Server.Account;
             a.FriendRequests.Clear();
             a.Mails.ForEach(m => m.Read = true);
+            if (coin > 0)
+            {
+                a.Coin = coin;
+            }
             File.WriteAllText(Path.Combine(data, "server-account.json"), JsonSerializer.Serialize(a));
             player.Dispose();
             LoginUser.Instance = null;
@@ -230,6 +234,104 @@ namespace Game.Tests
             Assert.Equal(after.Rank, now.Rank);
             Assert.Equal(after.TotalExp, now.TotalExp);
             Assert.Contains("navLabel [UILabel] label=\"强化\"", Commands.Show());
+        }
+
+        const string Sort = "click " + Menu + "/SortButton(Clone)";
+
+        [Fact]
+        public void EvolutionOfTheSuperCompositeRunsTheRevealAndTheBagHoldsTheEvolvedMonster()
+        {
+            ReturningPlayerAtShenxian();
+            Do("send " + Menu + " Composite", "wait 2");
+            Monster target = HeadMonster(Heads()[2]);
+            Do("click " + Row + "/m_SingleHead2", "wait 2", "click " + Enhance + "/materialPanel/m_AddMaterialButton", "wait 2");
+            // Sorted newest first, the other two of its class lead the bag after the remove cell.
+            Do(Sort, Sort, Sort, Sort, Sort, Sort, "wait 1", "click " + Row + "/m_SingleHead3", "click " + Row + "/m_SingleHead4",
+               "click " + Menu + "/MultiControl(Clone)/confirmButton", "wait 2", "click " + Enhance + "/materialPanel/m_CompositeButton", "wait 2");
+            MonsterClass evolved = target.MonsterClass.GetEnhanceToMonsterClass(MainMenu.Shared.superComposite.MaterialsMonster);
+            Assert.NotNull(evolved);
+            Assert.Contains("navLabel [UILabel] label=\"超级强化\"", Commands.Show());
+            Do("click " + Menu + "/超级强化/reincarnationBtn", "wait 6");
+            Assert.Equal(evolved.ClassId, player.Server.Account.Monster(target.MonsterId).ClassId);
+            Assert.Equal(evolved, LoginUser.Instance.Bag.GetMonster(target.MonsterId).MonsterClass);
+            Assert.Equal(0, LoginUser.Instance.Bag.NumOfMonsterClass(target.MonsterClass.ClassId));
+            Do("click " + Menu + "/MainPanel/ShowMonster(Clone)", "wait 1");
+            Assert.Contains("ShowMonsterDetail(Clone) [ShowMonsterDetailTool]", Commands.Show());
+            // Back from the reveal, the enhance page plays the evolved monster's rank steps.
+            Do("click " + Menu + "/menuNav/backBtn", "wait 3");
+            string screen = Commands.Show();
+            Assert.Contains("navLabel [UILabel] label=\"强化\"", screen);
+            Assert.Contains("monsterPanel(Clone) [UIMonsterPanel]", screen);
+            Assert.DoesNotContain("ShowMonsterDetail", screen);
+        }
+
+        const string Reincarnate = Menu + "/转生";
+
+        /// <summary>The reincarnation bag sorted by attack: the team leader, then the top-rank 木灵鹿.</summary>
+        void ReincarnationBag()
+        {
+            Do("send " + Menu + " Reincarnation", "wait 2", Sort, "wait 1");
+        }
+
+        [Fact]
+        public void ReincarnateShowsBeforeAndAfterAndTheRevealShowsTheNewMonsterInTheBag()
+        {
+            ReturningPlayerAtShenxian(20000);
+            ReincarnationBag();
+            Monster target = HeadMonster(Heads()[1]);
+            Assert.Equal(MonsterRebornStatus.Able, target.RebornStatus);
+            Assert.Equal(Color.white, Heads()[1].m_Head.color);
+            UISingleHead unable = Heads().First(h => HeadMonster(h) != null && HeadMonster(h).RebornStatus == MonsterRebornStatus.Unable);
+            Assert.Equal(0.25f, unable.m_Head.color.a, 2);
+
+            Do("click " + Row + "/m_SingleHead1", "wait 2", "click " + Menu + "/" + target.MonsterClass.ClassName + "/selectButton", "wait 2");
+            string screen = Commands.Show();
+            Assert.Contains("coinneedLabel [UILabel] label=\"" + target.GetRebornSpendCoin() + "\"", screen);
+            Assert.Contains("haveCount [UILabel] label=\"持有数：2\"", screen);
+            MonsterClass reborn = target.MonsterClass.RebornMonsterClass;
+            Assert.Equal(reborn.MinHp.ToString(), MainMenu.Shared.reincarnationPanel.afterPanel.afterMonster.hpLabel.text);
+
+            Do("click " + Reincarnate + "/startButton", "wait 6");
+            Assert.Equal(reborn.ClassId, player.Server.Account.Monster(target.MonsterId).ClassId);
+            Assert.Equal(20000 - target.GetRebornSpendCoin(), LoginUser.Instance.Coin);
+            Assert.Equal(reborn, LoginUser.Instance.Bag.GetMonster(target.MonsterId).MonsterClass);
+            Assert.Equal(0, LoginUser.Instance.Bag.NumOfMonsterClass(16));
+            Do("click " + Menu + "/MainPanel/ShowMonster(Clone)", "wait 1");
+            Assert.Contains("label=\"" + reborn.ClassName + "\"", Commands.Show());
+            // Back from the reveal: the reincarnation bag again.
+            Do("click " + Menu + "/menuNav/backBtn", "wait 2");
+            Assert.Contains("navLabel [UILabel] label=\"背包\"", Commands.Show());
+            Assert.Equal(BagType.Reincarnation, MainMenu.Shared.uiBag.BagType);
+        }
+
+        [Fact]
+        public void ReincarnateRefusesBelowTheTopRankThenWithoutCoinThenWithoutMaterials()
+        {
+            ReturningPlayerAtShenxian();
+            ReincarnationBag();
+            Monster leader = HeadMonster(Heads()[0]), top = HeadMonster(Heads()[1]);
+            Do("click " + Row + "/m_SingleHead0", "wait 2", "click " + Menu + "/" + leader.MonsterClass.ClassName + "/selectButton", "wait 2",
+               "click " + Reincarnate + "/startButton", "wait 1");
+            Assert.Contains("label=\"对不起，您的神仙等级不够，请升到最高级再进行转生。\"", Commands.Show());
+            Do("click HWShowNoticeWindow(Clone)/m_LeftButton", "wait 1", "click " + Menu + "/bottomPanel/items1", "wait 2");
+            ReincarnationBag();
+            Do("click " + Row + "/m_SingleHead1", "wait 2", "click " + Menu + "/" + top.MonsterClass.ClassName + "/selectButton", "wait 2");
+            Assert.Equal(Color.red, MainMenu.Shared.reincarnationPanel.coinneedLabel.color);
+            Do("click " + Reincarnate + "/startButton", "wait 1");
+            Assert.Contains("label=\"对不起，您的金币不足。\"", Commands.Show());
+
+            // With coin enough (set on the client) and one material out of the bag, the materials are short.
+            LoginUser.Instance.Coin = 20000;
+            Monster material = LoginUser.Instance.Bag.Items.Cast<Monster>().First(m => m.MonsterClass.ClassId == 16);
+            LoginUser.Instance.Bag.RemoveMonsters(new[] { material.MonsterId });
+            Do("click HWShowNoticeWindow(Clone)/m_LeftButton", "wait 1", "click " + Menu + "/bottomPanel/items1", "wait 2");
+            ReincarnationBag();
+            Assert.Equal(MonsterRebornStatus.AbleButNotEnough, top.RebornStatus);
+            Assert.Equal(0.6f, Heads()[1].m_Head.color.a, 2);
+            Do("click " + Row + "/m_SingleHead1", "wait 2", "click " + Menu + "/" + top.MonsterClass.ClassName + "/selectButton", "wait 2",
+               "click " + Reincarnate + "/startButton", "wait 1");
+            Assert.Contains("label=\"对不起，您没有足够的素材进行转生。\"", Commands.Show());
+            Assert.Equal(top.MonsterClass.ClassId, player.Server.Account.Monster(top.MonsterId).ClassId);
         }
     }
 }
