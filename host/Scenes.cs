@@ -111,7 +111,9 @@ namespace Host
                 Page("msgPanel", typeof(UIMsgPanel)),
                 Page("replyPanel", typeof(UIReplyPanel)),
                 Page("friendBriefPanel", typeof(UIFriendBrief)),
-                Page("characterBookMark", typeof(CharacterBookMarkTool)));
+                // The monster book: rows of five class heads.
+                MonsterPage("神仙图鉴", typeof(CharacterBookMarkTool)).Prefab("m_Prefab", "Prefabs/CharactersBookMark/CharactersTableItem"),
+                new SceneObject("UI Root/Camera/MainMenu/神仙图鉴/m_TableView", typeof(HWTableView)));
 
             SceneBuilder.Register("BattlePlay",
                 Camera(),

@@ -27,7 +27,7 @@ namespace GameServer
                 ["/user/expandfriend"] = ExpandFriend,
                 ["/user/search"] = Search,
                 ["/user/friends"] = UserFriends,
-                ["/monster/bookmarks"] = f => ClassesReply(Catalogue.MonsterClassVersion, "monster_class_version", Catalogue.MonsterClasses),
+                ["/monster/bookmarks"] = f => ClassesReply(Catalogue.MonsterClassVersion, "monster_class_version", BookMarks()),
                 ["/skill/classes"] = f => ClassesReply(Catalogue.SkillClassVersion, "skill_class_version", Catalogue.SkillClasses),
                 ["/monster/enhance"] = f => Enhance(f, false),
                 ["/monster/enhancereborn"] = f => Enhance(f, true),
@@ -213,6 +213,30 @@ namespace GameServer
             r[versionKey] = version;
             r["classes"] = records;
             return r;
+        }
+
+        /// <summary>The catalogue's class records with the account's have_status: 4 for a class it holds, 2
+        /// for one it has seen (an enemy of a cleared substage, another player's leader in the aid list),
+        /// 1 for the rest.</summary>
+        private List<string> BookMarks()
+        {
+            Account a = Account;
+            int statusField = Array.IndexOf(Catalogue.MonsterClassFields.Split('|'), "have_status");
+            HashSet<int> seen = new HashSet<int>(Catalogue.Players.Select(p => p.LeaderClassId));
+            foreach (StageInfo stage in Catalogue.Stages)
+            {
+                foreach (SubstageInfo sub in stage.Substages.Where(x => a.ClearedSubstages.Contains(x.StageId)))
+                {
+                    seen.UnionWith(sub.Enemies);
+                }
+            }
+            return Catalogue.MonsterClasses.Select(record =>
+            {
+                string[] values = record.Split('|');
+                int classId = int.Parse(values[0]);
+                values[statusField] = a.Monsters.Any(m => m.ClassId == classId) ? "4" : seen.Contains(classId) ? "2" : "1";
+                return string.Join("|", values);
+            }).ToList();
         }
 
         // ---- the user ----

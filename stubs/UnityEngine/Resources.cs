@@ -120,8 +120,8 @@ namespace UnityEngine
                 foreach (string typeName in line.Substring(colon + 1).Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     // "field=path" binds a field of this object's scripts to the object at path ("." the
-                    // root), "field=a,b" fills a list field with entries of those names; "field[N]"
-                    // gives an array field N elements.
+                    // root), "field=a,b" fills a list field with entries of those names, a text field
+                    // takes the text; "field[N]" gives an array field N elements.
                     if (typeName.Contains("=") || typeName.EndsWith("]"))
                     {
                         bindings.Add((go, typeName));
@@ -154,6 +154,12 @@ namespace UnityEngine
                     System.Reflection.FieldInfo f = c.GetType().GetField(parts[0], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
                     if (f == null)
                     {
+                        continue;
+                    }
+                    if (f.FieldType == typeof(string))
+                    {
+                        // "field=text": a text field (a callback's method name).
+                        f.SetValue(c, parts[1]);
                         continue;
                     }
                     if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))

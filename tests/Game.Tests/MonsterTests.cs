@@ -333,5 +333,36 @@ namespace Game.Tests
             Assert.Contains("label=\"对不起，您没有足够的素材进行转生。\"", Commands.Show());
             Assert.Equal(top.MonsterClass.ClassId, player.Server.Account.Monster(top.MonsterId).ClassId);
         }
+
+        [Fact]
+        public void MonsterBookShowsOwnedSeenAndUnknownClassesAndATapShowsAndPopsTheCard()
+        {
+            ReturningPlayerAtShenxian();
+            Do("click " + Menu + "/bottomPanel/items5", "wait 2", "send " + Menu + " CharactersBookMark", "wait 2");
+            CharactersSingleHead[] heads = GameObject.Find(Menu + "/神仙图鉴/m_TableView").GetComponentsInChildren<CharactersSingleHead>();
+            Assert.Equal(0, heads.Length % 5);
+            Assert.Equal("No.1", heads[0].m_Bottom.text);
+            // Held (the water starter, class 5) full, another player's leader (class 6) seen and dimmed,
+            // class 1 never met.
+            Assert.Equal("head_5", heads[4].m_Head.spriteName);
+            Assert.Equal(1f, heads[4].m_Head.alpha);
+            Assert.Equal("head_6", heads[5].m_Head.spriteName);
+            Assert.Equal(0.486f, heads[5].m_Head.alpha, 3);
+            Assert.Equal("head_unknow", heads[0].m_Head.spriteName);
+
+            Do("click " + Menu + "/神仙图鉴/m_TableView/CharactersTableItem(Clone)/m_SingleHead0", "wait 2");
+            Assert.Contains("navLabel [UILabel] label=\"神仙图鉴\"", Commands.Show());
+            Commands.Click(heads[5].gameObject, TextWriter.Null);
+            Do("wait 2");
+            string screen = Commands.Show();
+            Assert.Contains("label=\"No.6\"", screen);
+            Assert.Contains("cp [UILabel] label=\"" + MonsterClass.GetMonsterClass(6).Cost + "\"", screen);
+            GameObject card = GameObjectRegisterManagerCenter.SharedInstance.GetGameObjectWithRegisterName("CharacterDetails");
+            Commands.Click(card, TextWriter.Null);
+            Do("wait 2");
+            screen = Commands.Show();
+            Assert.Contains("navLabel [UILabel] label=\"神仙图鉴\"", screen);
+            Assert.DoesNotContain("CharactersDetailsLabel", screen);
+        }
     }
 }
