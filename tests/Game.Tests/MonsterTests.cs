@@ -364,5 +364,111 @@ namespace Game.Tests
             Assert.Contains("navLabel [UILabel] label=\"神仙图鉴\"", screen);
             Assert.DoesNotContain("CharactersDetailsLabel", screen);
         }
+
+        [Fact]
+        public void TheRevealOpensTheGourdShowsTheMonsterAndItsCardAndGoesBackWhereItCameFrom()
+        {
+            ReturningPlayerAtShenxian();
+            Monster m = LoginUser.Instance.Bag.Items.Cast<Monster>().First(x => x.MonsterClass.Rare == MonsterRare.Three);
+            MainMenuGlobleValues.SharedInstance.QiuXianType = QiuXianTpye.Zhuanshen;
+            OpenGourd.OpenGourdWithMonster(m);
+            Do("wait 0.1");
+            OpenGourd gourd = Object.FindObjectOfType<OpenGourd>();
+            Assert.Equal("gourd0003", gourd.m_Gourd.spriteName);
+            Assert.False(MainMenu.Shared.bottomPanel.gameObject.activeSelf);
+            Assert.Equal(MonsterClassHaveStatus.Have, m.MonsterClass.HaveStatus);
+
+            Do("wait 2");
+            Assert.Null(Object.FindObjectOfType<OpenGourd>());
+            ShowMonsterTool show = Object.FindObjectOfType<ShowMonsterTool>();
+            Assert.Equal("rare/rare", show.m_RareSprite.spriteName);
+            Do("click " + Menu + "/MainPanel/ShowMonster(Clone)", "wait 1");
+            string screen = Commands.Show();
+            Assert.Contains("ShowMonsterDetail(Clone) [ShowMonsterDetailTool]", screen);
+            Assert.Contains("hpLabel [UILabel] label=\"" + m.BaseHp + "\"", screen);
+            Assert.Contains("label=\"" + m.MonsterClass.ClassName + "\"", screen);
+
+            Do("click " + Menu + "/menuNav/backBtn", "wait 2");
+            screen = Commands.Show();
+            Assert.DoesNotContain("ShowMonsterDetail", screen);
+            Assert.DoesNotContain("CharactersDetailsLabel", screen);
+            Assert.True(MainMenu.Shared.bottomPanel.gameObject.activeSelf);
+            Assert.Contains("navLabel [UILabel] label=\"背包\"", screen);
+            Assert.Equal(BagType.Reincarnation, MainMenu.Shared.uiBag.BagType);
+        }
+
+        [Fact]
+        public void SellSkipsFavouritesAndAFailedSaleKeepsTheBagAndTheCoins()
+        {
+            ReturningPlayerAtShenxian();
+            Do("send " + Menu + " ShowBag", "wait 2");
+            Monster fav = HeadMonster(Heads()[2]);
+            Do("click " + Row + "/m_SingleHead2", "wait 2", "click " + Menu + "/" + fav.MonsterClass.ClassName + "/selectButton", "wait 2");
+            Do("click " + Menu + "/bottomPanel/items1", "wait 2", "send " + Menu + " Sell", "wait 2");
+            Do("click " + Row + "/m_SingleHead2", "click " + Row + "/m_SingleHead3", "wait 1");
+            Assert.Equal(0, fav.ClickedIndex);
+            Assert.Equal(1, HeadMonster(Heads()[3]).ClickedIndex);
+
+            int coin = LoginUser.Instance.Coin;
+            player.Server.FailNext("/monster/sell", GameServer.Server.Refused);
+            Do("click " + Menu + "/MultiControl(Clone)/confirmButton", "wait 2");
+            Assert.Equal(coin, LoginUser.Instance.Coin);
+            Assert.Equal(11, LoginUser.Instance.Bag.Count);
+            Assert.Equal(11, player.Server.Account.Monsters.Count);
+        }
+
+        [Fact]
+        public void ATeamTheServerRefusesOpensTheFormationAgain()
+        {
+            ReturningPlayerAtShenxian();
+            Do("click " + Menu + "/神仙/UIMenuTableItem(Clone)", "wait 2", "click " + Formation + "/m_teamMembers1", "wait 2");
+            Monster chosen = HeadMonster(Heads()[2]);
+            Do("click " + Row + "/m_SingleHead2", "wait 2", "click " + Menu + "/" + chosen.MonsterClass.ClassName + "/selectButton", "wait 2");
+            player.Server.FailNext("/team/update", GameServer.Server.Refused);
+            Do("click " + Menu + "/bottomPanel/items0", "wait 3");
+            Assert.Equal(0, player.Server.Account.Teams[0][1]);
+            Assert.Contains("navLabel [UILabel] label=\"编队\"", Commands.Show());
+        }
+
+        /// <summary>The enhance page with 烈焰狐 as the target and the 火蜥蜴 of rank 5 as its one material.</summary>
+        void EnhanceWithOneMaterial()
+        {
+            Do("send " + Menu + " Composite", "wait 2", "click " + Row + "/m_SingleHead1", "wait 2",
+               "click " + Enhance + "/materialPanel/m_MaterialSprites0", "wait 2", "click " + Row + "/m_SingleHead3", "wait 2",
+               "click " + Menu + "/火蜥蜴/selectButton", "wait 2");
+        }
+
+        [Fact]
+        public void AFailedEnhanceKeepsTheMaterialsAndTheCoinsAndPlaysNothing()
+        {
+            ReturningPlayerAtShenxian();
+            EnhanceWithOneMaterial();
+            int material = MainMenu.Shared.compositePanel.materialPanel.MaterialMonsterIds[0];
+            player.Server.FailNext("/monster/enhance", GameServer.Server.Refused);
+            Do("click " + Enhance + "/materialPanel/m_CompositeButton", "wait 3");
+            Assert.NotNull(LoginUser.Instance.Bag.GetMonster(material));
+            Assert.NotNull(player.Server.Account.Monster(material));
+            Assert.Equal(2000, LoginUser.Instance.Coin);
+            Assert.DoesNotContain("OnceDoneButton", Commands.Show());
+        }
+
+        [Fact]
+        public void TheSuperCompositesNormalEnhanceKeepsTheClass()
+        {
+            ReturningPlayerAtShenxian();
+            Do("send " + Menu + " Composite", "wait 2");
+            Monster target = HeadMonster(Heads()[2]);
+            Do("click " + Row + "/m_SingleHead2", "wait 2", "click " + Enhance + "/materialPanel/m_AddMaterialButton", "wait 2",
+               Sort, Sort, Sort, Sort, Sort, Sort, "wait 1", "click " + Row + "/m_SingleHead3", "click " + Row + "/m_SingleHead4",
+               "click " + Menu + "/MultiControl(Clone)/confirmButton", "wait 2", "click " + Enhance + "/materialPanel/m_CompositeButton", "wait 2");
+            // The page's preview of a normal enhance is what the server makes of it.
+            int rank = target.GetEnhanceToMonster(MainMenu.Shared.superComposite.MaterialsMonster).Rank;
+            Do("click " + Menu + "/超级强化/compositeBtn", "wait 3");
+            Assert.Equal(target.MonsterClass.ClassId, player.Server.Account.Monster(target.MonsterId).ClassId);
+            Assert.Equal(rank, player.Server.Account.Monster(target.MonsterId).Rank);
+            string screen = Commands.Show();
+            Assert.Contains("navLabel [UILabel] label=\"强化\"", screen);
+            Assert.Contains("OnceDoneButton(Clone)", screen);
+        }
     }
 }
