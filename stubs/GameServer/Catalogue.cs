@@ -165,12 +165,11 @@ namespace GameServer
             return (int)(expD + 0.5);
         }
 
-        /// <summary>The rank that a total exp reaches (reaching a threshold exactly ranks up, as a monster made
-        /// at a rank holds exactly that rank's exp).</summary>
+        /// <summary>The rank that a total exp reaches (reaching a threshold exactly does not rank up).</summary>
         public int RankForExp(int totalExp)
         {
             int rank = 1;
-            while (rank < MaxRank && totalExp >= ExpForRank(rank + 1))
+            while (rank < MaxRank && totalExp > ExpForRank(rank + 1))
             {
                 rank++;
             }

@@ -385,12 +385,13 @@ namespace GameServer
             m.DpPlus = Math.Min(Rules.MaxPlus, m.DpPlus + mats.Sum(x => x.DpPlus));
             m.RpPlus = Math.Min(Rules.MaxPlus, m.RpPlus + mats.Sum(x => x.RpPlus));
             m.SkillRank = Math.Min(Rules.MaxSkillRank, m.SkillRank + mats.Count(x => x.ClassId == old.ClassId));
+            // The rank climbs from where it stands, as the client's AddExp does, and the capped exp is the top rank.
             m.TotalExp = Math.Min(target.ExpForRank(target.MaxRank), m.TotalExp + exp);
-            m.Rank = target.RankForExp(m.TotalExp);
+            m.Rank = m.TotalExp == target.ExpForRank(target.MaxRank) ? target.MaxRank : Math.Max(old.Rank, target.RankForExp(m.TotalExp));
             a.Coin -= coin;
             a.Monsters.RemoveAll(mats.Contains);
 
-            List<Dictionary<string, object>> steps = RankSteps(target.ExpForRank, target.MaxRank, target.RankForExp(old.TotalExp), old.TotalExp, m.Rank, m.TotalExp);
+            List<Dictionary<string, object>> steps = RankSteps(target.ExpForRank, target.MaxRank, old.Rank, old.TotalExp, m.Rank, m.TotalExp);
             for (int i = 0; i < steps.Count; i++)
             {
                 // What the step's rank-up adds (the client shows "+N" for each step), and the plus points once.
