@@ -120,7 +120,6 @@ namespace UnityEngine
             using (GameObject.SuspendAwake())
             {
                 List<GameObject> made = new List<GameObject>();
-                Dictionary<GameObject, SceneObject> specs = new Dictionary<GameObject, SceneObject>();
                 foreach (SceneObject spec in objects)
                 {
                     GameObject go = MakePath(null, spec.Path, false);
@@ -153,7 +152,6 @@ namespace UnityEngine
                         go.activeSelfValue = false;
                     }
                     made.Add(go);
-                    specs[go] = spec;
                 }
                 for (int i = 0; i < made.Count; i++)
                 {
@@ -172,9 +170,10 @@ namespace UnityEngine
                         }
                     }
                 }
-                foreach (GameObject go in made)
+                // An object listed twice (a second entry that only binds) keeps each entry's array lengths.
+                for (int i = 0; i < made.Count; i++)
                 {
-                    Fill(go, specs[go].ArrayLengths);
+                    Fill(made[i], objects[i].ArrayLengths);
                 }
                 kept.Clear();
             }
