@@ -155,6 +155,7 @@ namespace Host
                 .Set("callWhenClick", callWhenClick).Bind("eventReceiver", "UI Root/Camera/MainMenu/" + receiver);
         }
 
+        /// <summary>A material slot of the enhance page: its head, tapped to pick, long-pressed for details.</summary>
         static SceneObject MaterialSlot(int index)
         {
             return new SceneObject("UI Root/Camera/MainMenu/强化/materialPanel/m_MaterialSprites" + index, typeof(UISprite), typeof(HWButtton), typeof(BoxCollider));
