@@ -27,7 +27,7 @@ namespace GameServer
                 ["/user/expandfriend"] = ExpandFriend,
                 ["/user/search"] = Search,
                 ["/user/friends"] = UserFriends,
-                ["/monster/bookmarks"] = f => ClassesReply(Catalogue.MonsterClassVersion, "monster_class_version", Catalogue.MonsterClasses),
+                ["/monster/bookmarks"] = f => ClassesReply(Catalogue.MonsterClassVersion, "monster_class_version", BookMarks()),
                 ["/skill/classes"] = f => ClassesReply(Catalogue.SkillClassVersion, "skill_class_version", Catalogue.SkillClasses),
                 ["/monster/enhance"] = f => Enhance(f, false),
                 ["/monster/enhancereborn"] = f => Enhance(f, true),
@@ -243,6 +243,30 @@ namespace GameServer
             return r;
         }
 
+        /// <summary>The catalogue's class records with the account's have_status: 4 for a class it holds, 2
+        /// for one it has seen (an enemy of a cleared substage, another player's leader in the aid list),
+        /// 1 for the rest.</summary>
+        private List<string> BookMarks()
+        {
+            Account a = Account;
+            int statusField = Array.IndexOf(Catalogue.MonsterClassFields.Split('|'), "have_status");
+            HashSet<int> seen = new HashSet<int>(Catalogue.Players.Select(p => p.LeaderClassId));
+            foreach (StageInfo stage in Catalogue.Stages)
+            {
+                foreach (SubstageInfo sub in stage.Substages.Where(x => a.ClearedSubstages.Contains(x.StageId)))
+                {
+                    seen.UnionWith(sub.Enemies);
+                }
+            }
+            return Catalogue.MonsterClasses.Select(record =>
+            {
+                string[] values = record.Split('|');
+                int classId = int.Parse(values[0]);
+                values[statusField] = a.Monsters.Any(m => m.ClassId == classId) ? "4" : seen.Contains(classId) ? "2" : "1";
+                return string.Join("|", values);
+            }).ToList();
+        }
+
         // ---- the user ----
 
         private Dictionary<string, object> Rename(Form f)
@@ -389,16 +413,19 @@ namespace GameServer
             m.DpPlus = Math.Min(Rules.MaxPlus, m.DpPlus + mats.Sum(x => x.DpPlus));
             m.RpPlus = Math.Min(Rules.MaxPlus, m.RpPlus + mats.Sum(x => x.RpPlus));
             m.SkillRank = Math.Min(Rules.MaxSkillRank, m.SkillRank + mats.Count(x => x.ClassId == old.ClassId));
+            // The rank climbs from where it stands, as the client's AddExp does, and the capped exp is the top rank.
             m.TotalExp = Math.Min(target.ExpForRank(target.MaxRank), m.TotalExp + exp);
-            m.Rank = target.RankForExp(m.TotalExp);
+            m.Rank = m.TotalExp == target.ExpForRank(target.MaxRank) ? target.MaxRank : Math.Max(old.Rank, target.RankForExp(m.TotalExp));
             a.Coin -= coin;
             a.Monsters.RemoveAll(mats.Contains);
 
-            List<Dictionary<string, object>> steps = RankSteps(target.ExpForRank, target.MaxRank, target.RankForExp(old.TotalExp), old.TotalExp, m.Rank, m.TotalExp);
+            List<Dictionary<string, object>> steps = RankSteps(target.ExpForRank, target.MaxRank, old.Rank, old.TotalExp, m.Rank, m.TotalExp);
             for (int i = 0; i < steps.Count; i++)
             {
-                steps[i]["delta_hp"] = i == 0 ? m.HpPlus - old.HpPlus : 0;
-                steps[i]["delta_dp"] = i == 0 ? m.DpPlus - old.DpPlus : 0;
+                // What the step's rank-up adds (the client shows "+N" for each step), and the plus points once.
+                int r0 = (int)steps[i]["rank_0"], r1 = (int)steps[i]["rank_1"];
+                steps[i]["delta_hp"] = target.Hp(r1) - target.Hp(r0) + (i == 0 ? m.HpPlus - old.HpPlus : 0);
+                steps[i]["delta_dp"] = target.Dp(r1) - target.Dp(r0) + (i == 0 ? m.DpPlus - old.DpPlus : 0);
                 steps[i]["delta_rp"] = i == 0 ? m.RpPlus - old.RpPlus : 0;
                 steps[i]["delta_skill_rank"] = i == 0 ? m.SkillRank - old.SkillRank : 0;
             }

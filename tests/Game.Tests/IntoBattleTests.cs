@@ -426,14 +426,15 @@ namespace Game.Tests
             IntoBattle();
             BattleTeam team = B.battleDirector.BattleTeam;
             HWMonster monster = Monster(0);
+            // Without its skills (the enemy picks one at random) it acts with a blow.
+            monster.monster.BattleSkills.Clear();
             PaintGround();
             Drag((0, 0), (1, 0));
             Do("wait 5");
             Assert.Equal("1", monster.roundNumLabel.text);
             Drag((1, 0), (0, 0));
             Do("wait 8");
-            // At 0 it acts: a blow, or its freeze (冰封术) on the members.
-            Assert.True(team.CurrentHp < team.MaxHp || team.MemberList.Any(m => m.FreezingSkill != null));
+            Assert.True(team.CurrentHp < team.MaxHp);
             Assert.Equal(monster.monster.CurrentCd.ToString(), monster.roundNumLabel.text);
         }
 
