@@ -81,7 +81,10 @@ namespace Host
                 MonsterPage("背包", typeof(UIBag), typeof(NavCallBack)).Prefab("m_Prefab", "Prefabs/UIBag/UIHeadTableItem")
                     .Set("callWhenPush", "UIBagOnPush").Set("callWhenPop", "UIBagOnPop").Bind("eventReceiver", "UI Root/Camera/MainMenu"),
                 new SceneObject("UI Root/Camera/MainMenu/背包/m_TableView", typeof(HWTableView)),
-                Page("superComposite", typeof(UISuperComposite)),
+                // Super composite: before and the two outcomes, with normal enhance and evolution.
+                MonsterPage("超级强化", typeof(UISuperComposite)),
+                PageButton("超级强化/compositeBtn", "超级强化", "StartComposite"),
+                PageButton("超级强化/reincarnationBtn", "超级强化", "StartSuperReincarnation"),
                 // Formation: pushed as its own object; the main menu marks the team on push and saves it on pop.
                 MonsterPage("编队", typeof(UIFormation), typeof(NavCallBack)).Bind("m_parent_gameobject", "UI Root/Camera/MainMenu/编队")
                     .Prefab("m_prefab", "Prefabs/UIFormation/UIFormationItem")
@@ -89,6 +92,9 @@ namespace Host
                 new SceneObject("UI Root/Camera/MainMenu/编队/m_TableView", typeof(HWHorizontalTableView)),
                 MonsterPage("详情", typeof(UIPanel), typeof(UIDetail)),
                 new SceneObject("UI Root/Camera/MainMenu").Bind("detailPanel", "UI Root/Camera/MainMenu/详情"),
+                // The navigation bar's back button pops the top page.
+                new SceneObject("UI Root/Camera/MainMenu/menuNav/backBtn", typeof(UISelectButton), typeof(BoxCollider))
+                    .Set("callWhenClick", "Pop").Bind("eventReceiver", "UI Root/Camera/MainMenu"),
                 // The black fade of PushOnBlackShadow blocks taps through its collider while it runs.
                 new SceneObject("UI Root/Camera/MainMenu/m_BlackSprite", typeof(UISprite), typeof(BoxCollider)),
                 Page("briefPanel", typeof(UIBrief)),
@@ -112,14 +118,16 @@ namespace Host
                 new SceneObject("UI Root/Camera/MainMenu/prefightPanel/m_TableView", typeof(HWHorizontalTableView)),
                 PageButton("prefightPanel/startBtn", "prefightPanel", "StartFight"),
                 Page("lotteryPanel", typeof(UILottery)),
-                Page("reincarnationPanel", typeof(UIReincarnation)),
+                // Reincarnate: before and after, the material classes held, the coin and the start button.
+                MonsterPage("转生", typeof(UIReincarnation), typeof(UIPanel), typeof(NavCallBack)).WithArray("monsterClassHeads", 5)
+                    .Prefab("monsterHeadPrefab", "Prefabs/UIBag/UIMonsterHead").Set("callWhenPop", "CallWhenPop").Set("eventReceiver", null),
+                PageButton("转生/startButton", "转生", "StartReincarnation"),
                 Page("searchPanel", typeof(UISearchPanel)),
                 Page("messagePanel", typeof(UIMessagePanel)),
                 Page("friendsPanel", typeof(UIFriendsPanel)),
                 Page("msgPanel", typeof(UIMsgPanel)),
                 Page("replyPanel", typeof(UIReplyPanel)),
                 Page("friendBriefPanel", typeof(UIFriendBrief)),
-                Page("characterBookMark", typeof(CharacterBookMarkTool)),
                 // Friends, mail and gifts: the rows, the sort button and the panels' pop callbacks.
                 new SceneObject("UI Root/Camera/MainMenu/friendsPanel", typeof(NavCallBack)).Set("callWhenPop", "CallWhenPop")
                     .Prefab("userItemPrefab", "Prefabs/Friends/UserItem").Prefab("sortBtnPrefab", "Prefabs/Friends/SortButton"),
@@ -147,7 +155,10 @@ namespace Host
                 new SceneObject("UI Root/Camera/MainMenu/searchPanel/resultPanel/userItem", typeof(UIUserItem)).Own(),
                 PageButton("searchPanel/searchBtn", "searchPanel", "OnSubmit"),
                 PageButton("searchPanel/resultPanel/okBtn", "searchPanel", "OnOK"),
-                PageButton("searchPanel/resultPanel/cancelBtn", "searchPanel", "OnCancel"));
+                PageButton("searchPanel/resultPanel/cancelBtn", "searchPanel", "OnCancel"),
+                // The monster book: rows of five class heads.
+                MonsterPage("神仙图鉴", typeof(CharacterBookMarkTool)).Prefab("m_Prefab", "Prefabs/CharactersBookMark/CharactersTableItem"),
+                new SceneObject("UI Root/Camera/MainMenu/神仙图鉴/m_TableView", typeof(HWTableView)));
 
             // The battle: the board with its templates (each field an object carrying what its copies need),
             // the battle music and the boss music (priorities 128 and 129), and the 3D corridor behind.
@@ -246,6 +257,7 @@ namespace Host
                 .Set("callWhenClick", callWhenClick).Bind("eventReceiver", "UI Root/Camera/MainMenu/" + receiver);
         }
 
+        /// <summary>A material slot of the enhance page: its head, tapped to pick, long-pressed for details.</summary>
         static SceneObject MaterialSlot(int index)
         {
             return new SceneObject("UI Root/Camera/MainMenu/强化/materialPanel/m_MaterialSprites" + index, typeof(UISprite), typeof(HWButtton), typeof(BoxCollider));
