@@ -2,6 +2,7 @@
 // the result screen after a won battle, the battle's save on the phone and its offer on the next start.
 using System;
 using System.Linq;
+using GameServer;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -76,6 +77,125 @@ namespace Game.Tests
             return finish;
         }
 
+        const string ToBattle = "UI Root/Camera/MainMenu/";
+
+        /// <summary>A player whose beginner guide is over signs in again and goes into the first
+        /// sub-stage's battle the way the menus lead: stage, sub-stage, the first helper, 确定, 开始.</summary>
+        void IntoBattle()
+        {
+            NewPlayer();
+            HWBeginnerGuide.SetCurrentStep(GuideStep.GuideEnd);
+            player.Dispose();
+            LoginUser.Instance = null;
+            player = new Player(null, data);
+            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 6", "click UIMenuTableItem(Clone)", "wait 2",
+               "click " + ToBattle + "炎之森/UIMenuTableItem(Clone)", "wait 3", "click UIAidItem(Clone)", "wait 2",
+               "click selectButton", "wait 2", "click startBtn", "wait 5");
+            Assert.Equal("BattlePlay", Application.loadedLevelName);
+        }
+
+        static int[,] Orbs()
+        {
+            UISprite[][] balls = HWColorBallBoard.Shared.getBalls();
+            int[,] g = new int[HWConstant.row, HWConstant.col];
+            for (int r = 0; r < HWConstant.row; r++)
+            {
+                for (int c = 0; c < HWConstant.col; c++)
+                {
+                    g[r, c] = (int)balls[r][c].GetComponent<HWColorBall>().getBallType();
+                }
+            }
+            return g;
+        }
+
+        static bool Lines(int[,] g)
+        {
+            for (int r = 0; r < HWConstant.row; r++)
+            {
+                for (int c = 0; c < HWConstant.col; c++)
+                {
+                    if ((c + 2 < HWConstant.col && g[r, c] == g[r, c + 1] && g[r, c] == g[r, c + 2])
+                        || (r + 2 < HWConstant.row && g[r, c] == g[r + 1, c] && g[r, c] == g[r + 2, c]))
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
+
+        /// <summary>A path of cells (from any orb, up to four steps) after which the board has a line
+        /// of three, or (avoid) has none.</summary>
+        static System.Collections.Generic.List<(int, int)> FindPath(int[,] g, bool avoid)
+        {
+            var path = new System.Collections.Generic.List<(int, int)>();
+            for (int r = 0; r < HWConstant.row; r++)
+            {
+                for (int c = 0; c < HWConstant.col; c++)
+                {
+                    path.Clear();
+                    path.Add((r, c));
+                    if (Walk(g, path, 4, avoid))
+                    {
+                        return path;
+                    }
+                }
+            }
+            return null;
+        }
+
+        static bool Walk(int[,] g, System.Collections.Generic.List<(int, int)> path, int left, bool avoid)
+        {
+            if (path.Count > 1 && Lines(g) != avoid)
+            {
+                return true;
+            }
+            if (left == 0)
+            {
+                return false;
+            }
+            (int r, int c) = path[path.Count - 1];
+            foreach ((int dr, int dc) in new[] { (0, 1), (1, 0), (0, -1), (-1, 0) })
+            {
+                int nr = r + dr, nc = c + dc;
+                if (nr < 0 || nc < 0 || nr >= HWConstant.row || nc >= HWConstant.col || (path.Count > 1 && path[path.Count - 2] == (nr, nc)))
+                {
+                    continue;
+                }
+                (g[r, c], g[nr, nc]) = (g[nr, nc], g[r, c]);
+                path.Add((nr, nc));
+                if (Walk(g, path, left - 1, avoid))
+                {
+                    (g[r, c], g[nr, nc]) = (g[nr, nc], g[r, c]);
+                    return true;
+                }
+                path.RemoveAt(path.Count - 1);
+                (g[r, c], g[nr, nc]) = (g[nr, nc], g[r, c]);
+            }
+            return false;
+        }
+
+        static string Cell((int r, int c) cell)
+        {
+            return "touch " + (105 * cell.c + 57.5f).ToString(System.Globalization.CultureInfo.InvariantCulture) + " "
+                + (105 * cell.r + 52.5f).ToString(System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>One turn: an orb dragged along a path the board offers (a line of three, or with avoid none).</summary>
+        static void Drag(bool avoid)
+        {
+            var path = FindPath(Orbs(), avoid);
+            GameObject orb = HWColorBallBoard.Shared.getBalls()[path[0].Item1][path[0].Item2].gameObject;
+            Do(Cell(path[0]));
+            orb.SendMessage("OnPress", true);
+            foreach (var cell in path.Skip(1))
+            {
+                Do(Cell(cell), "wait 0.1");
+            }
+            orb.SendMessage("OnPress", false);
+            Do("wait 5");
+        }
+
         [Fact]
         public void ResultScreenCountsTheRewardsRevealsTheCatchAndAsksTheHelperToBeAFriend()
         {
@@ -139,6 +259,100 @@ namespace Game.Tests
             string marker = System.IO.Path.Combine(data, "offlineFolder", "lorralix.dll");
             System.IO.File.SetLastWriteTime(marker, System.IO.File.GetLastWriteTime(marker).AddSeconds(1));
             Assert.False(BattleDataSave.HasUnfinishedBattle);
+        }
+    
+
+        [Fact]
+        public void LastMonsterDownWinsReportsTheBattleAndTheMainMenuShowsTheResult()
+        {
+            IntoBattle();
+            for (int turn = 0; turn < 30 && !Commands.Show().Contains("战 斗 胜 利"); turn++)
+            {
+                Drag(false);
+            }
+            Do("wait 3");
+            string screen = Commands.Show();
+            Assert.Contains("resultLabel [UILabel] [TweenColor] label=\"战 斗 胜 利\"", screen);
+            Assert.Contains("WinStarsPrefab(Clone) [WinStars]", screen);
+            Assert.Contains("m_Title(Clone) [UILabel] label=\"悄悄地告诉你...\"", screen);
+            Assert.Contains(101, player.Server.Account.ClearedSubstages);
+            Assert.Null(player.Server.Account.Battle);
+            Do("click m_LeftButton", "wait 4");
+            Assert.Equal("MainMenu", Application.loadedLevelName);
+            Assert.Contains("stage [UILabel] label=\"~ 炎之森\"", Commands.Show());
+        }
+
+        [Fact]
+        public void DefeatRevivesForAGemOrGivesUpAsLost()
+        {
+            IntoBattle();
+            HWColorBallBoard.BattleDirector.BattleTeam.RecoveryBattleHp(1);
+            for (int turn = 0; turn < 6 && !Commands.Show().Contains("战 斗 失 败"); turn++)
+            {
+                Drag(true);
+            }
+            Do("wait 4");
+            Assert.Contains("消耗一个仙石可以继续战斗", Commands.Show());
+            Do("click m_LeftButton", "wait 4");
+            Assert.Equal(Rules.StartGold - 1, player.Server.Account.Gold);
+            int max = HWColorBallBoard.BattleDirector.BattleTeam.MaxHp;
+            Assert.Contains("bloodRateLabel [UILabel] label=\"" + max + "/" + max + "\"", Commands.Show());
+
+            HWColorBallBoard.BattleDirector.BattleTeam.RecoveryBattleHp(1);
+            for (int turn = 0; turn < 6 && !Commands.Show().Contains("很遗憾"); turn++)
+            {
+                Drag(true);
+            }
+            Do("wait 4", "click m_RightButton", "wait 4");
+            Assert.Null(player.Server.Account.Battle);
+            Assert.DoesNotContain(101, player.Server.Account.ClearedSubstages);
+            Do("click m_LeftButton", "wait 3");
+            Assert.Equal("MainMenu", Application.loadedLevelName);
+        }
+
+        [Fact]
+        public void BattleMenuShowsTheStageOpensTheSettingsAndRetreats()
+        {
+            IntoBattle();
+            Do("click menuLabel", "wait 1");
+            string screen = Commands.Show();
+            Assert.Contains("m_Stage [UILabel] label=\"~ 炎之森\"", screen);
+            Assert.Contains("m_Fb [UILabel] label=\"森林入口 ~\"", screen);
+            Do("click 设置", "wait 2");
+            Assert.Contains("GameSetting(Clone)", Commands.Show());
+            Do("click 返回", "wait 2", "click 继续", "wait 2");
+            Assert.DoesNotContain("GameSetting(Clone)", Commands.Show());
+            Assert.DoesNotContain("BattleMenu(Clone)", Commands.Show());
+            Do("click menuLabel", "wait 1", "click 撤退", "wait 2");
+            Assert.Contains("走为上策", Commands.Show());
+            Do("click m_LeftButton", "wait 4");
+            Assert.Equal("MainMenu", Application.loadedLevelName);
+            Assert.Contains("navLabel [UILabel] label=\"普通战场\"", Commands.Show());
+        }
+
+        [Fact]
+        public void HomeButtonSavesTheBattleAndTheNextStartResumesIt()
+        {
+            IntoBattle();
+            Drag(true);
+            Drag(true);
+            Do("pause");
+            int[,] orbs = Orbs();
+            int stage = HWColorBallBoard.BattleDirector.currentStage;
+            BattleTeam team = HWColorBallBoard.BattleDirector.BattleTeam;
+            int hp = team.CurrentHp;
+            Assert.True(hp < team.MaxHp);
+            player.Dispose();
+            LoginUser.Instance = null;
+
+            player = new Player(null, data);
+            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 6");
+            Assert.Contains("您还有未完成的战斗，是否继续？", Commands.Show());
+            Do("click m_LeftButton", "wait 5");
+            Assert.Equal("BattlePlay", Application.loadedLevelName);
+            Assert.Equal(orbs, Orbs());
+            Assert.Equal(stage, HWColorBallBoard.BattleDirector.currentStage);
+            Assert.Equal(hp, HWColorBallBoard.BattleDirector.BattleTeam.CurrentHp);
         }
     }
 }
