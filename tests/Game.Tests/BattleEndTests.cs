@@ -354,5 +354,82 @@ namespace Game.Tests
             Assert.Equal(stage, HWColorBallBoard.BattleDirector.currentStage);
             Assert.Equal(hp, HWColorBallBoard.BattleDirector.BattleTeam.CurrentHp);
         }
+    
+
+        /// <summary>Drags the orb of a cell along a row or column to another cell.</summary>
+        static void DragOrb((int, int) from, (int, int) to)
+        {
+            GameObject orb = HWColorBallBoard.Shared.getBalls()[from.Item1][from.Item2].gameObject;
+            Do(Cell(from));
+            orb.SendMessage("OnPress", true);
+            int dr = Math.Sign(to.Item1 - from.Item1), dc = Math.Sign(to.Item2 - from.Item2);
+            for ((int, int) c = from; c != to;)
+            {
+                c = (c.Item1 + dr, c.Item2 + dc);
+                Do(Cell(c), "wait 0.1");
+            }
+            orb.SendMessage("OnPress", false);
+            Do("wait 1");
+        }
+
+        static void CloseNotices()
+        {
+            for (int i = 0; i < 10 && GameObject.Find("m_LeftButton") != null; i++)
+            {
+                Do("click m_LeftButton", "wait 1");
+            }
+        }
+
+        [Fact]
+        public void FirstBattleOfANewAccountRunsTheGuidesScriptedBoards()
+        {
+            NewPlayer();
+            Do("click UIMenuTableItem(Clone)", "wait 2", "click " + ToBattle + "炎之森/UIMenuTableItem(Clone)", "wait 3",
+               "click UIAidItem(Clone)", "wait 2", "click selectButton", "wait 2", "click startBtn", "wait 5");
+            Assert.Equal(GuideStep.LearnFight_MoveBall_Money, HWBeginnerGuide.GetCurrentStep());
+            Assert.Contains("欢迎来到战场", Commands.Show());
+            CloseNotices();
+            Assert.Equal(GuideStep.LearnFight_MoveBall_BasicAttack_1, HWBeginnerGuide.GetCurrentStep());
+            Assert.Contains("UIShelter Prefab(Clone)", Commands.Show());
+            int[,] layout = Orbs();
+
+            DragOrb((0, 0), (0, 1));
+            Assert.Contains("请按照箭头指引进行操作和学习", Commands.Show());
+            Assert.Equal(layout, Orbs());
+            CloseNotices();
+
+            DragOrb((4, 0), (4, 5));
+            Assert.Equal(GuideStep.LearnFight_MoveBall_BasicAttack_2, HWBeginnerGuide.GetCurrentStep());
+            Do("wait 8");
+            Assert.Contains("试试拨动宝珠形成3个以上同色来攻击它", Commands.Show());
+            CloseNotices();
+            DragOrb((2, 5), (2, 0));
+            Assert.Equal(GuideStep.LearnKill_Begin, HWBeginnerGuide.GetCurrentStep());
+            Do("wait 8");
+            for (int turn = 0; turn < 30 && Application.loadedLevelName == "BattlePlay"; turn++)
+            {
+                CloseNotices();
+                Drag(false);
+            }
+            Do("wait 4");
+            Assert.Equal("MainMenu", Application.loadedLevelName);
+            Assert.Contains(101, player.Server.Account.ClearedSubstages);
+        }
+    
+
+        [Fact]
+        public void RefillDuringAGuideStepWithALayoutDrawsRandomOrbs()
+        {
+            NewPlayer();
+            Do("click UIMenuTableItem(Clone)", "wait 2", "click " + ToBattle + "炎之森/UIMenuTableItem(Clone)", "wait 3",
+               "click UIAidItem(Clone)", "wait 2", "click selectButton", "wait 2");
+            HWBeginnerGuide.SetCurrentStep(GuideStep.LearnSkill_MoveBall_UseSkill);
+            Do("click startBtn", "wait 5");
+            CloseNotices();
+            Drag(false);
+            Do("wait 5");
+            Assert.True(HWColorBallBoard.Shared.getBalls().All(row => row.All(b => b != null)));
+            Assert.True(HWColorBall.canTouch);
+        }
     }
 }
