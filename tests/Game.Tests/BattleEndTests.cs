@@ -28,8 +28,23 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>What a new start of the game begins with: no signed-in user, the menus' shared values fresh.</summary>
+        static void FreshProcess()
+        {
+            LoginUser.Instance = null;
+            MainMenuGlobleValues.mainMenuGlobleValues = new MainMenuGlobleValues();
+        }
+
+        void Restart()
+        {
+            player.Dispose();
+            FreshProcess();
+            player = new Player(null, data);
+        }
+
         void NewPlayer()
         {
+            FreshProcess();
             player = new Player(null, data);
             Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 3",
                "click " + Register + "/waterEP", "wait 1", "send " + Register + "/选择属性 OnSubmit", "wait 6");
@@ -85,9 +100,7 @@ namespace Game.Tests
         {
             NewPlayer();
             HWBeginnerGuide.SetCurrentStep(GuideStep.GuideEnd);
-            player.Dispose();
-            LoginUser.Instance = null;
-            player = new Player(null, data);
+            Restart();
             Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 6", "click UIMenuTableItem(Clone)", "wait 2",
                "click " + ToBattle + "炎之森/UIMenuTableItem(Clone)", "wait 3", "click UIAidItem(Clone)", "wait 2",
                "click selectButton", "wait 2", "click startBtn", "wait 5");
@@ -230,10 +243,7 @@ namespace Game.Tests
             NewPlayer();
             Assert.True(Config.GlobalConfig.ShouldSaveBattleData);
             PrepareFirstBattle();
-            player.Dispose();
-            LoginUser.Instance = null;
-
-            player = new Player(null, data);
+            Restart();
             Do("wait 3", "send UI Root/Camera/Start TapToStart");
             LevelsOnTheWay(400, "MainMenu");
             Do("wait 1");
@@ -342,10 +352,7 @@ namespace Game.Tests
             BattleTeam team = HWColorBallBoard.BattleDirector.BattleTeam;
             int hp = team.CurrentHp;
             Assert.True(hp < team.MaxHp);
-            player.Dispose();
-            LoginUser.Instance = null;
-
-            player = new Player(null, data);
+            Restart();
             Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 6");
             Assert.Contains("您还有未完成的战斗，是否继续？", Commands.Show());
             Do("click m_LeftButton", "wait 5");
