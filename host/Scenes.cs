@@ -99,7 +99,8 @@ namespace Host
             // the battle music and the boss music (priorities 128 and 129), and the 3D corridor behind.
             SceneBuilder.Register("BattlePlay",
                 Camera(),
-                new SceneObject("UI Root/Camera/Board", typeof(HWColorBallBoard), typeof(AudioSource), typeof(AudioSource)).SetEach("priority", 128, 129),
+                new SceneObject("UI Root/Camera/Board", typeof(HWColorBallBoard), typeof(AudioSource), typeof(AudioSource), typeof(GameObjectRegisterWithName))
+                    .SetEach("priority", 128, 129).Set("GameObjectName", "Battle_Panel"),
                 Board("colorBall", typeof(UISprite), typeof(HWColorBall), typeof(BoxCollider)),
                 Board("pureColorBall", typeof(UISprite)),
                 Board("comboText", typeof(UILabel)),
@@ -108,6 +109,9 @@ namespace Host
                 Board("colorMonster", typeof(UIPanel), typeof(HWMonster), typeof(BoxCollider)),
                 Board("bloodPanel/particleBlood", typeof(ParticleSystem)),
                 Board("colorHero/particleSkill", typeof(ParticleSystem)),
+                // The aim marks stand hidden until a tap marks the monster.
+                Board("colorMonster/aim1", typeof(UISprite)).SetEach("alpha", 0f),
+                Board("colorMonster/aim2", typeof(UISprite)).SetEach("alpha", 0f),
                 Board("colorMonster/gourdSprite", typeof(UISprite), typeof(HWBattleGourd)),
                 Board("colorMonster/coinBoxSprite", typeof(UISprite), typeof(HWCoinBox)),
                 Board("colorMonster/particleRecover", typeof(ParticleSystem)),
