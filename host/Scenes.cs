@@ -138,8 +138,7 @@ namespace Host
                 Corridor("PanelExit_3D", typeof(UISprite)),
                 Corridor("3D_Shadow", typeof(UISprite)),
                 Corridor("Fog_3D"),
-                // The battle's panel (the final wave's red alert) and the shop that a defeat without gems opens.
-                new SceneObject("UI Root/Camera/Board", typeof(GameObjectRegisterWithName)).Set("GameObjectName", "Battle_Panel"),
+                // The shop that a defeat without gems opens.
                 new SceneObject("UI Root/Camera/ShangCheng", typeof(ShangCheng)));
         }
 

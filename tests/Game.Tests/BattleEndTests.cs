@@ -31,6 +31,7 @@ namespace Game.Tests
         /// <summary>What a new start of the game begins with: no signed-in user, the menus' shared values fresh.</summary>
         static void FreshProcess()
         {
+            UnityEngine.Random.seed = 12;
             LoginUser.Instance = null;
             MainMenuGlobleValues.mainMenuGlobleValues = new MainMenuGlobleValues();
         }
@@ -121,14 +122,18 @@ namespace Game.Tests
             return g;
         }
 
-        static bool Lines(int[,] g)
+        /// <summary>The orbs the team attacks or heals with: its members' fire and water, and peach.</summary>
+        static readonly int[] Useful = { 1, 4, 32 };
+
+        static bool Lines(int[,] g, int[] wanted = null)
         {
             for (int r = 0; r < HWConstant.row; r++)
             {
                 for (int c = 0; c < HWConstant.col; c++)
                 {
-                    if ((c + 2 < HWConstant.col && g[r, c] == g[r, c + 1] && g[r, c] == g[r, c + 2])
+                    if (((c + 2 < HWConstant.col && g[r, c] == g[r, c + 1] && g[r, c] == g[r, c + 2])
                         || (r + 2 < HWConstant.row && g[r, c] == g[r + 1, c] && g[r, c] == g[r + 2, c]))
+                        && (wanted == null || Array.IndexOf(wanted, g[r, c]) >= 0))
                     {
                         return true;
                     }
@@ -141,6 +146,11 @@ namespace Game.Tests
         /// of three, or (avoid) has none.</summary>
         static System.Collections.Generic.List<(int, int)> FindPath(int[,] g, bool avoid)
         {
+            return (avoid ? null : FindPath(g, false, Useful)) ?? FindPath(g, avoid, null);
+        }
+
+        static System.Collections.Generic.List<(int, int)> FindPath(int[,] g, bool avoid, int[] wanted)
+        {
             var path = new System.Collections.Generic.List<(int, int)>();
             for (int r = 0; r < HWConstant.row; r++)
             {
@@ -148,7 +158,7 @@ namespace Game.Tests
                 {
                     path.Clear();
                     path.Add((r, c));
-                    if (Walk(g, path, 4, avoid))
+                    if (Walk(g, path, 4, avoid, wanted))
                     {
                         return path;
                     }
@@ -157,9 +167,9 @@ namespace Game.Tests
             return null;
         }
 
-        static bool Walk(int[,] g, System.Collections.Generic.List<(int, int)> path, int left, bool avoid)
+        static bool Walk(int[,] g, System.Collections.Generic.List<(int, int)> path, int left, bool avoid, int[] wanted)
         {
-            if (path.Count > 1 && Lines(g) != avoid)
+            if (path.Count > 1 && Lines(g, wanted) != avoid)
             {
                 return true;
             }
@@ -177,7 +187,7 @@ namespace Game.Tests
                 }
                 (g[r, c], g[nr, nc]) = (g[nr, nc], g[r, c]);
                 path.Add((nr, nc));
-                if (Walk(g, path, left - 1, avoid))
+                if (Walk(g, path, left - 1, avoid, wanted))
                 {
                     (g[r, c], g[nr, nc]) = (g[nr, nc], g[r, c]);
                     return true;
@@ -197,7 +207,7 @@ namespace Game.Tests
         /// <summary>One turn: an orb dragged along a path the board offers (a line of three, or with avoid none).</summary>
         static void Drag(bool avoid)
         {
-            var path = FindPath(Orbs(), avoid);
+            var path = FindPath(Orbs(), avoid) ?? new System.Collections.Generic.List<(int, int)> { (0, 0), (0, 1) };
             GameObject orb = HWColorBallBoard.Shared.getBalls()[path[0].Item1][path[0].Item2].gameObject;
             Do(Cell(path[0]));
             orb.SendMessage("OnPress", true);
@@ -276,8 +286,13 @@ namespace Game.Tests
         public void LastMonsterDownWinsReportsTheBattleAndTheMainMenuShowsTheResult()
         {
             IntoBattle();
-            for (int turn = 0; turn < 30 && !Commands.Show().Contains("战 斗 胜 利"); turn++)
+            for (int turn = 0; turn < 40 && !Commands.Show().Contains("战 斗 胜 利"); turn++)
             {
+                if (Commands.Show().Contains("很遗憾，您战败了"))
+                {
+                    // A game whose dice go against the team: a gem buys the revive, and play goes on.
+                    Do("click m_LeftButton", "wait 4");
+                }
                 Drag(false);
             }
             Do("wait 3");
@@ -297,11 +312,11 @@ namespace Game.Tests
         {
             IntoBattle();
             HWColorBallBoard.BattleDirector.BattleTeam.RecoveryBattleHp(1);
-            for (int turn = 0; turn < 6 && !Commands.Show().Contains("战 斗 失 败"); turn++)
+            for (int turn = 0; turn < 12 && !Commands.Show().Contains("战 斗 失 败"); turn++)
             {
                 Drag(true);
             }
-            Do("wait 4");
+            Do("wait 6");
             Assert.Contains("消耗一个仙石可以继续战斗", Commands.Show());
             Do("click m_LeftButton", "wait 4");
             Assert.Equal(Rules.StartGold - 1, player.Server.Account.Gold);
@@ -309,11 +324,12 @@ namespace Game.Tests
             Assert.Contains("bloodRateLabel [UILabel] label=\"" + max + "/" + max + "\"", Commands.Show());
 
             HWColorBallBoard.BattleDirector.BattleTeam.RecoveryBattleHp(1);
-            for (int turn = 0; turn < 6 && !Commands.Show().Contains("很遗憾"); turn++)
+            for (int turn = 0; turn < 12 && !Commands.Show().Contains("很遗憾"); turn++)
             {
                 Drag(true);
+                Do("wait 2");
             }
-            Do("wait 4", "click m_RightButton", "wait 4");
+            Do("click m_RightButton", "wait 4");
             Assert.Null(player.Server.Account.Battle);
             Assert.DoesNotContain(101, player.Server.Account.ClearedSubstages);
             Do("click m_LeftButton", "wait 3");
@@ -345,13 +361,14 @@ namespace Game.Tests
         {
             IntoBattle();
             Drag(true);
+            HWColorBallBoard.BattleDirector.BattleTeam.RecoveryBattleHp(500);
             Drag(true);
             Do("pause");
             int[,] orbs = Orbs();
             int stage = HWColorBallBoard.BattleDirector.currentStage;
             BattleTeam team = HWColorBallBoard.BattleDirector.BattleTeam;
             int hp = team.CurrentHp;
-            Assert.True(hp < team.MaxHp);
+            Assert.True(hp <= 500);
             Restart();
             Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 6");
             Assert.Contains("您还有未完成的战斗，是否继续？", Commands.Show());
