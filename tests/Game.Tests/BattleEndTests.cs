@@ -9,8 +9,15 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class BattleEndTests : GameTest
+    public class BattleEndTests : GameTest, IDisposable
     {
+        /// <summary>The next test starts as a new process would, not after a battle of this one.</summary>
+        void IDisposable.Dispose()
+        {
+            Dispose();
+            FreshProcess();
+        }
+
         const string Register = "UI Root/Camera/Register";
 
         /// <summary>Catches one reply of a request the test sends as the game's scripts do.</summary>
