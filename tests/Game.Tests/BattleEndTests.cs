@@ -353,7 +353,7 @@ namespace Game.Tests
             Assert.Contains("m_Fb [UILabel] label=\"森林入口 ~\"", screen);
             Do("click 设置", "wait 2");
             Assert.Contains("GameSetting(Clone)", Commands.Show());
-            Do("click 返回", "wait 2", "click 继续", "wait 2");
+            Do("click MenuBack", "wait 2", "click 继续", "wait 2");
             Assert.DoesNotContain("GameSetting(Clone)", Commands.Show());
             Assert.DoesNotContain("BattleMenu(Clone)", Commands.Show());
             Do("click menuLabel", "wait 1", "click 撤退", "wait 2");
