@@ -2,14 +2,22 @@
 // the result screen after a won battle, the battle's save on the phone and its offer on the next start.
 using System;
 using System.Linq;
+using GameServer;
 using Host;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-    public class BattleEndTests : GameTest
+    public class BattleEndTests : GameTest, IDisposable
     {
+        /// <summary>The next test starts as a new process would, not after a battle of this one.</summary>
+        void IDisposable.Dispose()
+        {
+            Dispose();
+            FreshProcess();
+        }
+
         const string Register = "UI Root/Camera/Register";
 
         /// <summary>Catches one reply of a request the test sends as the game's scripts do.</summary>
@@ -27,8 +35,24 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>What a new start of the game begins with: no signed-in user, the menus' shared values fresh.</summary>
+        static void FreshProcess()
+        {
+            UnityEngine.Random.seed = 12;
+            LoginUser.Instance = null;
+            MainMenuGlobleValues.mainMenuGlobleValues = new MainMenuGlobleValues();
+        }
+
+        void Restart()
+        {
+            player.Dispose();
+            FreshProcess();
+            player = new Player(null, data);
+        }
+
         void NewPlayer()
         {
+            FreshProcess();
             player = new Player(null, data);
             Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 3",
                "click " + Register + "/waterEP", "wait 1", "send " + Register + "/选择属性 OnSubmit", "wait 6");
@@ -76,6 +100,136 @@ namespace Game.Tests
             return finish;
         }
 
+        const string ToBattle = "UI Root/Camera/MainMenu/";
+
+        /// <summary>A player whose beginner guide is over signs in again and goes into the first
+        /// sub-stage's battle the way the menus lead: stage, sub-stage, the first helper, 确定, 开始.</summary>
+        void IntoBattle()
+        {
+            NewPlayer();
+            HWBeginnerGuide.SetCurrentStep(GuideStep.GuideEnd);
+            Restart();
+            // No gift or unread mail, so the login notices end on the battle list.
+            player.Server.Account.Gifts.Clear();
+            player.Server.Account.FriendRequests.Clear();
+            player.Server.Account.Mails.ForEach(m => m.Read = true);
+            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 6", "click UIMenuTableItem(Clone)", "wait 2",
+               "click " + ToBattle + "炎之森/UIMenuTableItem(Clone)", "wait 3", "click UIAidItem(Clone)", "wait 2",
+               "click selectButton", "wait 2", "click startBtn", "wait 5");
+            Assert.Equal("BattlePlay", Application.loadedLevelName);
+        }
+
+        static int[,] Orbs()
+        {
+            UISprite[][] balls = HWColorBallBoard.Shared.getBalls();
+            int[,] g = new int[HWConstant.row, HWConstant.col];
+            for (int r = 0; r < HWConstant.row; r++)
+            {
+                for (int c = 0; c < HWConstant.col; c++)
+                {
+                    g[r, c] = (int)balls[r][c].GetComponent<HWColorBall>().getBallType();
+                }
+            }
+            return g;
+        }
+
+        /// <summary>The orbs the team attacks or heals with: its members' fire and water, and peach.</summary>
+        static readonly int[] Useful = { 1, 4, 32 };
+
+        static bool Lines(int[,] g, int[] wanted = null)
+        {
+            for (int r = 0; r < HWConstant.row; r++)
+            {
+                for (int c = 0; c < HWConstant.col; c++)
+                {
+                    if (((c + 2 < HWConstant.col && g[r, c] == g[r, c + 1] && g[r, c] == g[r, c + 2])
+                        || (r + 2 < HWConstant.row && g[r, c] == g[r + 1, c] && g[r, c] == g[r + 2, c]))
+                        && (wanted == null || Array.IndexOf(wanted, g[r, c]) >= 0))
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
+
+        /// <summary>A path of cells (from any orb, up to four steps) after which the board has a line
+        /// of three, or (avoid) has none.</summary>
+        static System.Collections.Generic.List<(int, int)> FindPath(int[,] g, bool avoid)
+        {
+            return (avoid ? null : FindPath(g, false, Useful)) ?? FindPath(g, avoid, null);
+        }
+
+        static System.Collections.Generic.List<(int, int)> FindPath(int[,] g, bool avoid, int[] wanted)
+        {
+            var path = new System.Collections.Generic.List<(int, int)>();
+            for (int r = 0; r < HWConstant.row; r++)
+            {
+                for (int c = 0; c < HWConstant.col; c++)
+                {
+                    path.Clear();
+                    path.Add((r, c));
+                    if (Walk(g, path, 4, avoid, wanted))
+                    {
+                        return path;
+                    }
+                }
+            }
+            return null;
+        }
+
+        static bool Walk(int[,] g, System.Collections.Generic.List<(int, int)> path, int left, bool avoid, int[] wanted)
+        {
+            if (path.Count > 1 && Lines(g, wanted) != avoid)
+            {
+                return true;
+            }
+            if (left == 0)
+            {
+                return false;
+            }
+            (int r, int c) = path[path.Count - 1];
+            foreach ((int dr, int dc) in new[] { (0, 1), (1, 0), (0, -1), (-1, 0) })
+            {
+                int nr = r + dr, nc = c + dc;
+                if (nr < 0 || nc < 0 || nr >= HWConstant.row || nc >= HWConstant.col || (path.Count > 1 && path[path.Count - 2] == (nr, nc)))
+                {
+                    continue;
+                }
+                (g[r, c], g[nr, nc]) = (g[nr, nc], g[r, c]);
+                path.Add((nr, nc));
+                if (Walk(g, path, left - 1, avoid, wanted))
+                {
+                    (g[r, c], g[nr, nc]) = (g[nr, nc], g[r, c]);
+                    return true;
+                }
+                path.RemoveAt(path.Count - 1);
+                (g[r, c], g[nr, nc]) = (g[nr, nc], g[r, c]);
+            }
+            return false;
+        }
+
+        static string Cell((int r, int c) cell)
+        {
+            return "touch " + (105 * cell.c + 57.5f).ToString(System.Globalization.CultureInfo.InvariantCulture) + " "
+                + (105 * cell.r + 52.5f).ToString(System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>One turn: an orb dragged along a path the board offers (a line of three, or with avoid none).</summary>
+        static void Drag(bool avoid)
+        {
+            var path = FindPath(Orbs(), avoid) ?? new System.Collections.Generic.List<(int, int)> { (0, 0), (0, 1) };
+            GameObject orb = HWColorBallBoard.Shared.getBalls()[path[0].Item1][path[0].Item2].gameObject;
+            Do(Cell(path[0]));
+            orb.SendMessage("OnPress", true);
+            foreach (var cell in path.Skip(1))
+            {
+                Do(Cell(cell), "wait 0.1");
+            }
+            orb.SendMessage("OnPress", false);
+            Do("wait 5");
+        }
+
         [Fact]
         public void ResultScreenCountsTheRewardsRevealsTheCatchAndAsksTheHelperToBeAFriend()
         {
@@ -111,10 +265,7 @@ namespace Game.Tests
             NewPlayer();
             Assert.True(Config.GlobalConfig.ShouldSaveBattleData);
             PrepareFirstBattle();
-            player.Dispose();
-            LoginUser.Instance = null;
-
-            player = new Player(null, data);
+            Restart();
             Do("wait 3", "send UI Root/Camera/Start TapToStart");
             LevelsOnTheWay(400, "MainMenu");
             Do("wait 1");
@@ -140,6 +291,190 @@ namespace Game.Tests
             string marker = System.IO.Path.Combine(data, "offlineFolder", "lorralix.dll");
             System.IO.File.SetLastWriteTime(marker, System.IO.File.GetLastWriteTime(marker).AddSeconds(1));
             Assert.False(BattleDataSave.HasUnfinishedBattle);
+        }
+    
+
+        [Fact]
+        public void LastMonsterDownWinsReportsTheBattleAndTheMainMenuShowsTheResult()
+        {
+            IntoBattle();
+            for (int turn = 0; turn < 40 && !Commands.Show().Contains("战 斗 胜 利"); turn++)
+            {
+                if (Commands.Show().Contains("很遗憾，您战败了"))
+                {
+                    // A game whose dice go against the team: a gem buys the revive, and play goes on.
+                    Do("click m_LeftButton", "wait 4");
+                }
+                Drag(false);
+            }
+            Do("wait 3");
+            string screen = Commands.Show();
+            Assert.Contains("resultLabel [UILabel] [TweenColor] label=\"战 斗 胜 利\"", screen);
+            Assert.Contains("WinStarsPrefab(Clone) [WinStars]", screen);
+            Assert.Contains("m_Title(Clone) [UILabel] label=\"悄悄地告诉你...\"", screen);
+            Assert.Contains(101, player.Server.Account.ClearedSubstages);
+            Assert.Null(player.Server.Account.Battle);
+            Do("click m_LeftButton", "wait 4");
+            Assert.Equal("MainMenu", Application.loadedLevelName);
+            Assert.Contains("stage [UILabel] label=\"~ 炎之森\"", Commands.Show());
+        }
+
+        [Fact]
+        public void DefeatRevivesForAGemOrGivesUpAsLost()
+        {
+            IntoBattle();
+            HWColorBallBoard.BattleDirector.BattleTeam.RecoveryBattleHp(1);
+            for (int turn = 0; turn < 12 && !Commands.Show().Contains("战 斗 失 败"); turn++)
+            {
+                Drag(true);
+            }
+            Do("wait 6");
+            Assert.Contains("消耗一个仙石可以继续战斗", Commands.Show());
+            Do("click m_LeftButton", "wait 4");
+            Assert.Equal(Rules.StartGold - 1, player.Server.Account.Gold);
+            int max = HWColorBallBoard.BattleDirector.BattleTeam.MaxHp;
+            Assert.Contains("bloodRateLabel [UILabel] label=\"" + max + "/" + max + "\"", Commands.Show());
+
+            HWColorBallBoard.BattleDirector.BattleTeam.RecoveryBattleHp(1);
+            for (int turn = 0; turn < 12 && !Commands.Show().Contains("很遗憾"); turn++)
+            {
+                Drag(true);
+                Do("wait 2");
+            }
+            Do("click m_RightButton", "wait 4");
+            Assert.Null(player.Server.Account.Battle);
+            Assert.DoesNotContain(101, player.Server.Account.ClearedSubstages);
+            Do("click m_LeftButton", "wait 3");
+            Assert.Equal("MainMenu", Application.loadedLevelName);
+        }
+
+        [Fact]
+        public void BattleMenuShowsTheStageOpensTheSettingsAndRetreats()
+        {
+            IntoBattle();
+            Do("click menuLabel", "wait 1");
+            string screen = Commands.Show();
+            Assert.Contains("m_Stage [UILabel] label=\"~ 炎之森\"", screen);
+            Assert.Contains("m_Fb [UILabel] label=\"森林入口 ~\"", screen);
+            Do("click 设置", "wait 2");
+            Assert.Contains("GameSetting(Clone)", Commands.Show());
+            Do("click MenuBack", "wait 2", "click 继续", "wait 2");
+            Assert.DoesNotContain("GameSetting(Clone)", Commands.Show());
+            Assert.DoesNotContain("BattleMenu(Clone)", Commands.Show());
+            Do("click menuLabel", "wait 1", "click 撤退", "wait 2");
+            Assert.Contains("走为上策", Commands.Show());
+            Do("click m_LeftButton", "wait 4");
+            Assert.Equal("MainMenu", Application.loadedLevelName);
+            Assert.Contains("navLabel [UILabel] label=\"普通战场\"", Commands.Show());
+        }
+
+        [Fact]
+        public void HomeButtonSavesTheBattleAndTheNextStartResumesIt()
+        {
+            IntoBattle();
+            Drag(true);
+            HWColorBallBoard.BattleDirector.BattleTeam.RecoveryBattleHp(500);
+            Drag(true);
+            Do("pause");
+            int[,] orbs = Orbs();
+            int stage = HWColorBallBoard.BattleDirector.currentStage;
+            BattleTeam team = HWColorBallBoard.BattleDirector.BattleTeam;
+            int hp = team.CurrentHp;
+            Assert.True(hp <= 500);
+            Restart();
+            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 6");
+            Assert.Contains("您还有未完成的战斗，是否继续？", Commands.Show());
+            Do("click m_LeftButton", "wait 5");
+            Assert.Equal("BattlePlay", Application.loadedLevelName);
+            Assert.Equal(orbs, Orbs());
+            Assert.Equal(stage, HWColorBallBoard.BattleDirector.currentStage);
+            Assert.Equal(hp, HWColorBallBoard.BattleDirector.BattleTeam.CurrentHp);
+        }
+    
+
+        /// <summary>Drags the orb of a cell along a row or column to another cell.</summary>
+        static void DragOrb((int, int) from, (int, int) to)
+        {
+            GameObject orb = HWColorBallBoard.Shared.getBalls()[from.Item1][from.Item2].gameObject;
+            Do(Cell(from));
+            orb.SendMessage("OnPress", true);
+            int dr = Math.Sign(to.Item1 - from.Item1), dc = Math.Sign(to.Item2 - from.Item2);
+            for ((int, int) c = from; c != to;)
+            {
+                c = (c.Item1 + dr, c.Item2 + dc);
+                Do(Cell(c), "wait 0.1");
+            }
+            orb.SendMessage("OnPress", false);
+            Do("wait 1");
+        }
+
+        /// <summary>A new account's guide: 开始, 好的, then the 战场 tab its arrow points at.</summary>
+        static void GuideToTheBattleList()
+        {
+            Do("click HWShowNoticeWindowTwoButtonSmall(Clone)/m_LeftButton", "wait 1", "click HWShowNoticeWindow(Clone)/m_LeftButton", "wait 1",
+               "click UI Root/Camera/MainMenu/bottomPanel/items0", "wait 1");
+        }
+
+        static void CloseNotices()
+        {
+            for (int i = 0; i < 10 && GameObject.Find("m_LeftButton") != null; i++)
+            {
+                Do("click m_LeftButton", "wait 1");
+            }
+        }
+
+        [Fact]
+        public void FirstBattleOfANewAccountRunsTheGuidesScriptedBoards()
+        {
+            NewPlayer();
+            GuideToTheBattleList();
+            Do("click UIMenuTableItem(Clone)", "wait 2", "click " + ToBattle + "炎之森/UIMenuTableItem(Clone)", "wait 3",
+               "click UIAidItem(Clone)", "wait 2", "click selectButton", "wait 2", "click startBtn", "wait 5");
+            Assert.Equal(GuideStep.LearnFight_MoveBall_Money, HWBeginnerGuide.GetCurrentStep());
+            Assert.Contains("欢迎来到战场", Commands.Show());
+            CloseNotices();
+            Assert.Equal(GuideStep.LearnFight_MoveBall_BasicAttack_1, HWBeginnerGuide.GetCurrentStep());
+            Assert.Contains("UIShelter Prefab(Clone)", Commands.Show());
+            int[,] layout = Orbs();
+
+            DragOrb((0, 0), (0, 1));
+            Assert.Contains("请按照箭头指引进行操作和学习", Commands.Show());
+            Assert.Equal(layout, Orbs());
+            CloseNotices();
+
+            DragOrb((4, 0), (4, 5));
+            Assert.Equal(GuideStep.LearnFight_MoveBall_BasicAttack_2, HWBeginnerGuide.GetCurrentStep());
+            Do("wait 8");
+            Assert.Contains("试试拨动宝珠形成3个以上同色来攻击它", Commands.Show());
+            CloseNotices();
+            DragOrb((2, 5), (2, 0));
+            Assert.Equal(GuideStep.LearnKill_Begin, HWBeginnerGuide.GetCurrentStep());
+            Do("wait 8");
+            for (int turn = 0; turn < 30 && Application.loadedLevelName == "BattlePlay"; turn++)
+            {
+                CloseNotices();
+                Drag(false);
+            }
+            Do("wait 4");
+            Assert.Equal("MainMenu", Application.loadedLevelName);
+            Assert.Contains(101, player.Server.Account.ClearedSubstages);
+        }
+    
+
+        [Fact]
+        public void RefillDuringAGuideStepWithALayoutDrawsRandomOrbs()
+        {
+            NewPlayer();
+            GuideToTheBattleList();
+            Do("click UIMenuTableItem(Clone)", "wait 2", "click " + ToBattle + "炎之森/UIMenuTableItem(Clone)", "wait 3",
+               "click UIAidItem(Clone)", "wait 2", "click selectButton", "wait 2");
+            HWBeginnerGuide.SetCurrentStep(GuideStep.LearnSkill_MoveBall_UseSkill);
+            Do("click startBtn", "wait 5");
+            CloseNotices();
+            Drag(false);
+            Do("wait 5");
+            Assert.True(HWColorBallBoard.Shared.getBalls().All(row => row.All(b => b != null)));
+            Assert.True(HWColorBall.canTouch);
         }
     }
 }
