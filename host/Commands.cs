@@ -1,4 +1,4 @@
-// The start's typed commands: wait, show, click, send, type, press, touch, release, back, load, pause, quit.
+// The start's typed commands: wait, show, click, send, type, press (a path or a screen point), touch, release, back, load, pause, quit.
 using System;
 using System.Globalization;
 using System.IO;
@@ -38,7 +38,7 @@ namespace Host
                     Type(rest, output);
                     break;
                 case "press":
-                    Press(Target(rest, output));
+                    Press(PressTarget(rest, output));
                     break;
                 case "touch":
                     Touch(rest);
@@ -148,6 +148,26 @@ namespace Host
                 return;
             }
             input.text = after;
+        }
+
+        /// <summary>"press PATH", or "press X Y": the collider under that screen point, as NGUI finds it.</summary>
+        static GameObject PressTarget(string rest, TextWriter output)
+        {
+            string[] xy = rest.Trim().Split(' ');
+            float x, y;
+            if (xy.Length != 2 || !float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+                || !float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+            {
+                return Target(rest, output);
+            }
+            Input.mousePosition = new Vector3(x, y, 0f);
+            RaycastHit hit;
+            if (!Physics.Raycast(GameObject.Find("UI Root/Camera").GetComponent<UnityEngine.Camera>().ScreenPointToRay(Input.mousePosition), out hit))
+            {
+                output.WriteLine("nothing to press at " + rest);
+                return null;
+            }
+            return hit.collider.gameObject;
         }
 
         static void Press(GameObject go)
