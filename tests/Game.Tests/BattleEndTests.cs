@@ -323,6 +323,11 @@ namespace Game.Tests
         public void DefeatRevivesForAGemOrGivesUpAsLost()
         {
             IntoBattle();
+            // The enemies only strike (each would pick one of its skills at random).
+            foreach (HWMonster m in UnityEngine.Object.FindObjectsOfType(typeof(HWMonster)).Cast<HWMonster>().Where(m => m.monster != null))
+            {
+                m.monster.BattleSkills.Clear();
+            }
             HWColorBallBoard.BattleDirector.BattleTeam.RecoveryBattleHp(1);
             for (int turn = 0; turn < 12 && !Commands.Show().Contains("战 斗 失 败"); turn++)
             {
