@@ -75,22 +75,21 @@ namespace Host
                 Tab(5, LoadItems.MenuType.Qita),
                 new SceneObject("UI Root/Camera/ShangCheng", typeof(ShangCheng)),
                 new SceneObject("UI Root/Camera/BackgroundMusic", typeof(AudioSource), typeof(BackgroundMusicController)),
-                Page("subStage", typeof(UISubStage)),
-                new SceneObject("UI Root/Camera/MainMenu/subStage", typeof(HWTableView)).Prefab("m_Prefab", "Prefabs/MainMenu/UIMenuTableItem"),
+                Page("subStage", typeof(UISubStage), typeof(HWTableView)).Prefab("m_Prefab", "Prefabs/MainMenu/UIMenuTableItem"),
                 // The monster pages: the bag tells the main menu when it is pushed and popped; its rows and buttons.
-                MonsterPage("背包", typeof(UIBag), typeof(NavCallBack)).Prefab("m_Prefab", "Prefabs/UIBag/UIHeadTableItem")
+                Page("背包", typeof(UIBag), typeof(NavCallBack)).Prefab("m_Prefab", "Prefabs/UIBag/UIHeadTableItem")
                     .Set("callWhenPush", "UIBagOnPush").Set("callWhenPop", "UIBagOnPop").Bind("eventReceiver", "UI Root/Camera/MainMenu"),
                 new SceneObject("UI Root/Camera/MainMenu/背包/m_TableView", typeof(HWTableView)),
                 // Super composite: before and the two outcomes, with normal enhance and evolution.
-                MonsterPage("超级强化", typeof(UISuperComposite)),
+                Page("超级强化", typeof(UISuperComposite)),
                 PageButton("超级强化/compositeBtn", "超级强化", "StartComposite"),
                 PageButton("超级强化/reincarnationBtn", "超级强化", "StartSuperReincarnation"),
                 // Formation: pushed as its own object; the main menu marks the team on push and saves it on pop.
-                MonsterPage("编队", typeof(UIFormation), typeof(NavCallBack)).Bind("m_parent_gameobject", "UI Root/Camera/MainMenu/编队")
+                Page("编队", typeof(UIFormation), typeof(NavCallBack)).Bind("m_parent_gameobject", "UI Root/Camera/MainMenu/编队")
                     .Prefab("m_prefab", "Prefabs/UIFormation/UIFormationItem")
                     .Set("callWhenPush", "TeamPush").Set("callWhenPop", "TeamUpdate").Bind("eventReceiver", "UI Root/Camera/MainMenu"),
                 new SceneObject("UI Root/Camera/MainMenu/编队/m_TableView", typeof(HWHorizontalTableView)),
-                MonsterPage("详情", typeof(UIPanel), typeof(UIDetail)),
+                Page("详情", typeof(UIPanel), typeof(UIDetail)),
                 new SceneObject("UI Root/Camera/MainMenu").Bind("detailPanel", "UI Root/Camera/MainMenu/详情"),
                 // The navigation bar's back button pops the top page.
                 new SceneObject("UI Root/Camera/MainMenu/menuNav/backBtn", typeof(UISelectButton), typeof(BoxCollider))
@@ -103,42 +102,36 @@ namespace Host
                 PageButton("briefPanel/cancelButton", "briefPanel", "Cancel"),
                 // Enhance: the target's panel and the five material slots (a tap picks, a long press shows
                 // details), the add and start buttons; a tap on the page steps its result animation.
-                MonsterPage("强化", typeof(UIComposite), typeof(UIPanel), typeof(BoxCollider), typeof(NavCallBack))
+                Page("强化", typeof(UIComposite), typeof(UIPanel), typeof(BoxCollider), typeof(NavCallBack))
                     .Set("callWhenPop", "CallWhenPop").Set("eventReceiver", null),
                 new SceneObject("UI Root/Camera/MainMenu/强化/materialPanel", typeof(UICompositeMaterialPanel)).WithArray("m_MaterialSprites", 10),
                 MaterialSlot(0), MaterialSlot(1), MaterialSlot(2), MaterialSlot(3), MaterialSlot(4),
                 new SceneObject("UI Root/Camera/MainMenu/强化/materialPanel/m_CompositeButton", typeof(HWButtton), typeof(BoxCollider)),
                 new SceneObject("UI Root/Camera/MainMenu/强化/materialPanel/m_AddMaterialButton", typeof(HWButtton), typeof(BoxCollider)),
-                Page("aidPanel", typeof(UIAidPanel)),
-                new SceneObject("UI Root/Camera/MainMenu/aidPanel", typeof(HWTableView)).Bind("m_TableView", "UI Root/Camera/MainMenu/aidPanel").Prefab("aidItemPrefab", "Prefabs/MainMenu/UIAidItem").Prefab("sortBtnPrefab", "Prefabs/MainMenu/SortButton"),
-                Page("prefightPanel", typeof(UIPrefight)),
+                Page("aidPanel", typeof(UIAidPanel), typeof(HWTableView)).Bind("m_TableView", "UI Root/Camera/MainMenu/aidPanel").Prefab("aidItemPrefab", "Prefabs/MainMenu/UIAidItem").Prefab("sortBtnPrefab", "Prefabs/MainMenu/SortButton"),
                 // The prefight is its own page (m_parent_gameobject); pushing it tells the main menu which team was shown.
-                new SceneObject("UI Root/Camera/MainMenu/prefightPanel", typeof(NavCallBack)).Bind("m_parent_gameobject", "UI Root/Camera/MainMenu/prefightPanel")
+                Page("prefightPanel", typeof(UIPrefight), typeof(NavCallBack)).Bind("m_parent_gameobject", "UI Root/Camera/MainMenu/prefightPanel")
                     .Bind("eventReceiver", "UI Root/Camera/MainMenu").Set("callWhenPush", "UIPrefightTeamOnPush").Prefab("m_prefab", "Prefabs/MainMenu/TeamPrefightParameter"),
                 new SceneObject("UI Root/Camera/MainMenu/prefightPanel/m_TableView", typeof(HWHorizontalTableView)),
                 PageButton("prefightPanel/startBtn", "prefightPanel", "StartFight"),
-                Page("lotteryPanel", typeof(UILottery)),
-                // Reincarnate: before and after, the material classes held, the coin and the start button.
-                MonsterPage("转生", typeof(UIReincarnation), typeof(UIPanel), typeof(NavCallBack)).WithArray("monsterClassHeads", 5)
-                    .Prefab("monsterHeadPrefab", "Prefabs/UIBag/UIMonsterHead").Set("callWhenPop", "CallWhenPop").Set("eventReceiver", null),
-                PageButton("转生/startButton", "转生", "StartReincarnation"),
-                Page("searchPanel", typeof(UISearchPanel)),
-                Page("messagePanel", typeof(UIMessagePanel)),
-                Page("friendsPanel", typeof(UIFriendsPanel)),
-                Page("msgPanel", typeof(UIMsgPanel)),
-                Page("replyPanel", typeof(UIReplyPanel)),
-                Page("friendBriefPanel", typeof(UIFriendBrief)),
-                // Friends, mail and gifts: the rows, the sort button and the panels' pop callbacks.
-                new SceneObject("UI Root/Camera/MainMenu/friendsPanel", typeof(NavCallBack)).Set("callWhenPop", "CallWhenPop")
-                    .Prefab("userItemPrefab", "Prefabs/Friends/UserItem").Prefab("sortBtnPrefab", "Prefabs/Friends/SortButton"),
                 // The gourd lottery (and the gift reveal): tapped once the gourds are out; the stove's lid is dragged up.
-                new SceneObject("UI Root/Camera/MainMenu/lotteryPanel", typeof(UIPanel), typeof(BoxCollider), typeof(NavCallBack)).Set("callWhenPop", "CallWhenPop"),
+                Page("lotteryPanel", typeof(UILottery), typeof(UIPanel), typeof(BoxCollider), typeof(NavCallBack)).Set("callWhenPop", "CallWhenPop"),
                 new SceneObject("UI Root/Camera/MainMenu/lotteryPanel/stoveTop", typeof(UISprite), typeof(UIStoveTop), typeof(BoxCollider)).Own()
                     .Bind("panel", "UI Root/Camera/MainMenu/lotteryPanel"),
+                // Reincarnate: before and after, the material classes held, the coin and the start button.
+                Page("转生", typeof(UIReincarnation), typeof(UIPanel), typeof(NavCallBack)).WithArray("monsterClassHeads", 5)
+                    .Prefab("monsterHeadPrefab", "Prefabs/UIBag/UIMonsterHead").Set("callWhenPop", "CallWhenPop").Set("eventReceiver", null),
+                PageButton("转生/startButton", "转生", "StartReincarnation"),
+                // Friends, mail and gifts: the rows, the sort button and the panels' pop callbacks.
+                Page("searchPanel", typeof(UISearchPanel), typeof(NavCallBack)).Set("callWhenPop", "CallWhenPop"),
+                Page("messagePanel", typeof(UIMessagePanel)).Prefab("userItemPrefab", "Prefabs/Friends/UserItem"),
+                Page("friendsPanel", typeof(UIFriendsPanel), typeof(NavCallBack)).Set("callWhenPop", "CallWhenPop")
+                    .Prefab("userItemPrefab", "Prefabs/Friends/UserItem").Prefab("sortBtnPrefab", "Prefabs/Friends/SortButton"),
+                Page("msgPanel", typeof(UIMsgPanel)).Prefab("confirmPanelPrefab", "Prefabs/Message/ConfirmPanel"),
+                Page("replyPanel", typeof(UIReplyPanel)),
+                Page("friendBriefPanel", typeof(UIFriendBrief)),
                 new SceneObject("UI Root/Camera/MainMenu/friendsPanel/m_TableView", typeof(HWTableView)).Own(),
-                new SceneObject("UI Root/Camera/MainMenu/messagePanel").Prefab("userItemPrefab", "Prefabs/Friends/UserItem"),
                 new SceneObject("UI Root/Camera/MainMenu/messagePanel/m_TableView", typeof(HWTableView)).Own(),
-                new SceneObject("UI Root/Camera/MainMenu/msgPanel").Prefab("confirmPanelPrefab", "Prefabs/Message/ConfirmPanel"),
                 PageButton("msgPanel/deleteBtn", "msgPanel", "OnDelete"),
                 PageButton("msgPanel/replyBtn", "msgPanel", "OnReply"),
                 PageButton("msgPanel/okBtn", "msgPanel", "OnOK"),
@@ -149,7 +142,6 @@ namespace Host
                 PageButton("friendBriefPanel/showDetailBtn", "friendBriefPanel", "OnShowDetail"),
                 PageButton("friendBriefPanel/deleteBtn", "friendBriefPanel", "OnDeleteFriend"),
                 PageButton("friendBriefPanel/cancelButton", "friendBriefPanel", "OnCancel"),
-                new SceneObject("UI Root/Camera/MainMenu/searchPanel", typeof(NavCallBack)).Set("callWhenPop", "CallWhenPop"),
                 new SceneObject("UI Root/Camera/MainMenu/searchPanel/searchUserIdInput", typeof(UIInput), typeof(UILabel))
                     .Bind("eventReceiver", "UI Root/Camera/MainMenu/searchPanel"),
                 new SceneObject("UI Root/Camera/MainMenu/searchPanel/resultPanel/userItem", typeof(UIUserItem)).Own(),
@@ -157,7 +149,7 @@ namespace Host
                 PageButton("searchPanel/resultPanel/okBtn", "searchPanel", "OnOK"),
                 PageButton("searchPanel/resultPanel/cancelBtn", "searchPanel", "OnCancel"),
                 // The monster book: rows of five class heads.
-                MonsterPage("神仙图鉴", typeof(CharacterBookMarkTool)).Prefab("m_Prefab", "Prefabs/CharactersBookMark/CharactersTableItem"),
+                Page("神仙图鉴", typeof(CharacterBookMarkTool)).Prefab("m_Prefab", "Prefabs/CharactersBookMark/CharactersTableItem"),
                 new SceneObject("UI Root/Camera/MainMenu/神仙图鉴/m_TableView", typeof(HWTableView)));
 
             // The battle: the board with its templates (each field an object carrying what its copies need),
@@ -218,9 +210,9 @@ namespace Host
             return new SceneObject("UI Root/Camera", scripts);
         }
 
-        static SceneObject Page(string name, System.Type script)
+        static SceneObject Page(string name, params System.Type[] scripts)
         {
-            return new SceneObject("UI Root/Camera/MainMenu/" + name, script).Inactive();
+            return new SceneObject("UI Root/Camera/MainMenu/" + name, scripts).Inactive();
         }
 
         /// <summary>A tab of the bottom bar: items[index] with its menu type.</summary>
@@ -242,12 +234,6 @@ namespace Host
             all[0] = typeof(GameObjectRegisterWithName);
             scripts.CopyTo(all, 1);
             return new SceneObject("3D Camera/" + name, all).Set("GameObjectName", name);
-        }
-
-        /// <summary>A monster page of the main menu, switched off until it is pushed.</summary>
-        static SceneObject MonsterPage(string name, params System.Type[] scripts)
-        {
-            return new SceneObject("UI Root/Camera/MainMenu/" + name, scripts).Inactive();
         }
 
         /// <summary>A UISelectButton of a main-menu page that sends callWhenClick to the page at receiver.</summary>

@@ -545,7 +545,7 @@ namespace UnityEngine
         }
     }
 
-    // One shared generator with a fixed first seed, so runs repeat. Locked, as
+    // One shared generator, seeded anew at each start (a test sets seed to repeat a game). Locked, as
     // timer threads may call it.
     public static class Random
     {

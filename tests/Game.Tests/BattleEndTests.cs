@@ -9,16 +9,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class BattleEndTests : GameTest, IDisposable
+    public class BattleEndTests : GameTest
     {
-        /// <summary>The next test starts as a new process would, not after a battle of this one.</summary>
-        void IDisposable.Dispose()
-        {
-            Dispose();
-            FreshProcess();
-        }
-
-        const string Register = "UI Root/Camera/Register";
 
         /// <summary>Catches one reply of a request the test sends as the game's scripts do.</summary>
         sealed class Reply : IRequestDelegate
@@ -35,27 +27,17 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>What a new start of the game begins with: no signed-in user, the menus' shared values fresh.</summary>
-        static void FreshProcess()
-        {
-            UnityEngine.Random.seed = 12;
-            LoginUser.Instance = null;
-            MainMenuGlobleValues.mainMenuGlobleValues = new MainMenuGlobleValues();
-        }
-
+        /// <summary>Each start of the game plays the same orbs.</summary>
         void Restart()
         {
-            player.Dispose();
-            FreshProcess();
-            player = new Player(null, data);
+            StartAgain();
+            UnityEngine.Random.seed = 12;
         }
 
         void NewPlayer()
         {
-            FreshProcess();
-            player = new Player(null, data);
-            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 3",
-               "click " + Register + "/waterEP", "wait 1", "send " + Register + "/选择属性 OnSubmit", "wait 6");
+            UnityEngine.Random.seed = 12;
+            RegisterNewPlayer();
             Assert.Equal("MainMenu", Application.loadedLevelName);
         }
 

@@ -32,6 +32,28 @@ namespace Game.Tests
             PlayerLoop.Reset();
         }
 
+        /// <summary>A new player taps to start, picks the water starter and confirms; the main menu opens.</summary>
+        protected void RegisterNewPlayer()
+        {
+            player = new Player(null, data);
+            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 3", "click UI Root/Camera/Register/waterEP", "wait 1",
+               "send UI Root/Camera/Register/选择属性 OnSubmit", "wait 6");
+        }
+
+        /// <summary>The same phone starts the game again, a new process: the server's account as its last reply
+        /// left it, changed by change first.</summary>
+        protected void StartAgain(Action<GameServer.Account> change = null)
+        {
+            player.Dispose();
+            LoginUser.Instance = null;
+            MainMenuGlobleValues.mainMenuGlobleValues = new MainMenuGlobleValues();
+            player = new Player(null, data);
+            if (change != null)
+            {
+                change(player.Server.Account);
+            }
+        }
+
         protected static void Do(params string[] commands)
         {
             foreach (string c in commands)

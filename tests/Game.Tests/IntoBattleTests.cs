@@ -17,9 +17,7 @@ namespace Game.Tests
         /// <summary>A new player on the main menu, the beginner guide behind it.</summary>
         void SignedIn()
         {
-            player = new Player(null, data);
-            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 3", "click UI Root/Camera/Register/waterEP", "wait 1",
-               "send UI Root/Camera/Register/选择属性 OnSubmit", "wait 6");
+            RegisterNewPlayer();
             HWBeginnerGuide.SetCurrentStep(GuideStep.GuideEnd);
         }
 
@@ -27,9 +25,7 @@ namespace Game.Tests
         void ComesBack()
         {
             System.IO.File.WriteAllText(System.IO.Path.Combine(data, "server-account.json"), System.Text.Json.JsonSerializer.Serialize(player.Server.Account));
-            player.Dispose();
-            LoginUser.Instance = null;
-            player = new Player(null, data);
+            StartAgain();
             Do("wait 3", "send UI Root/Camera/Start TapToStart");
             LevelsOnTheWay(400, "MainMenu");
             Do("wait 1");

@@ -17,16 +17,8 @@ namespace Game.Tests
         /// <summary>A registered player signs in again and opens a tab (after the battle tab, the guide's first step).</summary>
         void SignedIn(int tab, Action<GameServer.Account> account = null)
         {
-            player = new Player(null, data);
-            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 3", "click UI Root/Camera/Register/waterEP", "wait 1",
-               "send UI Root/Camera/Register/选择属性 OnSubmit", "wait 6");
-            player.Dispose();
-            LoginUser.Instance = null;
-            player = new Player(null, data);
-            if (account != null)
-            {
-                account(player.Server.Account);
-            }
+            RegisterNewPlayer();
+            StartAgain(account);
             // The beginner guide goes on (开始, 好的), so the login notices wait.
             Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 5", "click " + TwoButtons + "/m_LeftButton", "wait 1",
                "click HWShowNoticeWindow(Clone)/m_LeftButton", "wait 1", "click " + Menu + "/bottomPanel/items0", "wait 1");

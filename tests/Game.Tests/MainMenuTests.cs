@@ -14,19 +14,11 @@ namespace Game.Tests
         const string Notice = "HWShowNoticeWindow(Clone)/m_LeftButton";
         const string TwoButtons = "HWShowNoticeWindowTwoButtonSmall(Clone)";
 
-        /// <summary>A new player registers and reaches the main menu's first screen, the guide's notice.</summary>
-        void NewPlayer()
-        {
-            player = new Player(null, data);
-            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 3", "click UI Root/Camera/Register/waterEP", "wait 1",
-               "send UI Root/Camera/Register/选择属性 OnSubmit", "wait 4");
-        }
-
         /// <summary>A player whose guide was skipped starts again; the same day's notices are done and the
         /// welcome gift was taken, so the unread mail's notice shows.</summary>
         void ReturningPlayer()
         {
-            NewPlayer();
+            RegisterNewPlayer();
             Do("click " + TwoButtons + "/m_RightButton", "wait 1", "click " + TwoButtons + "/m_LeftButton", "wait 1");
             Restart(account => account.Gifts.Clear());
         }
@@ -34,13 +26,7 @@ namespace Game.Tests
         /// <summary>Starts again with the same data; change is made to the server's account before the tap.</summary>
         void Restart(Action<GameServer.Account> change = null)
         {
-            player.Dispose();
-            LoginUser.Instance = null;
-            player = new Player(null, data);
-            if (change != null)
-            {
-                change(player.Server.Account);
-            }
+            StartAgain(change);
             Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 5");
         }
 
@@ -161,7 +147,7 @@ namespace Game.Tests
         [Fact]
         public void TopBarCountsStaminaBackAndShowsTheLevelBoardWhilePressed()
         {
-            NewPlayer();
+            RegisterNewPlayer();
             Restart(account => account.Stamina = 15);
             string screen = Commands.Show();
             Assert.Contains("staminaLabel [UILabel] label=\"15/20\"", screen);
@@ -181,7 +167,7 @@ namespace Game.Tests
         [Fact]
         public void GuideLeadsTheFirstStepsAndSkippingEndsIt()
         {
-            NewPlayer();
+            RegisterNewPlayer();
             Assert.Contains("label=\"新手指引\"", Commands.Show());
             Do("click " + TwoButtons + "/m_LeftButton", "wait 1", "click " + Notice, "wait 1");
             Assert.NotNull(GameObject.Find("UIShelter Prefab(Clone)"));

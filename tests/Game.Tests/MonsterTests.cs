@@ -3,7 +3,6 @@
 // composite, reincarnate, the monster book and the reveal.
 using System.IO;
 using System.Linq;
-using System.Text.Json;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -19,23 +18,18 @@ namespace Game.Tests
         /// opens the 神仙 tab; the new account holds several monsters.</summary>
         void ReturningPlayerAtShenxian(int coin = 0)
         {
-            player = new Player(null, data);
-            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 3",
-               "click UI Root/Camera/Register/waterEP", "wait 1", "send UI Root/Camera/Register/选择属性 OnSubmit", "wait 6");
+            RegisterNewPlayer();
             HWBeginnerGuide.SetCurrentStep(GuideStep.GuideEnd);
-            GameServer.Account a = player.Server.Account;
-            a.FriendRequests.Clear();
-            a.Gifts.Clear();
-            a.Mails.ForEach(m => m.Read = true);
-            if (coin > 0)
+            StartAgain(a =>
             {
-                a.Coin = coin;
-            }
-            File.WriteAllText(Path.Combine(data, "server-account.json"), JsonSerializer.Serialize(a));
-            player.Dispose();
-            LoginUser.Instance = null;
-
-            player = new Player(null, data);
+                a.FriendRequests.Clear();
+                a.Gifts.Clear();
+                a.Mails.ForEach(m => m.Read = true);
+                if (coin > 0)
+                {
+                    a.Coin = coin;
+                }
+            });
             Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 5", "click " + Menu + "/bottomPanel/items1", "wait 2");
         }
 
@@ -183,9 +177,7 @@ namespace Game.Tests
             Do("click " + Menu + "/bottomPanel/items0", "wait 2");
             Assert.Equal(chosen.MonsterId, player.Server.Account.Teams[0][1]);
 
-            player.Dispose();
-            LoginUser.Instance = null;
-            player = new Player(null, data);
+            StartAgain();
             Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 5");
             Assert.Equal(chosen.MonsterId, LoginUser.Instance.Team.MonsterInTeam(0, 1).MonsterId);
         }

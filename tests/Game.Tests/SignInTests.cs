@@ -48,10 +48,7 @@ namespace Game.Tests
         {
             NewPlayerRegisters();
             int userId = player.Server.Account.UserId;
-            player.Dispose();
-            LoginUser.Instance = null;
-
-            player = new Player(null, data);
+            StartAgain();
             Do("wait 3", "send UI Root/Camera/Start TapToStart");
             HashSet<string> levels = LevelsOnTheWay(400, "MainMenu");
             Do("wait 1");

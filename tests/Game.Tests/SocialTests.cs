@@ -19,17 +19,9 @@ namespace Game.Tests
         /// <summary>Registers a player, ends the guide, and signs in again with the account as the test sets it.</summary>
         void SignIn(Action<Account> account = null)
         {
-            player = new Player(null, data);
-            Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 3", "click UI Root/Camera/Register/waterEP", "wait 1",
-               "send UI Root/Camera/Register/选择属性 OnSubmit", "wait 6");
+            RegisterNewPlayer();
             HWBeginnerGuide.SetCurrentStep(GuideStep.GuideEnd);
-            player.Dispose();
-            LoginUser.Instance = null;
-            player = new Player(null, data);
-            if (account != null)
-            {
-                account(player.Server.Account);
-            }
+            StartAgain(account);
             Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 5");
         }
 
