@@ -91,10 +91,7 @@ namespace Game.Tests
             NewPlayer();
             HWBeginnerGuide.SetCurrentStep(GuideStep.GuideEnd);
             Restart();
-            // No gift or unread mail, so the login notices end on the battle list.
-            player.Server.Account.Gifts.Clear();
-            player.Server.Account.FriendRequests.Clear();
-            player.Server.Account.Mails.ForEach(m => m.Read = true);
+            Quiet(player.Server.Account);
             Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 6", "click UIMenuTableItem(Clone)", "wait 2",
                "click " + ToBattle + "炎之森/UIMenuTableItem(Clone)", "wait 3", "click UIAidItem(Clone)", "wait 2",
                "click selectButton", "wait 2", "click startBtn", "wait 5");

@@ -54,6 +54,14 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>No gift, nothing unread: the login notices end on the battle list.</summary>
+        protected static void Quiet(GameServer.Account a)
+        {
+            a.Gifts.Clear();
+            a.Mails.ForEach(m => m.Read = true);
+            a.FriendRequests.Clear();
+        }
+
         protected static void Do(params string[] commands)
         {
             foreach (string c in commands)

@@ -120,11 +120,7 @@ namespace Game.Tests
         {
             ReturningPlayer();
             Assert.Contains("你的邮箱中有" + player.Server.Account.UnreadCount + "条未阅读的消息，请查看。", Commands.Show());
-            Restart(account =>
-            {
-                account.Mails.ForEach(m => m.Read = true);
-                account.FriendRequests.Clear();
-            });
+            Restart(Quiet);
             Assert.Equal("普通战场", Title());
         }
 

@@ -22,9 +22,7 @@ namespace Game.Tests
             HWBeginnerGuide.SetCurrentStep(GuideStep.GuideEnd);
             StartAgain(a =>
             {
-                a.FriendRequests.Clear();
-                a.Gifts.Clear();
-                a.Mails.ForEach(m => m.Read = true);
+                Quiet(a);
                 if (coin > 0)
                 {
                     a.Coin = coin;

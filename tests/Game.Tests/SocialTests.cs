@@ -25,14 +25,6 @@ namespace Game.Tests
             Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 5");
         }
 
-        /// <summary>No gift, nothing unread: the login chain ends on the battle menu.</summary>
-        static void Quiet(Account a)
-        {
-            a.Gifts.Clear();
-            a.Mails.ForEach(m => m.Read = true);
-            a.FriendRequests.Clear();
-        }
-
         /// <summary>Taps the active object of that type whose label (at that child path) reads the text.</summary>
         static void TapRow<T>(string label, string text) where T : Component
         {
