@@ -76,12 +76,13 @@ public class UIReincarnation : RequestBehaviour {
 	}
 	
 	/// <summary>
-	/// Counts how many of the shown material heads are of this class.
+	/// Counts how many of the first count material heads, those already filled for this target,
+	/// are of this class.
 	/// </summary>
-	int NumOfMonsterClass(int classId)
+	int NumOfMonsterClass(int classId, int count)
 	{
 		int temp = 0;
-		for (int i = 0; i < monsterClassHeads.Length; i++) {	
+		for (int i = 0; i < count; i++) {	
 			    if(null==monsterClassHeads[i]) {
 			    	continue;
 			    }
@@ -115,10 +116,10 @@ public class UIReincarnation : RequestBehaviour {
 				monsterClassHeads[i].CurMonsterClass = null;
 			} else {	
 				// numOfRequired is only logged; availability is judged from the bag count minus
-				// the heads already showing this class.
+				// the heads before this one already showing this class.
 				int numOfRequired = monster.MonsterClass.NumOfRebornMaterialMonsterClass(monsterClasses[i].ClassId);
 				int numOfBag      = bag.NumOfMonsterClass(monsterClasses[i].ClassId);
-				int numOfHas      = NumOfMonsterClass(monsterClasses[i].ClassId);
+				int numOfHas      = NumOfMonsterClass(monsterClasses[i].ClassId, i);
 				
 				Debug.Log(    "numOfRequired = " + numOfRequired
 				           + " ,numOfHas = "      + numOfHas

@@ -296,6 +296,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ReincarnateASecondTargetOnThePageStillCountsTheMaterialsInTheBag()
+        {
+            ReturningPlayerAtShenxian(20000);
+            ReincarnationBag();
+            Monster first = HeadMonster(Heads()[0]), target = HeadMonster(Heads()[1]);
+            Do("click " + Row + "/m_SingleHead0", "wait 2", "click " + Menu + "/" + first.MonsterClass.ClassName + "/selectButton", "wait 2",
+               "send " + Menu + " Reincarnation", "wait 2",
+               "click " + Row + "/m_SingleHead1", "wait 2", "click " + Menu + "/" + target.MonsterClass.ClassName + "/selectButton", "wait 2",
+               "click " + Reincarnate + "/startButton", "wait 6");
+            Assert.DoesNotContain("对不起，您没有足够的素材进行转生。", Commands.Show());
+            Assert.Equal(target.MonsterClass.RebornMonsterClass.ClassId, player.Server.Account.Monster(target.MonsterId).ClassId);
+        }
+
+        [Fact]
         public void ReincarnateRefusesBelowTheTopRankThenWithoutCoinThenWithoutMaterials()
         {
             ReturningPlayerAtShenxian();

@@ -257,8 +257,8 @@ namespace Game.Tests
             Open("3", "仙石商城");
             Assert.Equal("仙石商城", Menu_().menuNav.Title);
             Assert.Equal(new[] { 0, 1, 2 }, ShopRows().Select(r => r.productIndex));
-            Assert.Equal(new[] { "6仙石", "33仙石", "115仙石" }, ShangCheng.Products.Select(p => p.ProductName));
-            Assert.Equal(6f, ShangCheng.Products[0].ProductPrice);
+            Assert.Equal(new[] { "6仙石", "33仙石", "115仙石" }, ShopRows().Select(r => r.m_NameLabel.text));
+            Assert.Equal(new[] { "6元", "30元", "98元" }, ShopRows().Select(r => r.m_PriceLabel.text));
         }
 
         [Fact]
