@@ -145,8 +145,7 @@ public class AidTable : ListDataTable
 
         /// <summary>
         /// The chosen key decides first. Ties fall back to friends first, then a smaller TimeDiff
-        /// first, then a higher MonsterId. The result is never 0, not even for an item compared
-        /// with itself.
+        /// first, then a higher MonsterId. The result is 0 only when all of these are equal.
         /// </summary>
         public int Compare(Item o1, Item o2)
         {
@@ -224,7 +223,7 @@ public class AidTable : ListDataTable
             {
                 return a1.TimeDiff > a2.TimeDiff ? 1 : -1;
             }
-            return m1.MonsterId > m2.MonsterId ? -1 : 1;
+            return m1.MonsterId == m2.MonsterId ? 0 : (m1.MonsterId > m2.MonsterId ? -1 : 1);
         }
     }
 }
