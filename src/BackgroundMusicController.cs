@@ -130,8 +130,13 @@ public class BackgroundMusicController : MonoBehaviour {
 	
 	static void Change()
 	{
+		bool wasPlaying = controller.m_BackgroundMusic.isPlaying;
 		controller.m_BackgroundMusic.clip = controller.m_ChangeClip;
 		controller.m_ChangeClip = null;
+		if(wasPlaying)
+		{
+			controller.m_BackgroundMusic.Play();
+		}
 		VolumeUpIn(1);
 	}
 	
