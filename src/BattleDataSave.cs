@@ -141,8 +141,8 @@ public class BattleDataSave
             string str = jsonStr.ToString();
             // A record that ends inside a stage has no closing brackets. When the fourth-last
             // character is not the stage closer, the outer "]]" is appended so the string parses
-            // as JSON. An empty record makes this index negative.
-            if (str[str.Length - 4] != ']')
+            // as JSON. A record shorter than four characters is left as it is.
+            if (str.Length >= 4 && str[str.Length - 4] != ']')
             {
                 str += "]]";
             }

@@ -86,12 +86,13 @@ namespace Game.Tests
 
         /// <summary>A player whose beginner guide is over signs in again and goes into the first
         /// sub-stage's battle the way the menus lead: stage, sub-stage, the first helper, 确定, 开始.</summary>
-        void IntoBattle()
+        void IntoBattle(int runtimeFlag = 3)
         {
             NewPlayer();
             HWBeginnerGuide.SetCurrentStep(GuideStep.GuideEnd);
             Restart();
             Quiet(player.Server.Account);
+            player.Server.RuntimeFlag = runtimeFlag;
             Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 6", "click UIMenuTableItem(Clone)", "wait 2",
                "click " + ToBattle + "炎之森/UIMenuTableItem(Clone)", "wait 3", "click UIAidItem(Clone)", "wait 2",
                "click selectButton", "wait 2", "click startBtn", "wait 5");
@@ -330,6 +331,23 @@ namespace Game.Tests
             Assert.DoesNotContain(101, player.Server.Account.ClearedSubstages);
             Do("click m_LeftButton", "wait 3");
             Assert.Equal("MainMenu", Application.loadedLevelName);
+        }
+
+        [Fact]
+        public void GivingUpIsReportedWhenTheServerTakesTheRecordButThePhoneKeepsNone()
+        {
+            IntoBattle((int)RuntimeFlag.SubmitBattleData);
+            foreach (HWMonster m in UnityEngine.Object.FindObjectsOfType(typeof(HWMonster)).Cast<HWMonster>().Where(m => m.monster != null))
+            {
+                m.monster.BattleSkills.Clear();
+            }
+            HWColorBallBoard.BattleDirector.BattleTeam.RecoveryBattleHp(1);
+            for (int turn = 0; turn < 12 && !Commands.Show().Contains("战 斗 失 败"); turn++)
+            {
+                Drag(true);
+            }
+            Do("wait 6", "click m_RightButton", "wait 4");
+            Assert.Null(player.Server.Account.Battle);
         }
 
         [Fact]
