@@ -628,7 +628,8 @@ public class BattleDirector {
 		result.TeamDeltaHp = 0;
 		result.TeamCurrentHp = battleTeam.CurrentHp;
 		result.Skill = battleSkill.Skill;
-		this.enemiesAttackResults.Add (result);
+		if (!test)
+			this.enemiesAttackResults.Add (result);
 		if (skillClass.ClassId == 606) {
 			IList<BattleMonster> receivers = battleTeam.GetMemberWithRandom(2);
 			if (test) {
@@ -2458,11 +2459,17 @@ public class BattleDirector {
 			// it returns 0 instead, since that mode expects a delta.
 			if (leader == null) {
 				Debug.LogError ("GetPointWithLeader:leader is null.");
+				if (effect == SkillEffect.Shield) {
+					return 0;
+				}
 				return originalPoint;
 			}
 			// 受到冰凍的隊長技能無效
 			if (leader.FreezingSkill != null)
 			{
+				if (effect == SkillEffect.Shield) {
+					return 0;
+				}
 				return originalPoint;
 			}
 			if (leader == battleTeam.Aider && !battleTeam.Team.AidFriend)
