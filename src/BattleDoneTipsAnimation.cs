@@ -40,13 +40,13 @@ public class BattleDoneTipsAnimation : MonoBehaviour {
 			gameObject.transform.localScale = Vector3.one * transformScale;
 			if( transformScale > 1.1 )
 			{
-				isRun = false;
+				isRun = del;
 				transformScale = 1;
-				// The negative rate is used only after Dismiss sets isRun again, driving the scale
+				// The negative rate is used once Dismiss has been called, driving the scale
 				// toward zero.
 				deltaScale = -0.2f;
 				gameObject.transform.localScale = Vector3.one;
-				isArrived = true;
+				isArrived = !del;
 			}
 			if( del && transformScale < 0.01 )
 			{
