@@ -225,6 +225,8 @@ public class BattleMenuTool : MonoBehaviour {
 	
 	void Event_Setting()
 	{
+		if( m_CloneNav != null )
+			return;
 		HWTools.PlaySound( ( AudioClip )Resources.Load( "Sounds/click" ) ); 
 		m_CallMethod = GoToSetting;
 		Animation_Operator_Go_Nav( "设置" );
@@ -232,6 +234,8 @@ public class BattleMenuTool : MonoBehaviour {
 	
 	void Event_CheTui()
 	{
+		if( m_CloneNav != null )
+			return;
 		HWTools.PlaySound( ( AudioClip )Resources.Load( "Sounds/click" ) );
 		m_CallMethod = GoToCheTui;
 		Animation_Operator_Go_Nav( "撤退" );
