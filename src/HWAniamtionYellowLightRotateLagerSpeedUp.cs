@@ -26,9 +26,10 @@ public class HWAniamtionYellowLightRotateLagerSpeedUp : MonoBehaviour
 	// Use this for init
     void Start()
     {
-        // Starts itself on Start with six full turns and scale 2000 over 5 seconds and no
-        // callback.
-        StartAnimation(360 * 6, new Vector3(2000, 2000, 1.0f),  5.0f, null);
+        // Unless already started, starts itself on Start with six full turns and scale 2000 over
+        // 5 seconds and no callback.
+        if (!m_Start)
+            StartAnimation(360 * 6, new Vector3(2000, 2000, 1.0f),  5.0f, null);
     }
 
     public void StartAnimation(float maxDgrees, Vector3 maxScale, float duration, VoidFuncPointer method)
