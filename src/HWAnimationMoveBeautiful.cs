@@ -33,6 +33,7 @@ public class HWAnimationMoveBeautiful : HWAnimationMoveBase
     {
         m_PositionA = transform.localPosition;
         m_PositionB = endPositon;
+        m_IsLeft = m_PositionA.x < m_PositionB.x;
         // O shares x with the start and y with the end when going down, or the reverse when going
         // up, so A, O and B form a right angle.
         if (m_PositionA.y > m_PositionB.y)
