@@ -25,8 +25,11 @@ public class HWAnimationShakeDownWithCount : MonoBehaviour {
 	
 	void Start()
 	{
-		// Starts a fixed 6-second shake with no callback as soon as the object becomes active.
-		StartAnimation(100,6,6,null);
+		// Starts a fixed 6-second shake with no callback when the object becomes active, unless StartAnimation was already called.
+		if(!m_Start)
+		{
+			StartAnimation(100,6,6,null);
+		}
 	}
 	
 	/// <summary>
