@@ -52,9 +52,9 @@ public static class HWAnimationTools{
 	public static void MoveBeautiful( GameObject obj , Vector3 endPositon , float duration , VoidFuncPointer method=null )
 	{
 		Vector3 curPos = obj.transform.localPosition ;
-		// This compares signed differences, not distances, so any move where the start is not more
-		// than 2 beyond the target in x or y uses the accelerating move.
-		if ( curPos.x - endPositon.x <= 2 || curPos.y - endPositon.y <= 2 )
+		// A move no more than 2 away from the target in x or in y has no arc to follow and uses the
+		// accelerating move.
+		if ( Mathf.Abs(curPos.x - endPositon.x) <= 2 || Mathf.Abs(curPos.y - endPositon.y) <= 2 )
 		{
 			MoveSpeedUp(obj,endPositon,duration,method);
 		}
