@@ -2738,8 +2738,8 @@ public class HWColorBallBoard : RequestBehaviour
         }
         else
         {
-            // Set to the number of results before launching. Skipped targets are not subtracted,
-            // so a missed target leaves the counter above zero.
+            // Set to the number of results before launching. Skipped targets are subtracted, so
+            // only launched hits are awaited.
             _aoeAttackFlag = ars.Count;
 
             bool found = false;
@@ -2753,6 +2753,7 @@ public class HWColorBallBoard : RequestBehaviour
                     Debug.LogError("Not Found >>> Hero " + ar.Sender.Index + " --> Monster(" + ar.ReceiverDead + ") " + ar.Receiver.Index);
                     Debug.LogError("Not found monster seqid to attack");
                     // 如果不忽略，一但没找到目标，将一异常，导致英雄死于无形之中
+                    _aoeAttackFlag--;
                     continue;
                 }
                 found = true;
@@ -2776,6 +2777,7 @@ public class HWColorBallBoard : RequestBehaviour
             {
                 hero.clearPowers();
                 Debug.LogError("Not found monsterAOE seqid to attack");
+                HWUtil.performMethodAfterDelay(gameObject, "_checkSkillProcessForLeader", null, 0.2f);
                 return;
             }
         }
