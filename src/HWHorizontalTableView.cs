@@ -274,7 +274,7 @@ public class HWHorizontalTableView : MonoBehaviour
 				kickbackright = kickbackright < m_KickBackRightW ? kickbackright : m_KickBackRightW;
 				float kickbackleftw = kickbackright - m_ItemCount * m_ItemWidth;
 				
-				if ( v > kickbackleftw )
+				if ( v < kickbackleftw )
 				{
 					v = kickbackleftw;
 				}
@@ -381,8 +381,8 @@ public class HWHorizontalTableView : MonoBehaviour
 	
 	public void ClearAllVisableItems()
 	{
-		foreach (HWHorizontalTableItem item in m_VisableItems) {
-			RemoveItem(item);
+		for (int i = m_VisableItems.size - 1; i >= 0; --i) {
+			RemoveItem(m_VisableItems[i]);
 		}
 	}
 	

@@ -4,12 +4,17 @@ using System.Collections.Generic;
 /// <summary>
 /// A list over an array. Enumeration walks the slots by index and is not invalidated by changes,
 /// so callers may Add or Remove while a foreach is running (the element after a removed one is
-/// then skipped, as the table views expect).
+/// then skipped).
 /// </summary>
 public class BetterList<T>
 {
     T[] buffer;
     public int size = 0;
+
+    public T this[int i]
+    {
+        get { return buffer[i]; }
+    }
 
     public IEnumerator<T> GetEnumerator()
     {
