@@ -135,7 +135,7 @@ public class HWMenuActivityAnchor : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// If no category has catalogs, SetStageType is never called and the button stays unclickable.
+	/// If no category has catalogs, SetStageType is never called and the button is made clickable again.
 	/// </summary>
 	void OnSafeClick()
 	{
@@ -156,6 +156,7 @@ public class HWMenuActivityAnchor : MonoBehaviour
 					SetStageType(StageType.Activity);
 					mainMenu.SelectZhanchang();
 				}
+				else CanClick(true);
 			}
 				break;
 			case StageType.Activity:
@@ -175,6 +176,7 @@ public class HWMenuActivityAnchor : MonoBehaviour
 					SetStageType(StageType.Normal);
 					mainMenu.SelectZhanchang();
 				}
+				else CanClick(true);
 			}
 				break;
 			case StageType.Advance:
@@ -185,6 +187,7 @@ public class HWMenuActivityAnchor : MonoBehaviour
 					SetStageType(StageType.Normal);
 					mainMenu.SelectZhanchang();
 				}
+				else CanClick(true);
 			}
 				break;
 		}

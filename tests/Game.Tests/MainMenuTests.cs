@@ -2,6 +2,8 @@
 // stand-in: the six tabs, the page stack and the back key, the stage-type toggle, the login notice chain,
 // the new day, the top bar and the beginner guide.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -89,6 +91,22 @@ namespace Game.Tests
             Assert.Contains("label=\"天宫试炼\"", Commands.Show());
             Do("click " + Menu + "/menuNav/menuActiveity", "wait 1");
             Assert.Equal("普通战场", Title());
+
+            // With no activity stages the tap stays on the normal ones, and the button still answers.
+            IList<Item> stages = LoginUser.Instance.StageTable.Items;
+            Item[] activity = stages.Where(c => ((StageCatalog)c).Type == StageType.Activity).ToArray();
+            foreach (Item c in activity)
+            {
+                stages.Remove(c);
+            }
+            Do("click " + Menu + "/menuNav/menuActiveity", "wait 1");
+            Assert.Equal("普通战场", Title());
+            foreach (Item c in activity)
+            {
+                stages.Add(c);
+            }
+            Do("click " + Menu + "/menuNav/menuActiveity", "wait 1");
+            Assert.Equal("活动战场", Title());
         }
 
         [Fact]
