@@ -47,9 +47,9 @@ public class HWNoticeCenter {
 		if (!broadcastStation.ContainsKey (broadcastIdentifier)) {
 			return;
 		}
-		IList<NoticeMethod> methodList = broadcastStation[broadcastIdentifier];
-		// Handlers must not register or log out for this key during a post, since that changes the
-		// list while it is enumerated.
+		IList<NoticeMethod> methodList = new List<NoticeMethod>(broadcastStation[broadcastIdentifier]);
+		// Handlers may register or log out for this key during a post; the copy being enumerated
+		// is unaffected, so such changes apply from the next post.
 		foreach( NoticeMethod method  in methodList )
 		{
 			method(message);
