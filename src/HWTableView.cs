@@ -238,9 +238,9 @@ public class HWTableView : MonoBehaviour {
     //把所有可见item清除
     public void ClearAllVisableItems()
     {
-        foreach (HWTableItem item in m_VisableItems)
+        for (int i = m_VisableItems.size - 1; i >= 0; i--)
         {
-            RemoveItem(item);
+            RemoveItem(m_VisableItems[i]);
         }
     }
 
@@ -326,6 +326,7 @@ public class HWTableView : MonoBehaviour {
             {
                 m_CatchItems.Add(item);
                 m_VisableItems.Remove(item);
+                item.transform.Translate(0, 10000f, 0);
             }
         }
 
