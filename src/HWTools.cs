@@ -177,7 +177,7 @@ public class HWTools {
                 }
 				else
                 {
-					source.loop = false;
+					if (!source.isPlaying) source.loop = false;
                     source.PlayOneShot(clip, volume);
                 }
 				
