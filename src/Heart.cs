@@ -33,7 +33,9 @@ public class Heart {
 	private static Heart instance = new Heart();
 
 	public void AddUpdatable(IUpdatable updatable) {
-		updatables.Add (updatable);
+		lock (updatables) {
+			updatables.Add (updatable);
+		}
 	}
 
 	/// <summary>
@@ -73,8 +75,12 @@ public class Heart {
 		now = DateTime.Now;
 		// j holds the count taken before the loop, so updatables added during a beat wait for the
 		// next beat.
-		for(int i=0, j=updatables.Count; i<j; i++) {
-			IUpdatable u = updatables[i];
+		IUpdatable[] snapshot;
+		lock (updatables) {
+			snapshot = updatables.ToArray();
+		}
+		for(int i=0, j=snapshot.Length; i<j; i++) {
+			IUpdatable u = snapshot[i];
 			u.Beat (now);
 		}
 	}
