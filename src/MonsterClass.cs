@@ -266,11 +266,11 @@ public class MonsterClass
 			Debug.Log("materialsStr " + i + "=" + materialsStr);
 			int targetClassId = int.Parse(enhTargetInfo[1]);
 			string[] materResult = materialsStr.Split(':');
-			// When the material count differs from the candidate count, the whole search returns
-			// null rather than moving on to the next recipe.
+			// When the material count differs from the candidate count, this recipe is skipped
+			// and the search moves on to the next recipe.
 			if(materResult.Length != nowMonsters.Count)
 			{
-				return null;
+				continue;
 			}
 			for(int j = 0; j < materResult.Length; j++)
 			{
