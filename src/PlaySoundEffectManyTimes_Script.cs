@@ -46,7 +46,8 @@ public class PlaySoundEffectManyTimes_Script : MonoBehaviour
                 m_Index++;
 
                 
-                m_AudioSouce.PlayOneShot(m_Clip, 1f);
+                if (m_Index <= m_Count)
+                    m_AudioSouce.PlayOneShot(m_Clip, 1f);
             }
             if (m_Index > m_Count)
             {
