@@ -270,7 +270,7 @@ public class SkillClass {
 			return myPoint;
 		} else if ((SkillPointType.SelfDpPercent & pointType) > 0) {
 			isLeaderEffective = isLeader;
-			if (originalPoint != sender.TotalDp) {
+			if (sender != null && originalPoint != sender.TotalDp) {
 			}
 			// Integer percent with truncation: originalPoint 250 at point 150 gives 375, and 7 at
 			// 10 gives 0.
@@ -285,14 +285,14 @@ public class SkillClass {
 			}
 			return myPoint;
 		} else if ((SkillPointType.SelfRpPercent & pointType) > 0) {
-			if (originalPoint != sender.TotalRp) {
+			if (sender != null && originalPoint != sender.TotalRp) {
 			}
 			myPoint = (originalPoint * point) / 100;
 			Debug.Log("GetPoint:0.5");
 			isLeaderEffective = isLeader;
 			return myPoint;
 		} else if ((pointType == SkillPointType.SelfHpPercent)) {
-			if (myPoint != sender.CurrentHp) {
+			if (sender != null && myPoint != sender.CurrentHp) {
 			}
 			myPoint = (originalPoint * point) / 100;
 			isLeaderEffective = isLeader;
@@ -316,7 +316,7 @@ public class SkillClass {
 			isLeaderEffective = isLeader;
 			return myPoint;
 		} else if (pointType == SkillPointType.EnemyDpPercent) {
-			if (originalPoint != sender.TotalDp) {
+			if (sender != null && originalPoint != sender.TotalDp) {
 			}
 			myPoint = (originalPoint * point) / 100;
 			isLeaderEffective = isLeader;
