@@ -164,6 +164,7 @@ public class UIComposite : RequestBehaviour
         // Delayed calls are components on this object. Destroying them cancels any callback that
         // has not run yet.
         HWAniamtionDelayTimeToCall[] tmpCalls = GetComponents<HWAniamtionDelayTimeToCall>();
+        clickToGoOn = false;
 
         if (tmpCalls != null)
         {
