@@ -19,7 +19,7 @@ public class UIHeadTableItem : HWTableItem {
 			if(index > monstersCount){
 				// Cells past the monsters show an empty slot up to the bag size and nothing beyond
 				// it; the extra remove cell counts toward the size.
-				bool remove = hasRemove ? (index + 1 > LoginUser.Instance.BagSize) : index > LoginUser.Instance.BagSize;
+				bool remove = hasRemove ? (index + 1 > LoginUser.Instance.BagSize) : index >= LoginUser.Instance.BagSize;
 				if(remove){
 					m_SingleHead[i].SetNothing();
 				}else{
