@@ -337,7 +337,7 @@ public class UIMonsterHead : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
 	{
-		if ( null != CurMonster )
+		if ( null != CurMonster && ( null == CurMonster.MonsterClass || 0 != CurMonster.MonsterClass.MainEp ) )
 			headBackground.alpha = MainMenu.HeadBgFlareAlpha;
 	}
 	
