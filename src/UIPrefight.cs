@@ -83,10 +83,10 @@ public class UIPrefight : RequestBehaviour {
             {
                 HWBeginnerGuide.Next();
                 UIShelterTools.ShowShelterWithStep(HWBeginnerGuide.GetCurrentStep());
+                // The shelter stays on the start button while the guide moves past the Prefight
+                // step, which nothing else advances.
+                HWBeginnerGuide.Next();
             }
-            // This second Next() runs for every unfinished guide step, including after the advance
-            // above, so a matching step moves forward two steps here.
-            HWBeginnerGuide.Next();
         }
 	}
 
