@@ -161,6 +161,11 @@ public class UIRegisterStepFour : RequestBehaviour
         if (response is RegisterResponse)
         {
             RegisterResponse rr = (RegisterResponse)response;
+            if (rr.AccessToken == null)
+            {
+                Debug.Log("Register failed: no access token in response");
+                return;
+            }
             LoginUser.Register(rr.UserId, rr.AccessToken);
             LoginUser.Instance = null;
             Application.LoadLevel("ConnectServer");

@@ -117,6 +117,14 @@ namespace Game.Tests
             Assert.Equal("Start", Application.loadedLevelName);
             Do("click HWShowNoticeWindow(Clone)/m_LeftButton", "wait 3");
             Assert.Equal("Register", Application.loadedLevelName);
+
+            // A refused registration saves no user, and its retry registers.
+            player.Server.FailNext("/user/register", (int)RetCode.OpenSoon);
+            Do("click " + Register + "/waterEP", "wait 1", "send " + Register + "/选择属性 OnSubmit", "wait 3");
+            Assert.False(PlayerPrefs.HasKey("USER_ID_KEY"));
+            Assert.Equal("Register", Application.loadedLevelName);
+            Do("click HWShowNoticeWindow(Clone)/m_LeftButton", "wait 6");
+            Assert.Equal("MainMenu", Application.loadedLevelName);
         }
 
         [Fact]
