@@ -27,9 +27,8 @@ public static class WeiBoShare {
 	/// <param name="text">发送的文字</param>
 	/// <param name="bindType">要求使用的微博类型</param>
 	public static void FirstShare(string text, UserBindType bindType) {
-		// On other platforms nothing happens; on iPhone the Android JNI calls below are still
-		// attempted.
-		if(Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer) {
+		// On platforms other than Android nothing happens, since the calls below use Android JNI.
+		if(Application.platform != RuntimePlatform.Android) {
 			return ;
 		}
 		string filePath = Game.UnitiveFolder.OfflineDocumentsAbsolutePathWithRelativelyPath("firstImage.png");
