@@ -291,8 +291,7 @@ public class Bag : ListDataTable
 	
 	/// <summary>
 	/// Team members always come first, in team slot order; then the chosen key; then class id
-	/// ascending, rank descending, id descending. It never returns 0, so equal-keyed monsters still
-	/// get a fixed order.
+	/// ascending, rank descending, id descending. Only the same monster gives 0.
 	/// </summary>
 	class MonsterComparer : IComparer<Item>
 	{
@@ -323,7 +322,7 @@ public class Bag : ListDataTable
 			
 			if(isTeamMember1 && isTeamMember2)
 			{
-				return (teamIndex1 < teamIndex2 ? -1 : 1);
+				return teamIndex1 == teamIndex2 ? 0 : (teamIndex1 < teamIndex2 ? -1 : 1);
 			}
 			
 			switch(monsterOrder) {
@@ -382,7 +381,7 @@ public class Bag : ListDataTable
 				return monster1.Rank > monster2.Rank ? -1 : 1;
 			}
 			
-			return monster1.MonsterId > monster2.MonsterId ? -1 : 1;
+			return monster1.MonsterId == monster2.MonsterId ? 0 : (monster1.MonsterId > monster2.MonsterId ? -1 : 1);
 			
 		}
 	

@@ -129,7 +129,7 @@ public class FriendsTable : ListDataTable
 	}
 	
 	/// <summary>
-	/// Sorts on the leader monster; falls back to leader id descending and never returns 0. Login
+	/// Sorts on the leader monster; falls back to leader id descending, 0 for the same id. Login
 	/// puts the smallest time difference first; rank is only used for orders without their own
 	/// case.
 	/// </summary>
@@ -207,7 +207,7 @@ public class FriendsTable : ListDataTable
 			}
 			
 			
-			return monster1.MonsterId > monster2.MonsterId ? -1 : 1;
+			return monster1.MonsterId == monster2.MonsterId ? 0 : (monster1.MonsterId > monster2.MonsterId ? -1 : 1);
 			
 		}
 	

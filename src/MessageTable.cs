@@ -221,9 +221,8 @@ public class MessageTable : ListDataTable {
                 }
                 break;
             }
-            // Ties fall back to higher monster id first; this never returns 0, so equal ids still
-            // get an order.
-            return (mon1.MonsterId > mon2.MonsterId) ? -1 : 1;
+            // Ties fall back to higher monster id first; equal ids give 0.
+            return mon1.MonsterId == mon2.MonsterId ? 0 : ((mon1.MonsterId > mon2.MonsterId) ? -1 : 1);
         }
     }
 }
