@@ -458,9 +458,10 @@ public class HWHorizontalTableView : MonoBehaviour
 					maxIndex = itemIndex;
 				}
 			} else {
-				// Items leaving the band are moved to the cache but keep their position.
+				// Items leaving the band are moved to the cache and out of view.
 				m_CatchItems.Add(item);
 				m_VisableItems.Remove(item);
+				item.transform.Translate(-10000, 0, 0);
 			}
 		}
 		

@@ -51,6 +51,9 @@ public static class WeiBoShare {
 	}
 
 	public static void PostImageAndText(string text, string imageName) {
+		if(Application.platform != RuntimePlatform.Android) {
+			return ;
+		}
 		LoginUser loginUser = LoginUser.Instance;
 		string filePath = Game.UnitiveFolder.OfflineDocumentsAbsolutePathWithRelativelyPath(imageName);
 		// The screenshot is saved to filePath before the activity is asked to post that file.
