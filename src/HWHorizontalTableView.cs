@@ -274,7 +274,7 @@ public class HWHorizontalTableView : MonoBehaviour
 				kickbackright = kickbackright < m_KickBackRightW ? kickbackright : m_KickBackRightW;
 				float kickbackleftw = kickbackright - m_ItemCount * m_ItemWidth;
 				
-				if ( v > kickbackleftw )
+				if ( v < kickbackleftw )
 				{
 					v = kickbackleftw;
 				}
@@ -381,8 +381,8 @@ public class HWHorizontalTableView : MonoBehaviour
 	
 	public void ClearAllVisableItems()
 	{
-		foreach (HWHorizontalTableItem item in m_VisableItems) {
-			RemoveItem(item);
+		for (int i = m_VisableItems.size - 1; i >= 0; --i) {
+			RemoveItem(m_VisableItems[i]);
 		}
 	}
 	
@@ -458,9 +458,10 @@ public class HWHorizontalTableView : MonoBehaviour
 					maxIndex = itemIndex;
 				}
 			} else {
-				// Items leaving the band are moved to the cache but keep their position.
+				// Items leaving the band are moved to the cache and out of view.
 				m_CatchItems.Add(item);
 				m_VisableItems.Remove(item);
+				item.transform.Translate(-10000, 0, 0);
 			}
 		}
 		
