@@ -86,13 +86,13 @@ namespace Game.Tests
 
         /// <summary>A player whose beginner guide is over signs in again and goes into the first
         /// sub-stage's battle the way the menus lead: stage, sub-stage, the first helper, 确定, 开始.</summary>
-        void IntoBattle(int runtimeFlag = 3)
+        void IntoBattle(RuntimeFlag runtimeFlag = RuntimeFlag.SaveBattleData | RuntimeFlag.SubmitBattleData)
         {
             NewPlayer();
             HWBeginnerGuide.SetCurrentStep(GuideStep.GuideEnd);
             Restart();
             Quiet(player.Server.Account);
-            player.Server.RuntimeFlag = runtimeFlag;
+            player.Server.RuntimeFlag = (int)runtimeFlag;
             Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 6", "click UIMenuTableItem(Clone)", "wait 2",
                "click " + ToBattle + "炎之森/UIMenuTableItem(Clone)", "wait 3", "click UIAidItem(Clone)", "wait 2",
                "click selectButton", "wait 2", "click startBtn", "wait 5");
@@ -336,7 +336,7 @@ namespace Game.Tests
         [Fact]
         public void GivingUpIsReportedWhenTheServerTakesTheRecordButThePhoneKeepsNone()
         {
-            IntoBattle((int)RuntimeFlag.SubmitBattleData);
+            IntoBattle(RuntimeFlag.SubmitBattleData);
             foreach (HWMonster m in UnityEngine.Object.FindObjectsOfType(typeof(HWMonster)).Cast<HWMonster>().Where(m => m.monster != null))
             {
                 m.monster.BattleSkills.Clear();
