@@ -82,7 +82,7 @@ namespace Game.Tests
             return finish;
         }
 
-        const string ToBattle = "UI Root/Camera/MainMenu/";
+        const string Menu = "UI Root/Camera/MainMenu";
 
         /// <summary>A player whose beginner guide is over signs in again and goes into the first
         /// sub-stage's battle the way the menus lead: stage, sub-stage, the first helper, 确定, 开始.</summary>
@@ -94,7 +94,7 @@ namespace Game.Tests
             Quiet(player.Server.Account);
             player.Server.RuntimeFlag = (int)runtimeFlag;
             Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 6", "click UIMenuTableItem(Clone)", "wait 2",
-               "click " + ToBattle + "炎之森/UIMenuTableItem(Clone)", "wait 3", "click UIAidItem(Clone)", "wait 2",
+               "click " + Menu + "/炎之森/UIMenuTableItem(Clone)", "wait 3", "click UIAidItem(Clone)", "wait 2",
                "click selectButton", "wait 2", "click startBtn", "wait 5");
             Assert.Equal("BattlePlay", Application.loadedLevelName);
         }
@@ -114,7 +114,7 @@ namespace Game.Tests
         }
 
         /// <summary>The orbs the team attacks or heals with: its members' fire and water, and peach.</summary>
-        static readonly int[] Useful = { 1, 4, 32 };
+        static readonly int[] Useful = { (int)ElementProperty.Fire, (int)ElementProperty.Water, (int)ElementProperty.Peach };
 
         static bool Lines(int[,] g, int[] wanted = null)
         {
@@ -430,7 +430,7 @@ namespace Game.Tests
         {
             NewPlayer();
             GuideToTheBattleList();
-            Do("click UIMenuTableItem(Clone)", "wait 2", "click " + ToBattle + "炎之森/UIMenuTableItem(Clone)", "wait 3",
+            Do("click UIMenuTableItem(Clone)", "wait 2", "click " + Menu + "/炎之森/UIMenuTableItem(Clone)", "wait 3",
                "click UIAidItem(Clone)", "wait 2", "click selectButton", "wait 2", "click startBtn", "wait 5");
             Assert.Equal(GuideStep.LearnFight_MoveBall_Money, HWBeginnerGuide.GetCurrentStep());
             Assert.Contains("欢迎来到战场", Commands.Show());
@@ -468,7 +468,7 @@ namespace Game.Tests
         {
             NewPlayer();
             GuideToTheBattleList();
-            Do("click UIMenuTableItem(Clone)", "wait 2", "click " + ToBattle + "炎之森/UIMenuTableItem(Clone)", "wait 3",
+            Do("click UIMenuTableItem(Clone)", "wait 2", "click " + Menu + "/炎之森/UIMenuTableItem(Clone)", "wait 3",
                "click UIAidItem(Clone)", "wait 2", "click selectButton", "wait 2");
             HWBeginnerGuide.SetCurrentStep(GuideStep.LearnSkill_MoveBall_UseSkill);
             Do("click startBtn", "wait 5");

@@ -130,7 +130,7 @@ namespace Game.Tests
             return "touch " + (57 + 105 * cell.Item2) + " " + (52 + 105 * cell.Item1);
         }
 
-        // ---- 1. stage and sub-stage ----
+        // ---- stage and sub-stage ----
 
         [Fact]
         public void StageRowListsItsSubStagesWithCostAndTurns()
@@ -160,7 +160,7 @@ namespace Game.Tests
             Assert.Contains("label=\"体力值上限不够。\"", Commands.Show());
         }
 
-        // ---- 2. helper ----
+        // ---- helper ----
 
         [Fact]
         public void HelperListShowsFriendsAndStrangersSortsAndLeadsThroughTheBriefToPrefight()
@@ -183,7 +183,7 @@ namespace Game.Tests
             Assert.NotNull(GameObject.Find(Menu + "/prefightPanel"));
         }
 
-        // ---- 3. prefight ----
+        // ---- prefight ----
 
         [Fact]
         public void PrefightStartPreparesTheBattleSpendsStaminaAndLoadsTheBoard()
@@ -216,7 +216,7 @@ namespace Game.Tests
             Assert.Equal(1, player.Server.Account.CurrentTeam);
         }
 
-        // ---- 4. the board starts ----
+        // ---- the board starts ----
 
         [Fact]
         public void BoardStartsWithThirtyOrbsNoLineOfThreeHeroesMonstersAndTheFirstWave()
@@ -227,12 +227,12 @@ namespace Game.Tests
             Assert.Equal(5, balls.Length);
             Assert.All(balls, row => Assert.Equal(6, row.Length));
             ElementProperty At(int r, int c) => balls[r][c].GetComponent<HWColorBall>().getBallType();
-            for (int r = 0; r < 5; r++)
+            for (int r = 0; r < HWConstant.row; r++)
             {
-                for (int c = 0; c < 6; c++)
+                for (int c = 0; c < HWConstant.col; c++)
                 {
-                    Assert.False(c < 4 && At(r, c) == At(r, c + 1) && At(r, c) == At(r, c + 2));
-                    Assert.False(r < 3 && At(r, c) == At(r + 1, c) && At(r, c) == At(r + 2, c));
+                    Assert.False(c < HWConstant.col - 2 && At(r, c) == At(r, c + 1) && At(r, c) == At(r, c + 2));
+                    Assert.False(r < HWConstant.row - 2 && At(r, c) == At(r + 1, c) && At(r, c) == At(r + 2, c));
                 }
             }
             // The starter and the helper.
@@ -245,7 +245,7 @@ namespace Game.Tests
             Assert.Equal("战斗 1 / 2", B.battleInfoLabel.text);
         }
 
-        // ---- 5. drag ----
+        // ---- drag ----
 
         [Fact]
         public void DraggedOrbSwapsAlongItsPathAndLinesOfThreeVanishCountedAsCombos()
@@ -283,7 +283,7 @@ namespace Game.Tests
             Assert.True(Monster(0).monster.CurrentHp < Monster(0).monster.MaxHp);
         }
 
-        // ---- 6. attack and heal ----
+        // ---- attack and heal ----
 
         [Fact]
         public void HeroesOfAClearedColourAttackAndPeachesHeal()
@@ -305,7 +305,7 @@ namespace Game.Tests
             Assert.True(team.CurrentHp > team.MaxHp / 2);
         }
 
-        // ---- 7. aim ----
+        // ---- aim ----
 
         [Fact]
         public void TappedMonsterIsMarkedAndTakesTheNextAttacks()
@@ -333,7 +333,7 @@ namespace Game.Tests
             Assert.True(right.monster.CurrentHp < right.monster.MaxHp);
         }
 
-        // ---- 8. hero info and skills ----
+        // ---- hero info and skills ----
 
         [Fact]
         public void PressedHeroShowsItsInfoAndAReadySkillIsCastAfterTheConfirm()
@@ -374,7 +374,7 @@ namespace Game.Tests
             Assert.True(enemy.CurrentHp < enemy.MaxHp);
         }
 
-        // ---- 9. leader and helper bonuses ----
+        // ---- leader and helper bonuses ----
 
         [Fact]
         public void LeaderSkillsRaiseMaxHpAndMoveTimeAtTheStart()
@@ -413,7 +413,7 @@ namespace Game.Tests
             Assert.True(helper.currentPower > 0);
         }
 
-        // ---- 10. the monsters' turn ----
+        // ---- the monsters' turn ----
 
         [Fact]
         public void MonsterCountsDownAndAttacksTheTeamAtZero()
@@ -434,7 +434,7 @@ namespace Game.Tests
             Assert.Equal(monster.monster.CurrentCd.ToString(), monster.roundNumLabel.text);
         }
 
-        // ---- 11. waves ----
+        // ---- waves ----
 
         [Fact]
         public void ClearedWaveDropsItsGourdAndTheLastWaveComes()

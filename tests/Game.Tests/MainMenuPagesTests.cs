@@ -15,10 +15,10 @@ namespace Game.Tests
         const string Menu = "UI Root/Camera/MainMenu";
 
         /// <summary>A registered player signs in again and opens a tab (after the battle tab, the guide's first step).</summary>
-        void SignedIn(int tab, Action<GameServer.Account> account = null)
+        void SignedIn(int tab, Action<GameServer.Account> change = null)
         {
             RegisterNewPlayer();
-            StartAgain(account);
+            StartAgain(change);
             // The beginner guide goes on (开始, 好的), so the login notices wait.
             Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 5", "click " + TwoButtons + "/m_LeftButton", "wait 1",
                "click HWShowNoticeWindow(Clone)/m_LeftButton", "wait 1", "click " + Menu + "/bottomPanel/items0", "wait 1");

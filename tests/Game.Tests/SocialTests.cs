@@ -17,11 +17,11 @@ namespace Game.Tests
         const string Notice = "HWShowNoticeWindow(Clone)";
 
         /// <summary>Registers a player, ends the guide, and signs in again with the account as the test sets it.</summary>
-        void SignIn(Action<Account> account = null)
+        void SignIn(Action<Account> change = null)
         {
             RegisterNewPlayer();
             HWBeginnerGuide.SetCurrentStep(GuideStep.GuideEnd);
-            StartAgain(account);
+            StartAgain(change);
             Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 5");
         }
 
@@ -69,7 +69,7 @@ namespace Game.Tests
             Open("4", "我的好友");
             Assert.Contains("m_Content [UILabel] label=\"您还没有添加任何好友。\"", Screen());
             Do("click " + Notice + "/m_LeftButton", "wait 1");
-            Assert.Equal("好友", Menu_().menuNav.Title);
+            Assert.Equal("好友", MainMenu.Shared.menuNav.Title);
         }
 
         [Fact]
@@ -95,7 +95,7 @@ namespace Game.Tests
 
             TapRow<UIUserItem>("userName", "星辰");
             Do("wait 1", "click " + Menu + "/我的好友/showDetailBtn", "wait 2");
-            Assert.Equal(13, Menu_().detailPanel.GetComponent<UIDetail>().CurMonster.MonsterClass.ClassId);
+            Assert.Equal(13, MainMenu.Shared.detailPanel.GetComponent<UIDetail>().CurMonster.MonsterClass.ClassId);
         }
 
         [Fact]
@@ -103,7 +103,7 @@ namespace Game.Tests
         {
             SignIn(Quiet);
             Open("4", "搜索好友");
-            UISearchPanel search = Menu_().searchPanel;
+            UISearchPanel search = MainMenu.Shared.searchPanel;
             Do("type " + Menu + "/searchPanel/searchUserIdInput 00000100", "wait 1");
             Assert.False(search.searchBtn.GetComponent<BoxCollider>().enabled);
             Do("type " + Menu + "/searchPanel/searchUserIdInput 000001003", "wait 1", "click " + Menu + "/searchPanel/searchBtn", "wait 2");
@@ -113,7 +113,7 @@ namespace Game.Tests
             Assert.Contains("m_Content [UILabel] label=\"已成功发送好友请求。\"", Screen());
             Assert.Contains(1003, player.Server.Account.Friends);
             Do("click " + Notice + "/m_LeftButton", "wait 2");
-            Assert.Equal("好友", Menu_().menuNav.Title);
+            Assert.Equal("好友", MainMenu.Shared.menuNav.Title);
 
             Open("4", "搜索好友");
             Do("type " + Menu + "/searchPanel/searchUserIdInput 000009999", "wait 1", "click " + Menu + "/searchPanel/searchBtn", "wait 2");
@@ -146,7 +146,7 @@ namespace Game.Tests
         {
             SignIn(a => a.Gifts.Clear());
             Assert.Contains("m_Content [UILabel] label=\"你的邮箱中有3条未阅读的消息，请查看。\"", Screen());
-            Assert.Equal(3, Menu_().bottomPanel.items[4].badge.BadgeNum);
+            Assert.Equal(3, MainMenu.Shared.bottomPanel.items[4].badge.BadgeNum);
             Do("click " + Notice + "/m_LeftButton", "wait 2");
             string screen = Screen();
             Assert.Contains("infoLabel [UILabel] label=\"欢迎\"", screen);
@@ -161,7 +161,7 @@ namespace Game.Tests
             Open("4", "邮件/好友请求");
             Assert.Contains("m_Content [UILabel] label=\"您的收件箱是空的。\"", Screen());
             Do("click " + Notice + "/m_LeftButton", "wait 1");
-            Assert.Equal("好友", Menu_().menuNav.Title);
+            Assert.Equal("好友", MainMenu.Shared.menuNav.Title);
         }
 
         [Fact]
@@ -192,7 +192,7 @@ namespace Game.Tests
             Assert.Contains("contentLabel [UILabel] label=\"欢迎加入，送上5个仙石。\"", screen);
             Assert.Contains("goldLabel [UILabel] label=\"15\"", screen);
             Assert.Equal(2, LoginUser.Instance.MessageNum);
-            Assert.False(Menu_().msgPanel.replyBtn.Enable);
+            Assert.False(MainMenu.Shared.msgPanel.replyBtn.Enable);
         }
 
         [Fact]
@@ -207,7 +207,7 @@ namespace Game.Tests
             Assert.Equal(1001, sent.ToUserId);
             Assert.Equal("好的，明天见", sent.Content);
             Assert.Equal(1, player.Server.LastForm("/mail/send").Int("r_mail_id"));
-            Assert.Same(Menu_().messagePanel.gameObject, Menu_().mStack.Last());
+            Assert.Same(MainMenu.Shared.messagePanel.gameObject, MainMenu.Shared.mStack.Last());
 
             TapInRow("小火", "readBtn");
             Do("wait 2", "click " + Menu + "/小火/deleteBtn", "wait 1");
@@ -215,7 +215,7 @@ namespace Game.Tests
             Do("click " + Menu + "/小火/ConfirmPanel(Clone)/confirmBtn", "wait 2");
             Assert.DoesNotContain(player.Server.Account.Mails, m => m.FromUserId == 1001);
             Assert.DoesNotContain("label=\"明天一起去炎之森吧！\"", Screen());
-            Assert.Same(Menu_().messagePanel.gameObject, Menu_().mStack.Last());
+            Assert.Same(MainMenu.Shared.messagePanel.gameObject, MainMenu.Shared.mStack.Last());
         }
 
         [Fact]
@@ -240,7 +240,7 @@ namespace Game.Tests
             Do("wait 2", "touch 0 0", "press " + Menu + "/好礼相送/stoveTop", "touch 0 100", "release", "wait 8",
                "click " + Menu + "/好礼相送", "wait 6", "click ShowMonster(Clone)", "wait 2", "click ShowMonsterDetail(Clone)", "wait 2");
             Assert.Single(LoginUser.Instance.Bag.GetMonstersByClassId(15));
-            Assert.Equal("好友", Menu_().menuNav.Title);
+            Assert.Equal("好友", MainMenu.Shared.menuNav.Title);
             Assert.DoesNotContain("label=\"赠送礼物\"", Screen());
         }
 
@@ -255,7 +255,7 @@ namespace Game.Tests
         {
             SignIn(a => { Quiet(a); player.Server.Catalogue.AppleAppStoreOpen = 1; });
             Open("3", "仙石商城");
-            Assert.Equal("仙石商城", Menu_().menuNav.Title);
+            Assert.Equal("仙石商城", MainMenu.Shared.menuNav.Title);
             Assert.Equal(new[] { 0, 1, 2 }, ShopRows().Select(r => r.productIndex));
             Assert.Equal(new[] { "6仙石", "33仙石", "115仙石" }, ShopRows().Select(r => r.m_NameLabel.text));
             Assert.Equal(new[] { "6元", "30元", "98元" }, ShopRows().Select(r => r.m_PriceLabel.text));
@@ -275,7 +275,7 @@ namespace Game.Tests
             Do("click HWShowNoticeWindowTwoButtonSmall(Clone)/m_LeftButton", "wait 1");
             // Not the battle's shop, which would wait for the products again.
             Assert.DoesNotContain("label=\"正在获取商城信息...\"", Screen());
-            Assert.Equal("商城", Menu_().menuNav.Title);
+            Assert.Equal("商城", MainMenu.Shared.menuNav.Title);
         }
 
         [Fact]
@@ -326,7 +326,7 @@ namespace Game.Tests
             Assert.Equal(100, LoginUser.Instance.AidPoint);
             Assert.Single(LoginUser.Instance.Bag.GetMonstersByClassId(3));
             Assert.Single(LoginUser.Instance.Bag.GetMonstersByClassId(7));
-            Assert.Equal("求仙", Menu_().menuNav.Title);
+            Assert.Equal("求仙", MainMenu.Shared.menuNav.Title);
         }
 
         [Fact]
@@ -345,12 +345,7 @@ namespace Game.Tests
             Open("2", "仙石求仙");
             Assert.Contains("label=\"前往商城\"", Screen());
             Do("click HWShowNoticeWindowTwoButtonSmall(Clone)/m_LeftButton", "wait 2");
-            Assert.Equal("仙石商城", Menu_().menuNav.Title);
-        }
-
-        static MainMenu Menu_()
-        {
-            return MainMenu.Shared;
+            Assert.Equal("仙石商城", MainMenu.Shared.menuNav.Title);
         }
 
         [Fact]
@@ -369,7 +364,7 @@ namespace Game.Tests
             Assert.Single(LoginUser.Instance.Bag.GetMonstersByClassId(15));
             Do("click ShowMonster(Clone)", "wait 2", "click ShowMonsterDetail(Clone)", "wait 2");
             Assert.Null(LoginUser.Instance.GiftItem);
-            Assert.Equal("普通战场", Menu_().menuNav.Title);
+            Assert.Equal("普通战场", MainMenu.Shared.menuNav.Title);
         }
     }
 }
