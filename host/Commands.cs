@@ -11,7 +11,7 @@ namespace Host
     {
         static GameObject pressed;
 
-        /// <summary>Runs one command line and returns what it prints; false from quit.</summary>
+        /// <summary>Runs one command line, writing what it prints to output; false after quit.</summary>
         public static bool Run(string line, TextWriter output)
         {
             string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);

@@ -1389,7 +1389,7 @@ namespace GameServer
         private Dictionary<string, object> MailDict(Account a, Mail m)
         {
             PlayerInfo p = Catalogue.Player(m.FromUserId);
-            Dictionary<string, object> d = new Dictionary<string, object>
+            return new Dictionary<string, object>
             {
                 ["mail_id"] = m.MailId,
                 ["f_user_id"] = m.FromUserId,
@@ -1406,7 +1406,6 @@ namespace GameServer
                 ["content"] = m.Content,
                 ["status"] = m.Read ? 0 : 1,
             };
-            return d;
         }
 
         private List<object> ProductList()

@@ -385,13 +385,13 @@ namespace UnityEngine
                 {
                     return listed;
                 }
-                Component on = listed.GetComponent(type);
-                if (on == null && !type.IsAbstract)
+                Component component = listed.GetComponent(type);
+                if (component == null && !type.IsAbstract)
                 {
-                    on = listed.AddComponent(type);
-                    FillComponent(on, arrayLengths, chain, root);
+                    component = listed.AddComponent(type);
+                    FillComponent(component, arrayLengths, chain, root);
                 }
-                return on;
+                return component;
             }
             if (reuse && typeof(MonoBehaviour).IsAssignableFrom(type) && IsGameType(type) && !ownedOnly.Contains(type))
             {

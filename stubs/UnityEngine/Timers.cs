@@ -77,12 +77,12 @@ namespace System.Timers
         /// <summary>Counts a frame's game time off every running timer and raises those that are due.</summary>
         internal static void Advance(float seconds)
         {
-            Timer[] now;
+            Timer[] timers;
             lock (running)
             {
-                now = running.ToArray();
+                timers = running.ToArray();
             }
-            foreach (Timer t in now)
+            foreach (Timer t in timers)
             {
                 if (!t.enabled)
                 {
