@@ -311,7 +311,7 @@ public class BattleTeam {
 		}
 	}
 
-	public int Rpxx {
+	public int RpWithAid {
 		get {
 			return team.RpWithAid;
 		}

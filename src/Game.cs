@@ -30,11 +30,11 @@ static public class Game
     {
         static public void CreatOfflineDocomentsFolder()
         {
-            string temp1 = Application.persistentDataPath + "/offlineFolder";
-            if (!Directory.Exists(temp1))
+            string offlineFolderPath = Application.persistentDataPath + "/offlineFolder";
+            if (!Directory.Exists(offlineFolderPath))
             {
                 //不存在该文档，创建文档。
-                Directory.CreateDirectory(temp1);
+                Directory.CreateDirectory(offlineFolderPath);
             }
         }
         static public string OfflineDocumentsAbsolutePathWithRelativelyPath(string relativelyPath)

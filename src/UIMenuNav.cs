@@ -69,12 +69,12 @@ public class UIMenuNav : MonoBehaviour
     /// </summary>
     void StartJump() {
 		activeityIsShow = true;
-		Vector3 y = new Vector3( 320, 325, 0f);
+		Vector3 restPosition = new Vector3( 320, 325, 0f);
 		TweenPosition tp = menuActiveity.GetComponent<TweenPosition>();
 		if (tp != null)
 			tp.enabled = false;
 		// Exact float compare; the loop only works while the anchor sits at y 325 or 321.
-		if (menuActiveity.transform.localPosition.y == y.y) {
+		if (menuActiveity.transform.localPosition.y == restPosition.y) {
 			tp = TweenPosition.Begin(menuActiveity.gameObject, 0.2f, menuActiveity.transform.localPosition - new Vector3(0f, 4f, 0f));
 			tp.delay = 0;
 		} else {
