@@ -876,7 +876,7 @@ public class HWColorBallBoard : RequestBehaviour
     }
 
     // 所有球消失到背景中
-    private void _fuckBalls(string callbackFunc)
+    private void _fadeOutAllBalls(string callbackFunc)
     {
         // Only the last ball's fade carries callbackFunc, so the callback fires once, after the
         // final tween.
@@ -906,7 +906,7 @@ public class HWColorBallBoard : RequestBehaviour
 
     private void _showGameOver()
     {
-        _fuckBalls("_doShowGameOver");  //invoke after a ... sec
+        _fadeOutAllBalls("_doShowGameOver");  //invoke after a ... sec
         _setDownAllHero();              //down all hero, then tell them back...    
     }
 
@@ -2291,7 +2291,7 @@ public class HWColorBallBoard : RequestBehaviour
                 HWMonster hwMonster = monsterPanel.GetComponent<HWMonster>();
                 if (hwMonster.monster.DropCoin > 0)
                 {
-                    _addBattleCoin((int)hwMonster.monster.DropCoin);
+                    _addBattleCoin(hwMonster.monster.DropCoin);
 
                     UIPanel particleDropCoinPanel = (UIPanel)Object.Instantiate(particleDropCoin);
                     particleDropCoinPanel.transform.parent = transform;
