@@ -35,7 +35,7 @@ public static class HWConstant {
 	/// <summary>
 	/// Power ball sprite edge length, smaller than the 105 board ball edge.
 	/// </summary>
-	public static float powerBallSize = (float)72;
+	public static float powerBallSize = 72f;
 	
 	public static float downDropDuration = 0.3f;
 	public static float nearBallsAlphaDuration = 0.5f;

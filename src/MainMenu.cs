@@ -1109,9 +1109,9 @@ public class MainMenu : RequestBehaviour
     }
 
     private void StartShareGiftRequest() {
-        // A BindType of 0 is treated as not bound, so sharing is refused and the player is told
+        // A BindType of None is treated as not bound, so sharing is refused and the player is told
         // how to bind an account.
-        if ((int)LoginUser.Instance.BindType == 0) {
+        if (LoginUser.Instance.BindType == UserBindType.None) {
             // 提示用户绑定平台微博
             HWNoticeWindowTool.ShowNotice("分享提示",
                                           "     您还没有[79EA00]绑定微博帐号[-]。\n\n" +

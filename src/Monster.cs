@@ -228,8 +228,8 @@ public class Monster : Item, ICloneable {
         int ep = 0;
         for (int i = 0, len = materials.Length; i < len; i++) {
             Monster material = materials[i];
-            // Materials whose class element is 0 give no exp.
-            if (material == null || (int)material.monsterClass.Ep == 0)
+            // Materials whose class element is Unknow give no exp.
+            if (material == null || material.monsterClass.Ep == ElementProperty.Unknow)
                 continue;
 
             Debug.Log(monsterClass.MainEp + "," + material.monsterClass.MainEp);
@@ -613,7 +613,7 @@ public class Monster : Item, ICloneable {
     public void AddPlus(Monster[] monsters) {
         for (int i = 0; i < monsters.Length; i++) {
             Monster monster = monsters[i];
-            if (monster == null || (int)monster.monsterClass.Ep == 0)
+            if (monster == null || monster.monsterClass.Ep == ElementProperty.Unknow)
                 continue;
             hpPlus += monster.hpPlus;
             if (hpPlus > 99)

@@ -21,7 +21,7 @@ public static class ScreenLight
 		light.transform.localScale = new Vector3 (1300, 800, 1);
 		
 		// Six alpha loops of 2/6 s each make 2 s, which matches the Destroy delay below.
-		HWAnimationTools.AlphaLoopWithTimes (light, 0, 0.3f, 2f / (float)6, 6);
+		HWAnimationTools.AlphaLoopWithTimes (light, 0, 0.3f, 2f / 6, 6);
 		GameObject.Destroy (light, 2f);
 
 		if (method != null) {

@@ -67,9 +67,9 @@ public class UIMenuItem : MonoBehaviour
 	            	backgroundSprite.spriteName = "button";
 	            	break;
 	            case StageType.Activity:
-					// Flag bit 0x4 switches an activity stage to the purple background; without it
+					// The Adance flag switches an activity stage to the purple background; without it
 					// activity stages are red.
-					if(((int)stage.Flag & 0x4) > 0)
+					if((stage.Flag & StageFlag.Adance) > 0)
 					{
 	                    backgroundSprite.spriteName = "button_purple";
 					}

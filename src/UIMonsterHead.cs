@@ -148,7 +148,7 @@ public class UIMonsterHead : MonoBehaviour {
 			}
 			
 			///怪物空卡
-			if( 0 == curMonster.MonsterClass.MainEp )
+			if( ElementProperty.Unknow == curMonster.MonsterClass.MainEp )
 			{
 				Destroy( rankLabel.GetComponent<TweenColor>() );
 				headSprite.alpha = 1f;
@@ -337,7 +337,7 @@ public class UIMonsterHead : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
 	{
-		if ( null != CurMonster && ( null == CurMonster.MonsterClass || 0 != CurMonster.MonsterClass.MainEp ) )
+		if ( null != CurMonster && ( null == CurMonster.MonsterClass || ElementProperty.Unknow != CurMonster.MonsterClass.MainEp ) )
 			headBackground.alpha = MainMenu.HeadBgFlareAlpha;
 	}
 	

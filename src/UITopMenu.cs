@@ -151,9 +151,9 @@ public class UITopMenu : MonoBehaviour
 			vip.transform.localScale *=0.75f;
 			vip.transform.localPosition = new Vector3(-35f, 457f, -2.0f);
 		}
-		// Value 0 and Gender.Both show no gender icon; other values map to player_gender_ with one
-		// subtracted.
-		if((int)user.PlayerGender == 0 || user.PlayerGender ==  Gender.Both) {
+		// Gender.Unknow and Gender.Both show no gender icon; other values map to player_gender_ with
+		// one subtracted.
+		if(user.PlayerGender == Gender.Unknow || user.PlayerGender ==  Gender.Both) {
 			gender.alpha = 0;
 		}
 		else
