@@ -299,11 +299,9 @@ namespace Game.Tests
             Assert.Contains("stage [UILabel] label=\"~ 炎之森\"", Commands.Show());
         }
 
-        [Fact]
-        public void DefeatRevivesForAGemOrGivesUpAsLost()
+        /// <summary>The team at 1 HP loses to enemies that only strike (each would pick one of its skills at random).</summary>
+        static void LoseTheBattle()
         {
-            IntoBattle();
-            // The enemies only strike (each would pick one of its skills at random).
             foreach (HWMonster m in UnityEngine.Object.FindObjectsOfType(typeof(HWMonster)).Cast<HWMonster>().Where(m => m.monster != null))
             {
                 m.monster.BattleSkills.Clear();
@@ -313,6 +311,13 @@ namespace Game.Tests
             {
                 Drag(true);
             }
+        }
+
+        [Fact]
+        public void DefeatRevivesForAGemOrGivesUpAsLost()
+        {
+            IntoBattle();
+            LoseTheBattle();
             Do("wait 6");
             Assert.Contains("消耗一个仙石可以继续战斗", Commands.Show());
             Do("click m_LeftButton", "wait 4");
@@ -337,15 +342,7 @@ namespace Game.Tests
         public void GivingUpIsReportedWhenTheServerTakesTheRecordButThePhoneKeepsNone()
         {
             IntoBattle(RuntimeFlag.SubmitBattleData);
-            foreach (HWMonster m in UnityEngine.Object.FindObjectsOfType(typeof(HWMonster)).Cast<HWMonster>().Where(m => m.monster != null))
-            {
-                m.monster.BattleSkills.Clear();
-            }
-            HWColorBallBoard.BattleDirector.BattleTeam.RecoveryBattleHp(1);
-            for (int turn = 0; turn < 12 && !Commands.Show().Contains("战 斗 失 败"); turn++)
-            {
-                Drag(true);
-            }
+            LoseTheBattle();
             Do("wait 6", "click m_RightButton", "wait 4");
             Assert.Null(player.Server.Account.Battle);
         }
