@@ -459,9 +459,7 @@ public class HWHorizontalTableView : MonoBehaviour
 				}
 			} else {
 				// Items leaving the band are moved to the cache and out of view.
-				m_CatchItems.Add(item);
-				m_VisableItems.Remove(item);
-				item.transform.Translate(-10000, 0, 0);
+				RemoveItem(item);
 			}
 		}
 		

@@ -324,9 +324,7 @@ public class HWTableView : MonoBehaviour {
             }
             else
             {
-                m_CatchItems.Add(item);
-                m_VisableItems.Remove(item);
-                item.transform.Translate(0, 10000f, 0);
+                RemoveItem(item);
             }
         }
 
