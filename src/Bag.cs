@@ -142,9 +142,8 @@ public class Bag : ListDataTable
 	}
 	
 	/// <summary>
-	/// Returns the first monster of the class whose id is not in exceptions[offset ..
-	/// offset+length-1], or an empty list. With length 0 nothing is excluded and every monster of
-	/// the class is returned.
+	/// Returns every monster of the class whose id is not in exceptions[offset ..
+	/// offset+length-1], or an empty list. With length 0 nothing is excluded.
 	/// </summary>
 	public IList<Monster> GetMonstersByClassId(int classId, int[] exceptions, int offset, int length)
 	{
@@ -171,7 +170,6 @@ public class Bag : ListDataTable
 					if(!isException)
 					{
 						monsters.Add(monster);
-						return monsters;
 					}
 				}
 				
@@ -198,8 +196,6 @@ public class Bag : ListDataTable
 		hasButFav = false;
 		for(int i = 0; i < length; ++i)
 		{
-			// Only one candidate comes back, so if that first unused monster is a favourite the
-			// slot fails with hasButFav even when another non-favourite of the class exists.
 			IList<Monster> monsters
 				= GetMonstersByClassId(rebornMaterials[i].ClassId, materials, 0, i);
 			

@@ -18,11 +18,11 @@ public class GameObjectRegisterWithName : MonoBehaviour {
 
 	/// <summary>
 	/// The old name is released before the new one is taken, so renaming to the same name passes
-	/// the duplicate check.
+	/// the duplicate check. A name held by another object is left to it.
 	/// </summary>
 	public void SetName(string name)
 	{
-		if (GameObjectName != null) 
+		if (GameObjectName != null && GameObjectRegisterManagerCenter.SharedInstance.GetGameObjectWithRegisterName(GameObjectName) == gameObject) 
 		{
 			GameObjectRegisterManagerCenter.SharedInstance.Logout(GameObjectName);
 		}
@@ -40,7 +40,7 @@ public class GameObjectRegisterWithName : MonoBehaviour {
 	/// </summary>
 	void OnDestroy()
 	{
-		if (GameObjectName != null) {
+		if (GameObjectName != null && GameObjectRegisterManagerCenter.SharedInstance.GetGameObjectWithRegisterName(GameObjectName) == gameObject) {
 
 			GameObjectRegisterManagerCenter.SharedInstance.Logout(GameObjectName);
 		}

@@ -99,14 +99,16 @@ public class GeneralTipManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Shrinks back to 0.001 over 0.3 s, then destroys it. The static reference clears only in
-	/// OnDestroy, so an Appear during the shrink reuses the dying popup.
+	/// Shrinks back to 0.001 over 0.3 s, then destroys it. The static reference clears at once, so
+	/// an Appear during the shrink builds a fresh popup.
 	/// </summary>
 	public static void Disappear()
 	{
 
 		if (static_tip_manager != null) {
-			HWAnimationTools.ScaleSpeedDown(static_tip_manager.gameObject,new Vector3(0.001f,0.001f,1),0.3f,new VoidFuncPointer(EndAnimation));
+			GeneralTipManager dying = static_tip_manager;
+			static_tip_manager = null;
+			HWAnimationTools.ScaleSpeedDown(dying.gameObject,new Vector3(0.001f,0.001f,1),0.3f,new VoidFuncPointer(dying.EndAnimation));
 		}
 
 	}
@@ -136,9 +138,9 @@ public class GeneralTipManager : MonoBehaviour {
 		}
 	}
 
-	static void EndAnimation()
+	void EndAnimation()
 	{
-		Destroy (static_tip_manager.gameObject);
+		Destroy (gameObject);
 	}
 
 	float m_time = 0;
@@ -167,8 +169,8 @@ public class GeneralTipManager : MonoBehaviour {
 
 	void OnDestroy()
 	{
-		// Empties the slot so the next Appear builds a fresh popup.
-		static_tip_manager = null;
+		// Empties the slot, if this popup still holds it, so the next Appear builds a fresh popup.
+		if (static_tip_manager == this) static_tip_manager = null;
 	}
 
 }

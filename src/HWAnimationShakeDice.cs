@@ -61,8 +61,8 @@ public class HWAnimationShakeDice : MonoBehaviour {
 				if(m_StepTime >= m_StepDuration)
 				{
 					m_StepTime = 0 ;
-					// Flipping both speed and acceleration mirrors the motion, so each step
-					// retraces the last.
+					// Flipping both speed and acceleration sends it back past the start, a little
+					// further each step, so the shake grows to shakeR by the end.
 					m_SpeedR = -m_SpeedR ;
 					m_A_R = -m_A_R;
 				}

@@ -59,18 +59,18 @@ public class NetDragTradeCheckResponse : Response
                 {
                     IList products = (IList)info["products"];
 
-                    // An empty product list returns here, so the interval update and the finish
-                    // callback below are skipped too.
-                    if (products == null || products.Count == 0) return;
-
-                    Product[] ps = new Product[products.Count];
-                    for (int i = 0, max = products.Count; i < max; i++)
+                    // An empty product list keeps the shop's products as they are.
+                    if (products != null && products.Count > 0)
                     {
-                        IDictionary pDic = (IDictionary)products[i];
-                        Product p = new Product(pDic);
-                        ps[i] = p;
+                        Product[] ps = new Product[products.Count];
+                        for (int i = 0, max = products.Count; i < max; i++)
+                        {
+                            IDictionary pDic = (IDictionary)products[i];
+                            Product p = new Product(pDic);
+                            ps[i] = p;
+                        }
+                        ShangCheng.Products = ps;
                     }
-                    ShangCheng.Products = ps;
                 }
             }
             else

@@ -68,8 +68,8 @@ public class RSA{
 	/// <param name="sPrivateKey"></param> 
 	/// <returns></returns>  
 	public static string DecryptString(string sSource, string sPrivateKey){
-		// sPrivateKey must include the private parameters or Decrypt throws; the result is Base64
-		// of the plaintext bytes, not the decoded string.
+		// sPrivateKey must include the private parameters or Decrypt throws; the result is the
+		// UTF-8 string that EncryptString took.
 		RSACryptoServiceProvider rsa=new RSACryptoServiceProvider();
 
 		//载入私钥  
@@ -90,7 +90,7 @@ public class RSA{
 		
 		Debug.Log("DecryptString: " + decryptedData.Length + " bytes");
 
-        string result = System.Convert.ToBase64String(decryptedData);
+        string result = Encoding.UTF8.GetString(decryptedData);
 
         return result;
 	}

@@ -60,6 +60,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RsaDecryptGivesBackTheStringThatWasEncrypted()
+        {
+            string[] keys = RSA.GenerateKeys();
+            Assert.Equal("转生之灵 ok", RSA.DecryptString(RSA.EncryptString("转生之灵 ok", keys[1]), keys[0]));
+        }
+
+        [Fact]
+        public void ARegisteredNameStaysWithItsObjectWhenARefusedOneGoes()
+        {
+            GameObjectRegisterManagerCenter center = GameObjectRegisterManagerCenter.SharedInstance;
+            GameObjectRegisterWithName first = new GameObject("first").AddComponent<GameObjectRegisterWithName>();
+            first.SetName("SameName");
+            // Refused, then destroyed; refused, then renamed.
+            GameObjectRegisterWithName second = new GameObject("second").AddComponent<GameObjectRegisterWithName>();
+            second.SetName("SameName");
+            UnityEngine.Object.Destroy(second.gameObject);
+            PlayerLoop.Frame();
+            Assert.Same(first.gameObject, center.GetGameObjectWithRegisterName("SameName"));
+            GameObjectRegisterWithName third = new GameObject("third").AddComponent<GameObjectRegisterWithName>();
+            third.SetName("SameName");
+            third.SetName("OtherName");
+            Assert.Same(first.gameObject, center.GetGameObjectWithRegisterName("SameName"));
+            UnityEngine.Object.Destroy(first.gameObject);
+            UnityEngine.Object.Destroy(third.gameObject);
+            PlayerLoop.Frame();
+        }
+
+        [Fact]
         public void EveryRequestFormStartsWithTheVersionKeyAndDeviceFields()
         {
             Config.GlobalConfig = new Config();

@@ -16,7 +16,7 @@ namespace Game.Tests
 
         /// <summary>A registered player who has left the beginner guide, read the mail and taken the gift signs in again and
         /// opens the 神仙 tab; the new account holds several monsters.</summary>
-        void ReturningPlayerAtShenxian(int coin = 0)
+        void ReturningPlayerAtShenxian(int coin = 0, System.Action<GameServer.Account> change = null)
         {
             RegisterNewPlayer();
             HWBeginnerGuide.SetCurrentStep(GuideStep.GuideEnd);
@@ -26,6 +26,10 @@ namespace Game.Tests
                 if (coin > 0)
                 {
                     a.Coin = coin;
+                }
+                if (change != null)
+                {
+                    change(a);
                 }
             });
             Do("wait 3", "send UI Root/Camera/Start TapToStart", "wait 5", "click " + Menu + "/bottomPanel/items1", "wait 2");
@@ -293,6 +297,24 @@ namespace Game.Tests
             Do("click " + Menu + "/menuNav/backBtn", "wait 2");
             Assert.Contains("navLabel [UILabel] label=\"背包\"", Commands.Show());
             Assert.Equal(BagType.Reincarnation, MainMenu.Shared.uiBag.BagType);
+        }
+
+        [Fact]
+        public void ReincarnateTakesAnotherMaterialOfTheClassWhereTheNextOneIsAFavourite()
+        {
+            // Three 转生之灵, the middle one a favourite: the second slot passes it for the third.
+            ReturningPlayerAtShenxian(20000, a =>
+            {
+                a.Monsters.Where(m => m.ClassId == 16).ElementAt(1).Fav = true;
+                a.Monsters.Add(new GameServer.OwnedMonster { MonsterId = ++a.LastMonsterId, ClassId = 16, Rank = 1, SkillRank = 1 });
+            });
+            ReincarnationBag();
+            Monster target = HeadMonster(Heads()[1]);
+            Do("click " + Row + "/m_SingleHead1", "wait 2", "click " + Menu + "/" + target.MonsterClass.ClassName + "/selectButton", "wait 2",
+               "click " + Reincarnate + "/startButton", "wait 6");
+            Assert.DoesNotContain("转身所需的材料已被您收藏", Commands.Show());
+            Assert.Equal(target.MonsterClass.RebornMonsterClass.ClassId, player.Server.Account.Monster(target.MonsterId).ClassId);
+            Assert.True(player.Server.Account.Monsters.Single(m => m.ClassId == 16).Fav);
         }
 
         [Fact]

@@ -100,6 +100,15 @@ namespace Game.Tests
             GeneralTipManager.Disappear();
             PlayerLoop.Run(1f);
             Assert.Null(GameObject.Find("GeneralTipManager"));
+
+            // Asked for again while the last one shrinks away: a new one shows and stays.
+            GeneralTipManager.Appear();
+            PlayerLoop.Run(0.5f);
+            GeneralTipManager.Disappear();
+            PlayerLoop.Run(0.1f);
+            GeneralTipManager.Appear_Message("无网络连接...");
+            PlayerLoop.Run(1f);
+            Assert.Contains("label=\"无网络连接...\"", Commands.Show());
         }
     }
 }

@@ -2,6 +2,7 @@
 // builder, its typed commands and the in-process server stand-in: a registered player whose beginner
 // guide is over comes back in, and the server account holds friends, mails, a request and a gift.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using GameServer;
@@ -298,6 +299,18 @@ namespace Game.Tests
             Assert.Equal(6, mail.AttachNum);
             Do("click " + Notice + "/m_LeftButton", "wait 2");
             Assert.Contains("infoLabel [UILabel] label=\"购买成功\"", Screen());
+        }
+
+        [Fact]
+        public void APaidCheckWhoseProductListIsEmptyStillTellsThePlayer()
+        {
+            SignIn(Quiet);
+            Dictionary<string, object> data = new Dictionary<string, object> { { "status", 1L }, { "req_interval", 10L },
+                { "product_info", new Dictionary<string, object> { { "products", new List<object>() } } } };
+            new NetDragTradeCheckResponse(new Dictionary<string, object> { { "ret_code", 1L }, { "ret_msg", "ok" }, { "data", data } },
+                NetDragTradeCheckRequest.Request("trade"));
+            Do("wait 1");
+            Assert.Contains("label=\"您已成功购买仙石，详情请查看您的邮件。\"", Screen());
         }
 
         /// <summary>Drags the stove's lid up, taps the gourds and each reveal.</summary>
